@@ -1,0 +1,18 @@
+using Zenvodor.XQuestARPG1.Engine;
+
+namespace Zenvodor.XQuestARPG1.Controllers.Enemies
+{
+    /// <summary>
+    /// Merc Evil Priests need running walk and don't use idle as stun.
+    /// </summary>
+    public class MercEvil_priestController : EnemyController
+    {
+        public override bool AnimUseWalkAsRun { get { return true; } }
+        public override bool AnimUseIdleAsStun { get { return false; } }
+
+        protected override void SetupVisual()
+        {
+            AnimationHelper.SetupAnimationClips(this); // Use the merc animations.
+        }
+    } // MercEvil_priestController
+} // Zenvodor.XQuestARPG1.Controllers.Enemies

@@ -1,0 +1,15 @@
+using Zenvodor.XQuestARPG1.Engine;
+
+namespace Zenvodor.XQuestARPG1.Controllers.Enemies
+{
+    /// <summary>
+    /// Worms actually don't have anything to override.
+    /// </summary>
+    public class ParaziteSpiderController : EnemyController
+    {
+        protected override void SetupVisual()
+        {
+            AnimationHelper.SetupAnimationClips(this); // Use the parasite animations.
+        }
+    } // ParaziteSpiderController
+} // Zenvodor.XQuestARPG1.Controllers.Enemies

@@ -1,0 +1,14 @@
+using UnityEngine;
+using Zenvodor.XQuestARPG1.Engine;
+using Zenvodor.XQuestARPG1.Items.Animation;
+
+namespace Zenvodor.XQuestARPG1.Controllers.Enemies
+{
+    public class BossGloryarmorController : EnemyController
+    {
+        protected override void SetupVisual()
+        {
+            this.SetupAnimationClips(string.Empty);
+        }
+    }
+}

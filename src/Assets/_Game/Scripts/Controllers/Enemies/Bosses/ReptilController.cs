@@ -1,0 +1,16 @@
+using UnityEngine;
+using Zenvodor.XQuestARPG1.Utilities;
+using Zenvodor.XQuestARPG1.Common.DataModel;
+using Zenvodor.XQuestARPG1.Engine;
+
+namespace Zenvodor.XQuestARPG1.Controllers.Enemies
+{
+    public class BossReptilController : EnemyController
+    {
+
+        protected override void SetupVisual()
+        {
+            this.SetupAnimationClips(string.Empty);
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+using Zenvodor.XQuestARPG1.Engine;
+
+namespace Zenvodor.XQuestARPG1.Controllers.Enemies
+{
+    public class BossThiefController : EnemyController
+    {
+        protected override void SetupVisual()
+        {
+            this.SetupAnimationClips(string.Empty);
+        }
+    }
+}

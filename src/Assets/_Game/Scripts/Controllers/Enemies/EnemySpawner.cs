@@ -1,0 +1,18 @@
+using UnityEngine;
+using Zenvodor.XQuestARPG1.Common;
+using Zenvodor.XQuestARPG1.Common.DataModel;
+
+namespace Zenvodor.XQuestARPG1.Controllers.Enemies
+{
+    public class EnemySpawner : MonoBehaviour
+    {
+        public XQConsts.EnemiesTypes EnemyType = XQConsts.EnemiesTypes.None;
+        public XQConsts.EnemiesVariants Variant = XQConsts.EnemiesVariants.normal;
+        public XQConsts.EnemiesGrades Grade = XQConsts.EnemiesGrades.normal;
+
+        public Transform Placeholder;
+        public Transform LookAt;
+
+        public EnemySpawnProperties SpawnProperties;
+    }
+}

@@ -1,0 +1,47 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Zenvodor.XQuestARPG1.Game.Controllers.Player;
+using Zenvodor.XQuestARPG1.Controllers.Enemies;
+using Zenvodor.XQuestARPG1.Game.Weapon;
+using Zenvodor.XQuestARPG1.Scrolls;
+using Zenvodor.XQuestARPG1.Engine.Ecology;
+using Zenvodor.XQuestARPG1.Game.Weather;
+using Zenvodor.XQuestARPG1.Game.Scenes;
+using Zenvodor.XQuestARPG1.Common;
+using Zenvodor.XQuestARPG1.Engine.Maths;
+using Zenvodor.XQuestARPG1.Engine.Stats;
+using Zenvodor.XQuestARPG1.Utilities;
+using Zenvodor.XQuestARPG1.Items.Base;
+using Zenvodor.XQuestARPG1.Common.DataModel;
+
+namespace Zenvodor.XQuestARPG1.Controllers.Enemies
+{
+    public class EnemySummonsContainer : EnemyRegionSpawner
+    {
+        private void Awake()
+        {
+            this.isInitialized = true;
+            this.IsSpawnCompleted = true;
+            this.IsGenerateCompleted = true;
+            this.IsWakeCompleted = true;
+
+            this.Enemies = new List<EnemyController>();
+        }
+
+        protected override void Initialize()
+        {
+        }
+
+        public override void GenerateEnemies()
+        {
+        }
+
+        public override void SpawnEnemies(bool wakeEnemies)
+        {
+        }
+
+        public override void WakeEnemies()
+        {
+        }
+    }
+}

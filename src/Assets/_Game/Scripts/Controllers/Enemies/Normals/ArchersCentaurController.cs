@@ -1,0 +1,14 @@
+using UnityEngine;
+using Zenvodor.XQuestARPG1.Common.DataModel;
+using Zenvodor.XQuestARPG1.Engine;
+
+namespace Zenvodor.XQuestARPG1.Controllers.Enemies
+{
+    public class CentaurController : EnemyController
+    {
+        protected override void SetupVisual()
+        {
+            this.SetupAnimationClips(string.Empty);
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using Zenvodor.XQuestARPG1.Utilities;
+
+namespace Zenvodor.XQuestARPG1.Controllers.Enemies
+{
+    public class UnderworldAssassinController : EnemyController
+    {
+        protected override void SetupVisual()
+        {
+            Engine.AnimationHelper.SetupAnimationClips(this, string.Empty);
+        }
+    }
+}

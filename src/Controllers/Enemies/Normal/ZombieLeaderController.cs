@@ -1,0 +1,14 @@
+using Zenvodor.XQuestARPG1.Common;
+using Zenvodor.XQuestARPG1.Utilities;
+
+namespace Zenvodor.XQuestARPG1.Controllers.Enemies
+{
+    public class ZombieLeaderController : EnemyController
+    {
+
+        protected override void SetupVisual()
+        {
+            Engine.AnimationHelper.SetupAnimationClips(this, string.Empty, "Zombie");
+        }
+    }
+}

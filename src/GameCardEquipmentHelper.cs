@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Zenvodor.XQuestARPG1.Domain.Cards
+{
+    public partial class GameCardEquipmentHelper
+    {
+        public GameCardEquipmentHelper()
+        {
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Zenvodor.XQuestARPG1.Domain.Cards
+{
+    public class HitTargetInfo
+    {
+        public HitTargetInfo()
+        {
+        }
+
+        public float HitTime { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Zenvodor.XQuestARPG1.Controllers.Props
+{
+    public class MercenaryItemsObject : MonoBehaviour
+    {
+        public GameObject EnemiesContainer;
+        public GameObject PickablesContainer;
+    }
+}

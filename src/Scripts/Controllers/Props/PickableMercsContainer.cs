@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Zenvodor.XQuestARPG1.Controllers.Props
+{
+    public class PickableMercsContainer : MonoBehaviour
+    {
+    }
+}

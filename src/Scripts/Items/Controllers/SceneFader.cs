@@ -1,0 +1,54 @@
+using UnityEngine;
+
+namespace Zenvodor.XQuestARPG1.Items.Base
+{
+    public class SceneFader : MonoBehaviour
+    {
+        public delegate void FadeCompletedDelegate();
+
+        public FadeCompletedDelegate FadeInCompleted;
+        public FadeCompletedDelegate FadeOutCompleted;
+
+        private float fadeInDuration;
+        private float fadeOutDuration;
+
+        public UnityEngine.UI.Graphic fadeObject;
+
+        public void FadeIn(float fadeInDuration, float fadeOutDuration)
+        {
+            this.fadeInDuration = fadeInDuration;
+            this.fadeOutDuration = fadeOutDuration;
+
+            this.fadeObject.color = Color.clear;
+            var tween = LeanTween.color(fadeObject.rectTransform, Color.black, fadeInDuration);
+            tween.setOnComplete(FadeCompleted1);
+        }
+
+        private void FadeOut()
+        {
+            var tween = LeanTween.color(fadeObject.rectTransform, Color.clear, fadeOutDuration);
+            tween.setOnComplete(FadeCompleted2);
+        }
+
+        private void FadeCompleted1()
+        {
+            if (FadeInCompleted != null)
+            {
+                FadeInCompleted();
+            }
+
+            FadeOut();
+        }
+
+        private void FadeCompleted2()
+        {
+            if (FadeOutCompleted != null)
+            {
+                FadeOutCompleted();
+            }
+
+            this.gameObject.SetActive(false);
+        }
+    }
+
+}

@@ -1,0 +1,11 @@
+using System;
+using UnityEngine;
+
+namespace Assets.Scripts.Domain.Database
+{
+  [Serializable]
+  public class IconDbItem
+  {
+    public Sprite Icon;
+  }
+}

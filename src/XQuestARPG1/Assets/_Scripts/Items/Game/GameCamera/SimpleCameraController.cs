@@ -1,0 +1,60 @@
+using Everlost;
+using Zenvodor.XQuestARPG1.Domain.Game;
+using Zenvodor.XQuestARPG1.Domain.Interfaces;
+using Zenvodor.XQuestARPG1.Domain.Level;
+using Zenvodor.XQuestARPG1.Engine;
+using Zenvodor.XQuestARPG1.Engine.Controls;
+using Zenvodor.XQuestARPG1.Engine.Factories;
+using Zenvodor.XQuestARPG1.Game.Controllers.Player;
+using Zenvodor.XQuestARPG1.Items.Base;
+using Zenvodor.XQuestARPG1.Items.Game.GameCamera;
+using Zenvodor.XQuestARPG1.Items.Game.GameCamera.CamHelpers;
+using Zenvodor.XQuestARPG1.Items.Game.GameCamera.HouseExteriorFadeRemover;
+using Zenvodor.XQuestARPG1.Utilities;
+using System.Collections;
+using UnityEngine;
+
+namespace Zenvodor.XQuestARPG1.Game.Items.GameCamera
+{
+    public class SimpleCameraController : CoroutineBehavior
+    {
+        public bool IsShaking;
+
+        public void Shake(float shakeIntensity)
+		{
+            this.IsShaking = true;
+			float intensity = 0.3f * shakeIntensity;
+			float num = 0.2f * shakeIntensity;
+
+			Hashtable args = new Hashtable
+				{
+					{
+						"x",
+						intensity
+					},
+					{
+						"y",
+						intensity
+					},
+					{
+						"time",
+						num
+					}
+				};
+			iTween.ShakeRotation(base.transform.gameObject, args);
+			StartPausableCoroutine(ShakeComplete(num));
+		}
+
+        public void StopShake()
+        {
+            iTween.Stop();
+            this.IsShaking = false;
+        }
+
+		private IEnumerator ShakeComplete(float delay)
+		{
+			yield return new WaitForSeconds(delay);
+			IsShaking = false;
+		}
+	}
+}

@@ -1,0 +1,11 @@
+using Zenvodor.XQuestARPG1.Game.Scenes;
+using Zenvodor.XQuestARPG1.Utilities;
+using UnityEngine;
+
+namespace Zenvodor.XQuestARPG1.Game.Controllers.Player
+{
+    public class NpcAllyController : NpcSimpleController
+    {
+        public Common.XQConsts.AllyTypes AllyType;
+    }
+}
