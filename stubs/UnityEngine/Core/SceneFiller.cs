@@ -1,0 +1,165 @@
+// Stand-in for scene and prefab data (not shipped): fills serialized fields the way a scene of blank placeholders would.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    internal static class SceneFiller
+    {
+        private static readonly Assembly s_StandIn = typeof(Object).Assembly;
+        private static Dictionary<string, Type> s_ProjectBehaviours;
+
+        // Project (non stand-in) MonoBehaviour type with exactly this name, or null.
+        internal static Type FindProjectBehaviour(string name)
+        {
+            if (s_ProjectBehaviours is null)
+            {
+                var map = new Dictionary<string, Type>();
+                foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
+                {
+                    if (asm == s_StandIn || asm.IsDynamic) continue;
+                    Type[] types;
+                    try { types = asm.GetTypes(); }
+                    catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t is not null).ToArray(); }
+                    foreach (var t in types)
+                        if (!t.IsAbstract && !t.IsGenericTypeDefinition && typeof(MonoBehaviour).IsAssignableFrom(t) && !map.ContainsKey(t.Name))
+                            map[t.Name] = t;
+                }
+                s_ProjectBehaviours = map;
+            }
+            return s_ProjectBehaviours.TryGetValue(name, out var found) ? found : null;
+        }
+
+        // Assemblies may load late (tests, the player): forget the type map so the next lookup sees them.
+        internal static void ForgetTypes() => s_ProjectBehaviours = null;
+
+        // A prefab placeholder: an asset GameObject (in no scene, never updated) carrying the project
+        // MonoBehaviour named like it, if any, with serialized fields filled.
+        internal static GameObject CreatePrefab(string name)
+        {
+            var go = new GameObject(name, true);
+            var own = FindProjectBehaviour(name);
+            if (own is not null) AddFilled(go, own);
+            return go;
+        }
+
+        internal static Component AddFilled(GameObject go, Type componentType)
+        {
+            if (componentType.IsAbstract) return null;
+            var c = go.AddComponent(componentType);
+            Transform root = go.transform;
+            while (root.parent is not null) root = root.parent;
+            Fill(c, root.gameObject);
+            return c;
+        }
+
+        // A field Unity would serialize: public or [SerializeField], not static/readonly/[NonSerialized], of a serializable type.
+        internal static bool IsSerialized(FieldInfo f) =>
+            !f.IsStatic && !f.IsInitOnly && !f.IsLiteral && !f.IsDefined(typeof(NonSerializedAttribute), false) &&
+            (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && IsSerializableType(f.FieldType, true);
+
+        internal static bool IsMarkedSerializable(Type t) => t.IsDefined(typeof(SerializableAttribute), false);
+
+        private static bool IsSerializableType(Type t, bool allowCollection)
+        {
+            if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
+            if (t.IsArray) return allowCollection && t.GetArrayRank() == 1 && IsSerializableType(t.GetElementType(), false);
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+                return allowCollection && IsSerializableType(t.GetGenericArguments()[0], false);
+            if (t.Assembly == s_StandIn) return t.IsValueType || IsMarkedSerializable(t);
+            return t.Assembly != typeof(object).Assembly && IsMarkedSerializable(t) && !t.IsAbstract && !t.IsGenericTypeDefinition
+                   && !typeof(Delegate).IsAssignableFrom(t);
+        }
+
+        // Fills the serialized fields declared by project code on component c; root is the scene root or prefab.
+        internal static void Fill(Component c, GameObject root)
+        {
+            if (c.GetType().Assembly == s_StandIn) return;
+            FillObject(c, c.GetType(), c.gameObject, root, 0);
+        }
+
+        private static void FillObject(object target, Type type, GameObject owner, GameObject root, int depth)
+        {
+            for (Type t = type; t is not null && t.Assembly != s_StandIn; t = t.BaseType)
+            {
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!IsSerialized(f) || f.IsDefined(typeof(HideInInspector), true)) continue;
+                    Type ft = f.FieldType;
+                    object current = f.GetValue(target);
+                    if (typeof(Object).IsAssignableFrom(ft))
+                    {
+                        if (!Object.IsNull((Object)current)) continue;
+                        var value = Provide(ft, f.Name, owner, root);
+                        if (value is not null) f.SetValue(target, value);
+                    }
+                    else if (current is not null) continue;
+                    else if (ft == typeof(string)) f.SetValue(target, "");
+                    else if (ft.IsArray) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(ft));
+                    else if (depth < 5 && ft.IsClass && !ft.IsAbstract && IsMarkedSerializable(ft) && ft.GetConstructor(Type.EmptyTypes) is not null
+                             && !typeof(Delegate).IsAssignableFrom(ft))
+                    {
+                        var plain = Activator.CreateInstance(ft);
+                        FillObject(plain, ft, owner, root, depth + 1);
+                        f.SetValue(target, plain);
+                    }
+                }
+            }
+        }
+
+        // A blank asset (not a GameObject or component) of this type named name, its own serialized fields filled.
+        internal static Object CreateAsset(Type type, string name)
+        {
+            if (type.IsAbstract) return null;
+            Object asset;
+            try
+            {
+                asset = typeof(ScriptableObject).IsAssignableFrom(type)
+                    ? ScriptableObject.CreateInstance(type)
+                    : (Object)Activator.CreateInstance(type, true);
+            }
+            catch (MissingMethodException)
+            {
+                return null;
+            }
+            asset.name = name;
+            FillObject(asset, type, null, null, 0);
+            return asset;
+        }
+
+        // owner is null when filling an asset: references to scene objects stay empty.
+        private static Object Provide(Type ft, string fieldName, GameObject owner, GameObject root)
+        {
+            if (ft.IsAbstract || ft == typeof(Object) || ft == typeof(Component) || ft == typeof(Behaviour) || ft == typeof(MonoBehaviour))
+                return null;
+            bool sceneObject = ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft);
+            if (sceneObject && owner is null) return null;
+            if (ft == typeof(GameObject)) return NewChild(owner, fieldName);
+            if (ft == typeof(Transform) || ft == typeof(RectTransform)) return NewChild(owner, fieldName).transform;
+            if (typeof(Component).IsAssignableFrom(ft))
+            {
+                if (ft.Assembly != s_StandIn)
+                {
+                    var existing = root.SelfAndDescendants(true).Select(g => g.GetComponent(ft)).FirstOrDefault(x => x is not null);
+                    if (existing is not null) return existing;
+                    var made = NewChild(owner, fieldName).AddComponent(ft);
+                    Fill(made, root);
+                    return made;
+                }
+                return NewChild(owner, fieldName).AddComponent(ft);
+            }
+            return CreateAsset(ft, fieldName);
+        }
+
+        private static GameObject NewChild(GameObject owner, string name)
+        {
+            var go = new GameObject(name, owner.m_IsAsset, true);
+            go.transform.SetParent(owner.transform, false);
+            return go;
+        }
+    }
+}

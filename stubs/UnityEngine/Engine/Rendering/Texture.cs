@@ -1,0 +1,7 @@
+// Stand-ins for Unity's Texture and Sprite: named placeholders (missing art); no pixels.
+namespace UnityEngine
+{
+    public class Texture : Object { }
+
+    public class Sprite : Object { }
+}
