@@ -15,7 +15,7 @@ namespace Zenvodor.XQuestARPG1.Engine
             var healthPotions = 0L;
             var healthPotionsPct = 0.5F;
 
-            if (quest.QuestType == XQConsts.QuestTypes.Boss)
+            if (quest.QuestType == XQConsts.QuestTypes.Primary)
             {
                 healthPotionsPct = 1F;
             }
@@ -39,7 +39,7 @@ namespace Zenvodor.XQuestARPG1.Engine
 
             var arcanes = 1;
 
-            if (quest.QuestType == XQConsts.QuestTypes.Boss)
+            if (quest.QuestType == XQConsts.QuestTypes.Primary)
             {
                 questGold = 1500;
                 increment = 1.4F;

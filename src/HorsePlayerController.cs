@@ -5,6 +5,7 @@ using Zenvodor.XQuestARPG1.Game.Controllers.Player;
 using Zenvodor.XQuestARPG1.Game.Scenes;
 using Zenvodor.XQuestARPG1.Items.Base;
 using Zenvodor.XQuestARPG1.Utilities;
+using Assets.Scripts.Controllers.Characters.Horse;
 using Assets.Scripts.Controllers.Characters.Horse.Animset;
 using Assets.Scripts.Controllers.Characters.Horse.EndlessRunnerKit;
 using UnityEngine;

@@ -299,9 +299,5 @@ namespace Zenvodor.XQuestARPG1.Engine
 				627
 			}
 		};
-
-		public QuestsHelper()
-		{
-		}
 	}
 }

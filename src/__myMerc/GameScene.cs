@@ -167,7 +167,7 @@ namespace Zenvodor.XQuestARPG1.Game.Scenes
                     if (XQContext.ActiveTask.TaskId == 1)
                     {
                         // Instantiate item on click
-                        if (quest.QuestType == XQConsts.QuestMercenaryTypes.RetrieveItem)
+                        if (quest.QuestType == XQConsts.QuestMercenaryTypes.CollectItems)
                         {
                             if (XQContext.ActiveTask.Info.ValueItemType == XQConsts.ItemCardTypes.None)
                             {
@@ -263,7 +263,7 @@ namespace Zenvodor.XQuestARPG1.Game.Scenes
                         itemsContainer.PickablesContainer.transform.SetParent(goTask1.transform);
                         var qTask1 = goTask1.AddComponent<QuestTaskController>();
                         qTask1.LocationPlaceholders = gameLocation;
-                        if (quest.QuestType == XQConsts.QuestMercenaryTypes.RetrieveItem)
+                        if (quest.QuestType == XQConsts.QuestMercenaryTypes.CollectItems)
                         {
                             qTask1.CompleteOnPickablePicked = itemsContainer.PickablesContainer;
                         }
@@ -580,12 +580,6 @@ namespace Zenvodor.XQuestARPG1.Game.Scenes
 
         #region Auto
 
-        enum AutoModesStatuses
-        {
-            Idle,
-            Busy,
-            MercenaryQuest
-        }
 
         private IEnumerator StartAutoMode()
         {

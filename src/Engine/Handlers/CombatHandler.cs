@@ -1,13 +1,9 @@
 using System;
 using System.Xml.Serialization;
 using Zenvodor.XQuestARPG1.Domain.Cards;
-using Zenvodor.XQuestARPG1.Domain.Characters.Monsters;
 using Zenvodor.XQuestARPG1.Utilities;
-using MeshExtension;
 using Zenvodor.XQuestARPG1.Game.Controllers.Player;
 using Zenvodor.XQuestARPG1.Game.Controllers;
-using Zenvodor.XQuestARPG1.Domain.Cards.AddOns;
-using Zenvodor.XQuestARPG1.Extensions;
 using Zenvodor.XQuestARPG1.Engine.Language;
 using Zenvodor.XQuestARPG1.Common;
 

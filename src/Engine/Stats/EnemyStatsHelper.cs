@@ -539,6 +539,75 @@ namespace Zenvodor.XQuestARPG1.Engine.Stats
       ally.EquipmentSlots.Set(XQConsts.EquipSlots.Body, equipmentBody);
     }
 
+    /// <summary>
+    /// Stats of an enemy from its level: the same base values for every enemy type, raised by its grade
+    /// (leader, miniboss, boss); archers shoot arrows and wizards fire balls.
+    /// </summary>
+    public static void InitEnemyStats(Enemy enemy)
+    {
+      GameCardEquipment equipmentPrimary = new GameCardEquipment(XQConsts.EquipCardTypes.EnemyWeapon);
+      GameCardEquipment equipmentBody = new GameCardEquipment(XQConsts.EquipCardTypes.EnemyArmor);
+      enemy.Spells = new List<GameCardSpell>();
+      enemy.TargetLengths = new Dictionary<string, float>();
+      enemy.TrailDirections = new Dictionary<string, string>();
+      enemy.SfxTypes = new Dictionary<string, string>();
+
+      float gradeFactor = 1f;
+      switch (enemy.EnemyGrade)
+      {
+        case XQConsts.EnemiesGrades.leader:
+          gradeFactor = 2f;
+          break;
+        case XQConsts.EnemiesGrades.miniboss:
+          gradeFactor = 4f;
+          break;
+        case XQConsts.EnemiesGrades.boss:
+          gradeFactor = 8f;
+          break;
+      }
+
+      enemy.MoveSpeed = 5f;
+      equipmentPrimary.Effects.DamageMin = equipmentPrimary.Effects.DamageMax = System.Convert.ToInt32((8f + 2.2f * (enemy.CharLevel - 1f)) * (1f + (gradeFactor - 1f) * 0.25f));
+      enemy.AttackCooldown = 1.32f;
+      equipmentBody.Effects.ArmorClass = System.Convert.ToInt32(5f + 1f * (enemy.CharLevel - 1f));
+      enemy.HPMax = System.Convert.ToInt32((75f + 4f * (enemy.CharLevel - 1f)) * gradeFactor);
+      enemy.MPMax = 0;
+      enemy.XPPerKill = System.Convert.ToInt32(10f * enemy.CharLevel * gradeFactor);
+      if (enemy.EnemyVariant == XQConsts.EnemiesVariants.archer)
+      {
+        equipmentPrimary.IsRanged = true;
+        equipmentPrimary.RangedStats.RangeSize = 10f;
+        equipmentPrimary.RangedStats.ProjectileStats.ProjectileType = "ProjectileArrowStd";
+        equipmentPrimary.RangedStats.ProjectileStats.ProjectileSpeed = 1.8f;
+        equipmentPrimary.RangedStats.ProjectileStats.ProjectileLifetime = 2.5f;
+        equipmentPrimary.RangedStats.ProjectileStats.ProjectileSpawnOffset = new UnityEngine.Vector3(0.5f, 0f, 0f);
+      }
+      else if (enemy.EnemyVariant == XQConsts.EnemiesVariants.wizard)
+      {
+        equipmentPrimary.IsRanged = true;
+        equipmentPrimary.RangedStats.RangeSize = 7f;
+        equipmentPrimary.RangedStats.ProjectileStats.ProjectileType = "ProjectileFireSmall";
+        equipmentPrimary.RangedStats.ProjectileStats.ProjectileExplosion = "FireSmallExplosion";
+        equipmentPrimary.RangedStats.ProjectileStats.ProjectileSpeed = 1f;
+        equipmentPrimary.RangedStats.ProjectileStats.ProjectileLifetime = 2.5f;
+        equipmentPrimary.RangedStats.ProjectileStats.ProjectileSpawnOffset = new UnityEngine.Vector3(0f, 0f, 0f);
+      }
+      enemy.TargetLengths.Add("Attack1", 1f);
+      enemy.TargetLengths.Add("AttackRange1", 1f);
+      enemy.SfxTypes.Add("Attack1", "Short1");
+      enemy.SfxTypes.Add("AttackRange1", equipmentPrimary.IsRanged ? "Bow2" : "Short1");
+      enemy.AvailableAttacksCount = 1;
+      enemy.SfxDeathName = enemy.EnemyType + "-dead";
+      enemy.SfxHurtName = enemy.EnemyType + "-hurt";
+      enemy.SfxSteps = string.Empty; // footsteps
+      enemy.AiFallbackChances = 1;
+      enemy.AiFallbackAggressive = 2;
+
+      equipmentPrimary.AnimationLength = enemy.AttackCooldown;
+      enemy.EquipmentSlots.Set(XQConsts.EquipSlots.WeaponPrimary, equipmentPrimary);
+      enemy.EquipmentSlots.Set(XQConsts.EquipSlots.Body, equipmentBody);
+    }
+
     #endregion
   }
 }

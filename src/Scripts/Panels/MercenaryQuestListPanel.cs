@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Zenvodor.XQuestARPG1.Common;
-using Zenvodor.XQuestARPG1.Domain.Game;
 using Zenvodor.XQuestARPG1.Domain.Quests;
 using Zenvodor.XQuestARPG1.Engine;
 using Zenvodor.XQuestARPG1.Engine.Language;

@@ -86,7 +86,7 @@ namespace Zenvodor.XQuestARPG1.Panels
 
 				SetText (txtQuestTitle, quest.QuestTitle);
 				SetText (txtAct, XRes.GetString ("questACT") + " " + quest.ActNumber);
-				SetText (txtQuestType, quest.QuestType == XQConsts.QuestType.Main ? XRes.GetString ("questPrimary") : XRes.GetString ("questSide"));
+				SetText (txtQuestType, quest.QuestType == XQConsts.QuestTypes.Primary ? XRes.GetString ("questPrimary") : XRes.GetString ("questSide"));
 
 				UpdateSelected ();
 				UIHelper.InitComponentSfx (gameObject);

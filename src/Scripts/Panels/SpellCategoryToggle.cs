@@ -1,5 +1,4 @@
 using System;
-using Zenvodor.XQuestARPG1.Character.Spell;
 using Zenvodor.XQuestARPG1.Common;
 using Zenvodor.XQuestARPG1.Engine;
 using Zenvodor.XQuestARPG1.Engine.Language;

@@ -5,21 +5,14 @@ using UnityEngine;
 using UnityEngine.UI;
 using Zenvodor.XQuestARPG1.Common;
 using Zenvodor.XQuestARPG1.Controllers;
-using Zenvodor.XQuestARPG1.Commands;
-using Zenvodor.XQuestARPG1.Items.Menus;
-using Zenvodor.XQuestARPG1.Map.Procedural;
-using Zenvodor.XQuestARPG1.Controllers.Npc;
-using Zenvodor.XQuestARPG1.BackendServices;
 using Zenvodor.XQuestARPG1.Controllers.Props;
 using Zenvodor.XQuestARPG1.Items.Base;
-using Zenvodor.XQuestARPG1.Map;
 using Zenvodor.XQuestARPG1.Game.Scenes;
-using Zenvodor.XQuestARPG1.Common.XQConsts;
+using static Zenvodor.XQuestARPG1.Common.XQConsts;
 using Zenvodor.XQuestARPG1.Engine;
 using Zenvodor.XQuestARPG1.Engine.UI;
 
 using CinemaDirector;
-using XQPools;
 
 namespace Zenvodor.XQuestARPG1.Game.Scenes
 {
@@ -205,7 +198,7 @@ namespace Zenvodor.XQuestARPG1.Game.Scenes
             {
                 foreach (QuestController c in questControllers)
                 {
-                    if (c.QuestInfo != null && c.QuestInfo.QuestType != QuestInfoQuestType.Hidden)
+                    if (c.QuestInfo != null && c.QuestInfo.QuestType != QuestTypes.Hidden)
                     {
                         if (!c.IsCompleted)
                         {

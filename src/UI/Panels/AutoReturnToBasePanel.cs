@@ -43,7 +43,7 @@ namespace Zenvodor.XQuestARPG1.Panels
             {
                 if (currentTime > 0)
                 {
-                    if (GameScene.Instance != null && GameScene.Instance.GameStatus != GameStatus.Playing)
+                    if (GameScene.Instance != null && GameScene.Instance.GameStatus != GameScene.GameStatuses.Normal)
                     {
                         StopTimer();
                         return;

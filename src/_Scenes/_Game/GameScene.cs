@@ -13,7 +13,7 @@ namespace Zenvodor.XQuestARPG1.Game.Scenes
     /// <summary>
     /// Main game scene where the main story and game is unfolding.
     /// </summary>
-    public abstract partial class GameScene : Items.Base.BaseUIScene
+    public abstract partial class GameScene : Zenvodor.XQuestARPG1.Items.Base.BaseUIScene
         {
         private void InitMiniMapIcons()
             {
@@ -633,7 +633,7 @@ namespace Zenvodor.XQuestARPG1.Game.Scenes
                                         (castAnimationLength - delay));
                                     }
 
-                                if (effect.SpecialEffect == Domain.Cards.GameCardSpell.SpecialEffects.None)
+                                if (effect.SpecialEffect == XQConsts.SpellSpecialEffects.Bounce)
                                     {
                                     if (effect.HitTargetsCount() < effect.TargetsCount)
                                         {

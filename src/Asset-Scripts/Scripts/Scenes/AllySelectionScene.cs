@@ -1,3 +1,4 @@
+using Zenvodor.XQuestARPG1.Common;
 using Zenvodor.XQuestARPG1.Domain.Chars;
 using Zenvodor.XQuestARPG1.Domain.Quests;
 using Zenvodor.XQuestARPG1.Engine;
@@ -5,7 +6,6 @@ using Zenvodor.XQuestARPG1.Engine.Language;
 using Zenvodor.XQuestARPG1.Game.Scenes;
 using Zenvodor.XQuestARPG1.Items;
 using Zenvodor.XQuestARPG1.Panels;
-using Zenvodor.XQuestARPG1.Shop;
 using Zenvodor.XQuestARPG1.Utilities;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,3 @@
-using Zenvodor.XQuestARPG1.Controllers.Player;
-using Zenvodor.XQuestARPG1.Managers;
 using System;
 using UnityEngine;
 

@@ -7,13 +7,10 @@ using Zenvodor.XQuestARPG1.Common;
 using Zenvodor.XQuestARPG1.Engine;
 using Zenvodor.XQuestARPG1.Items;
 using Zenvodor.XQuestARPG1.Items.Effects;
-using Zenvodor.XQuestARPG1.Items.XItems;
-using Zenvodor.XQuestARPG1.Items.XItems.AffixValues;
 using Zenvodor.XQuestARPG1.Utilities;
 using Zenvodor.XQuestARPG1.Controllers.Enemies;
 using Zenvodor.XQuestARPG1.Game.Controllers.Player;
 using Zenvodor.XQuestARPG1.Game;
-using Zenvodor.XQuestARPG1.Settings;
 
 namespace Zenvodor.XQuestARPG1.Controllers.Enemies
 {

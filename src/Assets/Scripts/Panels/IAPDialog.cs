@@ -13,13 +13,11 @@ using Zenvodor.XQuestARPG1;
 using Zenvodor.XQuestARPG1.Common;
 using Zenvodor.XQuestARPG1.Controls;
 using Zenvodor.XQuestARPG1.Domain;
-using Zenvodor.XQuestARPG1.Domain.Common;
 using Zenvodor.XQuestARPG1.Engine;
 using Zenvodor.XQuestARPG1.Engine.Language;
 using Zenvodor.XQuestARPG1.Items.Base;
 using Zenvodor.XQuestARPG1.Online;
 using Zenvodor.XQuestARPG1.Online.Entity;
-using Zenvodor.XQuestARPG1.Scene;
 using Zenvodor.XQuestARPG1.Utilities;
 
 namespace Zenvodor.XQuestARPG1.Panels

@@ -5,17 +5,10 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 
 using Zenvodor.XQuestARPG1.Common;
-using Zenvodor.XQuestARPG1.Domain.Armory;
 using Zenvodor.XQuestARPG1.Domain.Cards;
-using Zenvodor.XQuestARPG1.Domain.Inventory;
-using Zenvodor.XQuestARPG1.Domain.Market;
-using Zenvodor.XQuestARPG1.Domain.Mercenaries;
-using Zenvodor.XQuestARPG1.Domain.Skills;
 using Zenvodor.XQuestARPG1.Engine;
 using Zenvodor.XQuestARPG1.Engine.Language;
 using Zenvodor.XQuestARPG1.Items.Base;
-using Zenvodor.XQuestARPG1.Panels.Controls;
-using Zenvodor.XQuestARPG1.Scene;
 using Zenvodor.XQuestARPG1.Utilities;
 
 namespace Zenvodor.XQuestARPG1.Panels

@@ -1,16 +1,9 @@
-using Zenvodor.XQuestARPG1.Bundles;
+using Language = Zenvodor.XQuestARPG1.Engine.Language;
 using Zenvodor.XQuestARPG1.Common;
-using Zenvodor.XQuestARPG1.Common.Authentication;
-using Zenvodor.XQuestARPG1.Common.Settings;
 using Zenvodor.XQuestARPG1.Controls;
 using Zenvodor.XQuestARPG1.Domain.Cards;
-using Zenvodor.XQuestARPG1.Domain.HeroSlot;
 using Zenvodor.XQuestARPG1.Engine;
 using Zenvodor.XQuestARPG1.Items.Base;
-using Zenvodor.XQuestARPG1.Items.MonoBehaviours;
-using Zenvodor.XQuestARPG1.Items.MonoBehaviours.Animators;
-using Zenvodor.XQuestARPG1.Items.MonoBehaviours.Controls;
-using Zenvodor.XQuestARPG1.Items.MonoBehaviours.Grids;
 using Zenvodor.XQuestARPG1.Panels;
 using Zenvodor.XQuestARPG1.Utilities;
 using System;

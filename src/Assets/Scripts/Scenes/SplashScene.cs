@@ -1,10 +1,6 @@
-using Zenvodor.XQuestARPG1.Bundles;
 using Zenvodor.XQuestARPG1.Common;
-using Zenvodor.XQuestARPG1.Common.Settings;
 using Zenvodor.XQuestARPG1.Engine;
-using Zenvodor.XQuestARPG1.Engine.Sql.Dto;
 using Zenvodor.XQuestARPG1.Items.Base;
-using Zenvodor.XQuestARPG1.Items.MonoBehaviours.Controls;
 using Zenvodor.XQuestARPG1.Utilities;
 using System;
 using System.Collections;

@@ -1,5 +1,5 @@
 namespace Zenvodor.XQuestARPG1.Engine.Stats {
-    public class EnemyStatsHelper {
+    public partial class EnemyStatsHelper {
         public static string GetEnemyName(Zenvodor.XQuestARPG1.Common.XQConsts.EnemiesTypes enemyType, Zenvodor.XQuestARPG1.Common.XQConsts.EnemiesVariants enemyVariant) {
             string materialName = string.Empty;
             bool needVariant = false;

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Zenvodor.XQuestARPG1.Domain.Cards;
 using Zenvodor.XQuestARPG1.Domain.Chars;
-using Zenvodor.XQuestARPG1.Domain.Items;
-using Zenvodor.XQuestARPG1.Domain.Levels;
 using Zenvodor.XQuestARPG1.Engine;
 using Zenvodor.XQuestARPG1.Common;
 using Zenvodor.XQuestARPG1.Utilities;

@@ -6,8 +6,6 @@ using DigitalOpus.MB.Core;
 using DMM;
 using Zenvodor.XQuestARPG1.Common;
 using Zenvodor.XQuestARPG1.Controllers.Actions;
-using Zenvodor.XQuestARPG1.Controllers.CameraCode;
-using Zenvodor.XQuestARPG1.Controllers.Gui;
 using Zenvodor.XQuestARPG1.Controllers.Spells;
 using Zenvodor.XQuestARPG1.Controllers.Weapon;
 using Zenvodor.XQuestARPG1.Domain.Cards;

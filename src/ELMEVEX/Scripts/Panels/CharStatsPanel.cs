@@ -1,10 +1,10 @@
+using Zenvodor.XQuestARPG1.Utilities;
 namespace Zenvodor.XQuestARPG1.Panels {
 
 	using Common;
 	using Controls;
 	using Domain.Chars;
 	using Domain.Character;
-	using Domain.Skills;
 	using Engine;
 	using Engine.Language;
 	using Items.Base;

@@ -1,7 +1,6 @@
 namespace Zenvodor.XQuestARPG1.Controls {
 	using Engine;
 	using Engine.Language;
-	using Engine.Audio;
 	using Utilities;
 
 	using UnityEngine;

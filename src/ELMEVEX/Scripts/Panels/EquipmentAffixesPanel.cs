@@ -1,6 +1,5 @@
 namespace Zenvodor.XQuestARPG1.Panels {
 
-	using Domain.Affixes;
 	using Domain.Cards;
 	using Engine;
 	using Items.Base;

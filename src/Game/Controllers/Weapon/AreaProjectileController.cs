@@ -1,7 +1,6 @@
 using Zenvodor.XQuestARPG1.Common;
 using Zenvodor.XQuestARPG1.Game.Controllers.Player;
 using Zenvodor.XQuestARPG1.Game.Scenes;
-using RPGLite;
 using UnityEngine;
 
 namespace Zenvodor.XQuestARPG1.Controllers.Weapon

@@ -4,7 +4,6 @@ using Zenvodor.XQuestARPG1.Common;
 using Zenvodor.XQuestARPG1.Domain.Cards;
 using Zenvodor.XQuestARPG1.Game.Controllers.Player;
 using Zenvodor.XQuestARPG1.Game.Scenes;
-using RPGLite;
 using System;
 using UnityEngine;
 using UnityEngine.Purchasing;

@@ -5,9 +5,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.Monetization;
 
-using Zenvodor.XQuestARPG1.Controllers.Core;
 using Zenvodor.XQuestARPG1.Controllers.Enemies;
-using Zenvodor.XQuestARPG1.Controllers.Hero;
 using Zenvodor.XQuestARPG1.Domain;
 using Zenvodor.XQuestARPG1.Domain.Cards;
 using Zenvodor.XQuestARPG1.Domain.Chars;
@@ -573,7 +571,7 @@ namespace Zenvodor.XQuestARPG1.Common
             Slot.LocationId = baseLocationId;
             SaveCurrentSlot(isManualTeleportation ? 
                             XQConsts.SlotSaveTypes.TeleportToCustomPosition :
-                            XQConsts.SlotSaveTypes.TeleportWithoutCustomPosition);
+                            XQConsts.SlotSaveTypes.DeadReturnedToBase);
         }
 
         public static void SaveGameCheckpoint(string locationId, int checkpointId)
@@ -990,7 +988,7 @@ namespace Zenvodor.XQuestARPG1.Common
         public static void BuyItem(GameCardItem item)
         {
             Slot.Items.Add(item);
-            Slot.PlayerGold -= item.SellCost;
+            Slot.PlayerGold -= item.GoldCost;
         }
 
         public static void SellEquipment(GameCardEquipment item)

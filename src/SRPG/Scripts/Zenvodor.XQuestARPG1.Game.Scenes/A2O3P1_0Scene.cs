@@ -1,19 +1,11 @@
 using UnityEngine;
 using Zenvodor.XQuestARPG1.Common;
 using Zenvodor.XQuestARPG1.Controllers;
-using Zenvodor.XQuestARPG1.Configurations;
-using Zenvodor.XQuestARPG1.Commands;
-using Zenvodor.XQuestARPG1.Items.Menus;
-using Zenvodor.XQuestARPG1.Map.Procedural;
-using Zenvodor.XQuestARPG1.Controllers.Npc;
-using Zenvodor.XQuestARPG1.BackendServices;
 using Zenvodor.XQuestARPG1.Controllers.Props;
 using Zenvodor.XQuestARPG1.Items.Base;
-using Zenvodor.XQuestARPG1.Map;
 using Zenvodor.XQuestARPG1.Game.Scenes;
-using Zenvodor.XQuestARPG1.Common.XQConsts;
+using static Zenvodor.XQuestARPG1.Common.XQConsts;
 using Zenvodor.XQuestARPG1.Engine.UI;
-using XQPools;
 
 namespace Zenvodor.XQuestARPG1.Game.Scenes
 {

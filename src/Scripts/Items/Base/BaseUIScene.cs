@@ -283,6 +283,11 @@ namespace Zenvodor.XQuestARPG1.Items.Base
             }
         }
 
+        public void NavigateTo(string sceneName)
+        {
+            NavigateTo(sceneName, false);
+        }
+
         public void NavigateTo(string sceneName, bool keepCurrentScene)
         {
             try

@@ -13,7 +13,7 @@ namespace Zenvodor.XQuestARPG1.Engine
     /// <summary>
     /// Helpers for quests data
     /// </summary>
-    public partial class QuestsHelper
+    public static partial class QuestsHelper
     {
         /// <summary>
         /// Load char name
@@ -229,7 +229,7 @@ namespace Zenvodor.XQuestARPG1.Engine
         /// <param name="value"></param>
         /// <param name="parameters"></param>
         /// <returns></returns>
-        public static String FormatString(String value, params Object[] parameters)
+        public static String FormatString(String value, params object[] parameters)
         {
             try
             {
@@ -279,7 +279,7 @@ namespace Zenvodor.XQuestARPG1.Engine
         /// </summary>
         /// <param name="actNumber"></param>
         /// <returns></returns>
-        public static GameActInfo GetActInfo(int actNumber)
+        public static GameActInfo GetActInfo(this int actNumber)
         {
             var actInfo = new GameActInfo();
             actInfo.Number = actNumber;
@@ -414,6 +414,23 @@ namespace Zenvodor.XQuestARPG1.Engine
 
             return actInfo;
 
+        }
+
+        /// <summary>
+        /// Returns quest info (with its tasks) for quest id, from the game's quests data (Resources/Data/quests)
+        /// </summary>
+        /// <param name="questId"></param>
+        /// <returns></returns>
+        public static QuestInfo GetQuestInfo(this string questId)
+        {
+            var data = Resources.Load<TextAsset>("Data/quests");
+            var quests = Newtonsoft.Json.JsonConvert.DeserializeObject<List<QuestInfo>>(data.text);
+            var quest = quests.Where(x => x.Id == questId).FirstOrDefault();
+            if (quest == null)
+            {
+                Debug.LogError("ATTENTION QUEST NOT FOUND:" + questId);
+            }
+            return quest;
         }
 
         /// <summary>

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Zenvodor.XQuestARPG1.Common;
 using Zenvodor.XQuestARPG1.Controllers;
-using Zenvodor.XQuestARPG1.Common.XQConsts;
+using static Zenvodor.XQuestARPG1.Common.XQConsts;
 using Zenvodor.XQuestARPG1.Game.Scenes;
 
 namespace Assets.Scripts.Scenes.Act3

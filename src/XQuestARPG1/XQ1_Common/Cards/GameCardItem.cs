@@ -3,7 +3,6 @@ using Newtonsoft.Json.Converters;
 using Zenvodor.XQuestARPG1.Common;
 using Zenvodor.XQuestARPG1.Domain.Chars;
 using Zenvodor.XQuestARPG1.Engine.Language;
-using Zenvodor.XQuestARPG1.Engine.Settings;
 using System;
 using System.Xml.Serialization;
 

@@ -1,22 +1,25 @@
 using Zenvodor.XQuestARPG1.Common;
 using Zenvodor.XQuestARPG1.Domain.Chars;
 using Zenvodor.XQuestARPG1.Engine.Language;
-using Zenvodor.XQuestARPG1.Engine.Settings;
 using System.Xml.Serialization;
 
 namespace Zenvodor.XQuestARPG1.Domain.Cards
 {
-    public class GameCardItemHelper
+    public static class GameCardItemHelper
     {
-
-        public GameCardItemHelper()
+        public static bool IsItemAddedToInventory(this XQConsts.ItemCardTypes itemType)
         {
-
+            return Engine.CardsHelper.IsItemAddedToInventory(itemType);
         }
 
-        public static bool IsQuestItem(XQConsts.ItemCardTypes itemType)
+        public static bool IsPotion(this XQConsts.ItemCardTypes itemType)
         {
-            if (itemType == XQConsts.ItemCardTypes.QuestKey01)
+            return Engine.CardsHelper.IsPotion(itemType);
+        }
+
+        public static bool IsQuestItem(this XQConsts.ItemCardTypes itemType)
+        {
+            if (itemType == XQConsts.ItemCardTypes.QuestWoodLog)
             {
                 return true;
             }

@@ -6,6 +6,6 @@ namespace Zenvodor.XQuestARPG1.Game.Controllers.Player
 {
     public class NpcAllyController : NpcSimpleController
     {
-        public Common.XQConsts.AllyTypes AllyType;
+        public Zenvodor.XQuestARPG1.Common.XQConsts.AllyTypes AllyType;
     }
 }

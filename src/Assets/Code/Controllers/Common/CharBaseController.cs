@@ -567,7 +567,7 @@ public abstract class CharBaseController : CoroutineBehavior
 				}
 				this.Char.UpdateProjectileType(rangerAbility);
 			}
-			if (projectileStats.IsArea && spell.MainEffect.Target == XQConsts.SpellTypes.Enemy)
+			if (projectileStats.IsArea && spell.MainEffect.Target == GameCardSpell.SpellTargets.Enemy)
 			{
 				AreaProjectileController[] components = base.gameObject.GetComponentsInChildren<AreaProjectileController>();
 				if (components != null && components.Length > 0)

@@ -390,7 +390,7 @@ namespace Zenvodor.XQuestARPG1.Game.Scenes
 			EnemyController[] enemies = container.GetComponentsInChildren<EnemyController>();
 			foreach (EnemyController e in enemies)
 			{
-				if (e.gameObject.activeInHierarchy && !e.IsAllyAny && e.Enemy.Status == EnemyStatuses.Normal)
+				if (e.gameObject.activeInHierarchy && !e.IsAllyAny && e.Enemy.Status == CharStatuses.Normal)
 				{
 					enemiesAlive = true;
 					break;
@@ -734,11 +734,11 @@ namespace Zenvodor.XQuestARPG1.Game.Scenes
 				{
 					camera.distance = CameraZoomDistance;
 				}
-				else if (XQContext.Settings.CameraDistance == CameraDistances.High)
+				else if (XQContext.Settings.CameraDistance == CameraDistanceSettings.Near)
 				{
 					camera.distance = 8.5f;
 				}
-				else if (XQContext.Settings.CameraDistance == CameraDistances.Medium)
+				else if (XQContext.Settings.CameraDistance == CameraDistanceSettings.Far)
 				{
 					camera.distance = 11.5f;
 				}
@@ -751,11 +751,11 @@ namespace Zenvodor.XQuestARPG1.Game.Scenes
 				Camera childCam = camera.GetComponentInChildren<Camera>(true);
 				if (childCam != null)
 				{
-					if (XQContext.Settings.QualityLevel == QualityLevels.Low)
+					if (XQContext.Settings.QualityLevel == XQConsts.QualitySettings.Low)
 					{
 						childCam.farClipPlane = 70f;
 					}
-					else if (XQContext.Settings.QualityLevel == QualityLevels.Medium)
+					else if (XQContext.Settings.QualityLevel == XQConsts.QualitySettings.Medium)
 					{
 						childCam.farClipPlane = 90f;
 					}

@@ -1,13 +1,7 @@
 using CinemaDirector;
 using Zenvodor.XQuestARPG1.Common;
-using Zenvodor.XQuestARPG1.Common.Items.Enums;
-using Zenvodor.XQuestARPG1.Common.XQuests;
-using Zenvodor.XQuestARPG1.Common.XQuests.Interfaces;
-using Zenvodor.XQuestARPG1.Engine.Applications;
-using Zenvodor.XQuestARPG1.Engine.Items;
 using Zenvodor.XQuestARPG1.Engine.UI;
 using Zenvodor.XQuestARPG1.Items.Base;
-using Zenvodor.XQuestARPG1.Items.Enums;
 using Zenvodor.XQuestARPG1.Items.Game;
 using System.Collections;
 using UnityEngine;

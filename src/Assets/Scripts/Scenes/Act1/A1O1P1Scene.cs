@@ -1,7 +1,5 @@
 using CinemaDirector;
 using Zenvodor.XQuestARPG1.Common;
-using Zenvodor.XQuestARPG1.Common.XQuests.Interfaces;
-using Zenvodor.XQuestARPG1.Engine.Applications;
 using Zenvodor.XQuestARPG1.Engine.UI;
 using Zenvodor.XQuestARPG1.Items.Base;
 using Zenvodor.XQuestARPG1.Items.Game;

@@ -1,8 +1,4 @@
 using Zenvodor.XQuestARPG1.Common;
-using Zenvodor.XQuestARPG1.Common.Items.Enums;
-using Zenvodor.XQuestARPG1.Common.XQuests.Interfaces;
-using Zenvodor.XQuestARPG1.Common.XQuests.QuestItems;
-using Zenvodor.XQuestARPG1.Engine.Applications.Handlers;
 using Zenvodor.XQuestARPG1.Engine.UI;
 using Zenvodor.XQuestARPG1.Items.Game;
 using UnityEngine;

@@ -1,11 +1,6 @@
 using Zenvodor.XQuestARPG1.Common;
-using Zenvodor.XQuestARPG1.Common.Items.Enums;
-using Zenvodor.XQuestARPG1.Common.XQuests.Interfaces;
-using Zenvodor.XQuestARPG1.Engine.Applications;
-using Zenvodor.XQuestARPG1.Engine.Managers;
 using Zenvodor.XQuestARPG1.Engine.UI;
 using Zenvodor.XQuestARPG1.Items.Base;
-using Zenvodor.XQuestARPG1.Items.Enums;
 using Zenvodor.XQuestARPG1.Items.Game;
 using UnityEngine;
 

@@ -10,14 +10,11 @@ using Zenvodor.XQuestARPG1.Controls;
 using Zenvodor.XQuestARPG1.Domain.Cards;
 using Zenvodor.XQuestARPG1.Domain.Character;
 using Zenvodor.XQuestARPG1.Domain.Chars;
-using Zenvodor.XQuestARPG1.Domain.Data;
 using Zenvodor.XQuestARPG1.Items.Base;
 using Zenvodor.XQuestARPG1.Panels;
 using Zenvodor.XQuestARPG1.Engine.Language;
-using Zenvodor.XQuestARPG1.Utilities.Ex;
 using Zenvodor.XQuestARPG1.Game.Scenes;
 using Zenvodor.XQuestARPG1.Utilities;
-using Zenvodor.XQuestARPG1.Utilities.Purchaser;
 
 namespace Zenvodor.XQuestARPG1.Scenes
 {

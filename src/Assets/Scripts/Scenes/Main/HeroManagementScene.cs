@@ -8,17 +8,12 @@ using Zenvodor.XQuestARPG1.Common;
 using Zenvodor.XQuestARPG1.Controls;
 using Zenvodor.XQuestARPG1.Domain.Chars;
 using Zenvodor.XQuestARPG1.Domain.Character;
-using Zenvodor.XQuestARPG1.Domain.Items;
-using Zenvodor.XQuestARPG1.Domain.Game;
-using Zenvodor.XQuestARPG1.Engine.Helpers;
 using Zenvodor.XQuestARPG1.Engine.Language;
 using Zenvodor.XQuestARPG1.Game.Scenes;
 using Zenvodor.XQuestARPG1.Items.Base;
 using Zenvodor.XQuestARPG1.Panels;
 using Zenvodor.XQuestARPG1.Domain.Cards;
 using Zenvodor.XQuestARPG1.Utilities;
-using Zenvodor.XQuestARPG1.Content.Languages;
-using Zenvodor.XQuestARPG1.Utilities.Ex;
 
 namespace Zenvodor.XQuestARPG1.Scenes
 {
@@ -78,7 +73,7 @@ namespace Zenvodor.XQuestARPG1.Scenes
 
         private void CheckRespec()
         {
-            if (XQContext.HeroManagementRespec != XQContext.HeroRespecType.None)
+            if (XQContext.HeroManagementRespec != XQConsts.GameRespecResults.None)
             {
                 XQContext.RespecHero(XQContext.HeroManagementRespec);
             }

@@ -1,24 +1,14 @@
 namespace Zenvodor.XQuestARPG1.Game.Scenes {
     using UnityEngine;
     using UnityStandardAssets.ImageEffects;
-    using Zenvodor.XQuestARPG1.Characters;
     using Zenvodor.XQuestARPG1.Controllers;
-    using Zenvodor.XQuestARPG1.Controllers.Base;
     using Zenvodor.XQuestARPG1.Controllers.Props;
     using Zenvodor.XQuestARPG1.Common;
     using Zenvodor.XQuestARPG1.Engine;
-    using Zenvodor.XQuestARPG1.Engine.Assets;
-    using Zenvodor.XQuestARPG1.Engine.Audio;
-    using Zenvodor.XQuestARPG1.Engine.File;
     using Zenvodor.XQuestARPG1.Engine.Language;
-    using Zenvodor.XQuestARPG1.Engine.Platform;
-    using Zenvodor.XQuestARPG1.Engine.Storage;
-    using Zenvodor.XQuestARPG1.Engine.TaskFlow;
     using Zenvodor.XQuestARPG1.Engine.UI;
-    using Zenvodor.XQuestARPG1.Input;
     using Zenvodor.XQuestARPG1.Items.Base;
     using Zenvodor.XQuestARPG1.Items.Game;
-    using Zenvodor.XQuestARPG1.Items.UI;
 
     public class A3O1Scene : GameScene {
 

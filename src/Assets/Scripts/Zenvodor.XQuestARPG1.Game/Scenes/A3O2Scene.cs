@@ -4,13 +4,7 @@ namespace Zenvodor.XQuestARPG1.Game.Scenes {
     using Zenvodor.XQuestARPG1.Controllers.Props;
     using Zenvodor.XQuestARPG1.Common;
     using Zenvodor.XQuestARPG1.Engine;
-    using Zenvodor.XQuestARPG1.Engine.Assets;
-    using Zenvodor.XQuestARPG1.Engine.Audio;
-    using Zenvodor.XQuestARPG1.Engine.File;
     using Zenvodor.XQuestARPG1.Engine.Language;
-    using Zenvodor.XQuestARPG1.Engine.Platform;
-    using Zenvodor.XQuestARPG1.Engine.Storage;
-    using Zenvodor.XQuestARPG1.Engine.TaskFlow;
     using Zenvodor.XQuestARPG1.Engine.UI;
 
     public class A3O2Scene : GameScene {

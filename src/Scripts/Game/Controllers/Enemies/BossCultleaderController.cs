@@ -1,6 +1,5 @@
 using Zenvodor.XQuestARPG1.Common;
 using Zenvodor.XQuestARPG1.Engine;
-using Zenvodor.XQuestARPG1.Game.Actions;
 using UnityEngine;
 
 namespace Zenvodor.XQuestARPG1.Controllers.Enemies

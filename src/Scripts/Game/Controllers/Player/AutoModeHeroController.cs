@@ -221,7 +221,7 @@ namespace Zenvodor.XQuestARPG1.Game.Controllers.Player
 
         protected CharBaseController GetTargetForSpellInRange(bool isEnemy, float distance)
         {
-            var chars = AIUtils.GetCharactersInRange(transform, new Vector3(0f, 1.5f, 0), distance, (isEnemy ? Common.XQContext.Layers.HeroSpellEnemyTargetMask : Common.XQContext.Layers.HeroSpellAllyTargetMask), false);
+            var chars = AIUtils.GetCharactersInRange(transform, new Vector3(0f, 1.5f, 0), distance, (isEnemy ? Zenvodor.XQuestARPG1.Common.XQContext.Layers.HeroSpellEnemyTargetMask : Zenvodor.XQuestARPG1.Common.XQContext.Layers.HeroSpellAllyTargetMask), false);
             if (chars != null && chars.Count > 0)
             {
                 var target = chars[0];

@@ -3,8 +3,6 @@ using System;
 using System.Collections.Generic;
 
 using Zenvodor.XQuestARPG1.Common;
-using Zenvodor.XQuestARPG1.Game.Actions;
-using Zenvodor.XQuestARPG1.Models;
 using Zenvodor.XQuestARPG1.Utilities;
 
 namespace Zenvodor.XQuestARPG1.Game.Controllers.Player

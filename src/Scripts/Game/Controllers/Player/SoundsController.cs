@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using Zenvodor.XQuestARPG1.Common;
 using Zenvodor.XQuestARPG1.Utilities;
-using Zenvodor.XQuestARPG1.Game.Actions;
-using Zenvodor.XQuestARPG1.Models;
 
 namespace Zenvodor.XQuestARPG1.Game.Controllers.Player
 {

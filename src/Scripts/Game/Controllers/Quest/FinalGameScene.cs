@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Zenvodor.XQuestARPG1.Common;
 using Zenvodor.XQuestARPG1.Controls;
-using Zenvodor.XQuestARPG1.Data;
 using Zenvodor.XQuestARPG1.Game.Controllers.Player;
 using Zenvodor.XQuestARPG1.Items;
 using Zenvodor.XQuestARPG1.Items.Base;

@@ -1,6 +1,5 @@
 using Assets.Scripts.Engine;
 using DMM;
-using MeshExtension;
 using Zenvodor.XQuestARPG1.Common;
 using Zenvodor.XQuestARPG1.Controllers;
 using Zenvodor.XQuestARPG1.Controllers.Enemies;
@@ -12,9 +11,7 @@ using Zenvodor.XQuestARPG1.Domain.Quests;
 using Zenvodor.XQuestARPG1.Engine;
 using Zenvodor.XQuestARPG1.Game.Controllers.Player;
 using Zenvodor.XQuestARPG1.Items.Base;
-using Zenvodor.XQuestARPG1.Items.Gallery;
 using Zenvodor.XQuestARPG1.Items.Game;
-using Zenvodor.XQuestARPG1.Items.Platform;
 using Zenvodor.XQuestARPG1.Panels;
 using System;
 using System.Collections.Generic;

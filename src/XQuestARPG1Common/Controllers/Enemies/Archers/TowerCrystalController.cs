@@ -1,5 +1,4 @@
 using Zenvodor.XQuestARPG1.Domain.Chars;
-using Zenvodor.XQuestARPG1.Domain.Items;
 using UnityEngine;
 
 namespace Zenvodor.XQuestARPG1.Controllers.Enemies

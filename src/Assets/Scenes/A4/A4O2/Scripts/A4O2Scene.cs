@@ -1,6 +1,5 @@
 using CinemaDirector;
 using Zenvodor.XQuestARPG1.Common;
-using Zenvodor.XQuestARPG1.Controllers.Game;
 using Zenvodor.XQuestARPG1.Items.Base;
 using Zenvodor.XQuestARPG1.Items.Game;
 using UnityEngine;

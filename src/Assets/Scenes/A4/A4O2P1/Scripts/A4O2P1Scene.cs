@@ -1,7 +1,6 @@
 using CinemaDirector;
 using Zenvodor.XQuestARPG1.Common;
 using Zenvodor.XQuestARPG1.Controllers.Enemies;
-using Zenvodor.XQuestARPG1.Controllers.Game;
 using Zenvodor.XQuestARPG1.Engine.UI;
 using Zenvodor.XQuestARPG1.Items.Base;
 using Zenvodor.XQuestARPG1.Items.Game;
@@ -331,7 +330,7 @@ namespace Zenvodor.XQuestARPG1.Game.Scenes
         {
             RemoveAllEnemies(true, true, false);
             SetActive(gameTeleport.gameObject, true);
-            gameTeleport.SetLocationId(Zenvodor.XQuestARPG1.Common.XQConsts.GameScenes.A4BASE, false);
+            gameTeleport.SetLocationId(Zenvodor.XQuestARPG1.Common.XQConsts.QuestLocations.A4BASE, false);
             SetCurrentMusic("game_dark_2", false);
         }
         #endregion

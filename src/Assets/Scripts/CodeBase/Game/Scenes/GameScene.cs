@@ -1,22 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts.Common.Generic;
-using Assets.Scripts.Controllers.Enemies;
 using Assets.Scripts.Engine;
-using Assets.Scripts.Engine.Models;
-using Assets.Scripts.Engine.Spells;
-using Assets.Scripts.Engine.Stats;
-using Assets.Scripts.Game.Controllers.Player;
-using Assets.Scripts.Panels;
 using Zenvodor.XQuestARPG1.Controllers.Enemies;
 using Zenvodor.XQuestARPG1.Domain.Quests;
-using Zenvodor.XQuestARPG1.Domain.Spells;
-using Zenvodor.XQuestARPG1.Persistence;
 using Zenvodor.XQuestARPG1.Common;
-using Zenvodor.XQuestARPG1.Controllers.Player;
-using Zenvodor.XQuestARPG1.Domain.Cutscenes;
-using Zenvodor.XQuestARPG1.Engine.Resources;
 using Zenvodor.XQuestARPG1.Items.Game;
 using Zenvodor.XQuestARPG1.Engine;
 using Zenvodor.XQuestARPG1.Engine.Stats;
@@ -329,7 +317,7 @@ namespace Zenvodor.XQuestARPG1.Game.Scenes
 
         private void InitRewardVideo()
         {
-            if(videoRewardPanel != null || ! IsBaseLocation() || XQContext.ActiveQuest == null || XQContext.ActiveQuest.Info == null || XQContext.ActiveQuest.Info.QuestType != QuestType.Main)
+            if(videoRewardPanel != null || ! IsBaseLocation() || XQContext.ActiveQuest == null || XQContext.ActiveQuest.Info == null || XQContext.ActiveQuest.Info.QuestType != XQConsts.QuestTypes.Primary)
                 return;
 
             if (XQContext.ActiveQuest.QuestId == "Q1_01P" 
@@ -347,7 +335,7 @@ namespace Zenvodor.XQuestARPG1.Game.Scenes
         private void InitRewardFacebook()
         {
             if(facebookRewardPanel != null || XQContext.PurchasedItems.HasLikedFacebook || ! IsBaseLocation()
-                || XQContext.ActiveQuest == null || XQContext.ActiveQuest.Info == null || XQContext.ActiveQuest.Info.QuestType != QuestType.Main)
+                || XQContext.ActiveQuest == null || XQContext.ActiveQuest.Info == null || XQContext.ActiveQuest.Info.QuestType != XQConsts.QuestTypes.Primary)
                 return;
 
             if(XQContext.ActiveQuest.QuestId == "Q1_01P" && XQContext.ActiveTask != null && XQContext.ActiveTask.TaskId <= 1) return; //TUTORIAL

@@ -3,7 +3,7 @@ using System.Collections;
 using System;
 using System.Collections.Generic;
 using Assets.Scripts.Controllers.Characters.Fighting;
-using Zenvodor.XQuestARPG1.Common.XQConsts.Fighting;
+using static Zenvodor.XQuestARPG1.Common.XQConsts.Fighting;
 using Zenvodor.XQuestARPG1.Game.Controllers.Player;
 using Zenvodor.XQuestARPG1.Game.Scenes;
 using Zenvodor.XQuestARPG1.Items.Base;

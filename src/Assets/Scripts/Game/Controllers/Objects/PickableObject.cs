@@ -5,16 +5,11 @@ using Zenvodor.XQuestARPG1.Items;
 using Zenvodor.XQuestARPG1.Common;
 using Zenvodor.XQuestARPG1.Game.Scenes;
 using System;
-using Zenvodor.XQuestARPG1.Items.XItems.AffixValues;
 using System.Collections;
 using Zenvodor.XQuestARPG1.Utilities;
-using Zenvodor.XQuestARPG1.Settings;
-using Zenvodor.XQuestARPG1.Items.XItems;
 using Zenvodor.XQuestARPG1.Game.Controllers.Player;
 using Zenvodor.XQuestARPG1.Game;
 using Zenvodor.XQuestARPG1.Engine;
-using Zenvodor.XQuestARPG1.Data;
-using Zenvodor.XQuestARPG1.Items.XItems.Enumerators;
 
 namespace Zenvodor.XQuestARPG1.Controllers.Enemies
 {

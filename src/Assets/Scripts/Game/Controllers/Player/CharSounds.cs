@@ -1,3 +1,4 @@
+using Zenvodor.XQuestARPG1.Common;
 namespace Zenvodor.XQuestARPG1.Game.Controllers.Player {
     using Common;
     using Zenvodor.XQuestARPG1.Game.Scenes;

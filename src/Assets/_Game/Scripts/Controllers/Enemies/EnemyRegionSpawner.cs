@@ -6,7 +6,6 @@ using Zenvodor.XQuestARPG1.Game.Scenes;
 using Zenvodor.XQuestARPG1.Engine.Stats;
 using Zenvodor.XQuestARPG1.Common;
 using Zenvodor.XQuestARPG1.Utilities;
-using Zenvodor.XQuestARPG1.Common.DataModel;
 using Zenvodor.XQuestARPG1.Game.Controllers.Player;
 using Zenvodor.XQuestARPG1.Items.Game;
 using Zenvodor.XQuestARPG1.Items.Base;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Zenvodor.XQuestARPG1.Common;
-using Zenvodor.XQuestARPG1.Common.DataModel;
 
 namespace Zenvodor.XQuestARPG1.Controllers.Enemies
 {

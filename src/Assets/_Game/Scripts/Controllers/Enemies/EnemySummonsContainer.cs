@@ -2,17 +2,11 @@ using System.Collections.Generic;
 using UnityEngine;
 using Zenvodor.XQuestARPG1.Game.Controllers.Player;
 using Zenvodor.XQuestARPG1.Controllers.Enemies;
-using Zenvodor.XQuestARPG1.Game.Weapon;
-using Zenvodor.XQuestARPG1.Scrolls;
-using Zenvodor.XQuestARPG1.Engine.Ecology;
-using Zenvodor.XQuestARPG1.Game.Weather;
 using Zenvodor.XQuestARPG1.Game.Scenes;
 using Zenvodor.XQuestARPG1.Common;
-using Zenvodor.XQuestARPG1.Engine.Maths;
 using Zenvodor.XQuestARPG1.Engine.Stats;
 using Zenvodor.XQuestARPG1.Utilities;
 using Zenvodor.XQuestARPG1.Items.Base;
-using Zenvodor.XQuestARPG1.Common.DataModel;
 
 namespace Zenvodor.XQuestARPG1.Controllers.Enemies
 {

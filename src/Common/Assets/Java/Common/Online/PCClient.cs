@@ -1,9 +1,7 @@
 using System;
 using UnityEngine;
 using Zenvodor.XQuestARPG1.Common;
-using Zenvodor.XQuestARPG1.Game.Logic;
 using Zenvodor.XQuestARPG1.Online;
-using Zenvodor.XQuestARPG1.Engine.Online;
 using Zenvodor.XQuestARPG1.Online.Parser;
 using Zenvodor.XQuestARPG1.Online.Entity;
 

@@ -1,22 +1,10 @@
-using ZenvodorCore.Engine;
 using UnityEngine;
 using System.Collections;
 using Zenvodor.XQuestARPG1.Common;
-using Zenvodor.XQuestARPG1.Data.Conf;
 using Zenvodor.XQuestARPG1.Items.Game;
-using Zenvodor.XQuestARPG1.Items.Character;
-using Zenvodor.XQuestARPG1.Items.Inventory;
 using Zenvodor.XQuestARPG1.Engine.UI;
-using Zenvodor.XQuestARPG1.Engine.Game;
-using Zenvodor.XQuestARPG1.Items.Inventory.Container;
 using CinemaDirector;
-using Zenvodor.XQuestARPG1.Items.Character.Config;
-using Zenvodor.XQuestARPG1.Data.Conf.Definition;
-using Zenvodor.XQuestARPG1.Items.Character.Controller.Enemy.State;
 using UnityEngine.Events;
-using Zenvodor.XQuestARPG1.Items.Character.Controller.Hero.Action;
-using Zenvodor.XQuestARPG1.Data.Player;
-using Zenvodor.XQuestARPG1.Resource.Item.UserManual;
 using Zenvodor.XQuestARPG1.Items.Base;
 
 namespace Zenvodor.XQuestARPG1.Game.Scenes

@@ -1,19 +1,13 @@
 using CinemaDirector;
 using UnityEngine;
-using Zenvodor.XQuestARPG1.Controllers.Chars;
 using Zenvodor.XQuestARPG1.Common;
 using Zenvodor.XQuestARPG1.Engine;
 using Zenvodor.XQuestARPG1.Items.Base;
-using Zenvodor.XQuestARPG1.Loaders.Level;
 using Zenvodor.XQuestARPG1.Controllers.Props;
 using Zenvodor.XQuestARPG1.Items.Game;
-using Zenvodor.XQuestARPG1.Loaders.Scene;
 using Zenvodor.XQuestARPG1.Domain.Quests;
-using Zenvodor.XQuestARPG1.Items.Game.Chars;
-using Zenvodor.XQuestARPG1.Common.Exceptions;
 using Zenvodor.XQuestARPG1.Domain;
 using UI = Zenvodor.XQuestARPG1.Engine.UI;
-using Zenvodor.XQuestARPG1.Actions.Game;
 
 namespace Zenvodor.XQuestARPG1.Game.Scenes
 {

@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
 using Zenvodor.XQuestARPG1.Common;
-using Zenvodor.XQuestARPG1.Settings;
-using Zenvodor.XQuestARPG1.Singletons;
 using Zenvodor.XQuestARPG1.Utilities;
 
 namespace Zenvodor.XQuestARPG1.Items.Game.Effects

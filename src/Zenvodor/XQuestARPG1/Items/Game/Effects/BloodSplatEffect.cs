@@ -3,8 +3,6 @@ using System.Collections;
 using UnityEngine;
 using Zenvodor.XQuestARPG1.Common;
 using Zenvodor.XQuestARPG1.Items.Base;
-using Zenvodor.XQuestARPG1.Settings;
-using Zenvodor.XQuestARPG1.Singletons;
 using Zenvodor.XQuestARPG1.Utilities;
 
 namespace Zenvodor.XQuestARPG1.Items.Game.Effects

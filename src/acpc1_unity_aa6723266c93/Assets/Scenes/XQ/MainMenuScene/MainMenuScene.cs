@@ -4,7 +4,6 @@ using Zenvodor.XQuestARPG1.Domain.Status;
 using Zenvodor.XQuestARPG1.Items;
 using Zenvodor.XQuestARPG1.Items.Base;
 using Zenvodor.XQuestARPG1.Panels;
-using Zenvodor.XQuestARPG1.Panels.Items;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,3 +1,4 @@
+using Language = Zenvodor.XQuestARPG1.Engine.Language;
 namespace Zenvodor.XQuestARPG1.Domain.Cards
 {
     using Zenvodor.XQuestARPG1.Common;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Zenvodor.XQuestARPG1.Engine;
-using Zenvodor.XQuestARPG1.Items.Animation;
 
 namespace Zenvodor.XQuestARPG1.Controllers.Enemies
 {

@@ -2,11 +2,8 @@ using UnityEngine;
 using Zenvodor.XQuestARPG1.Game.Scenes;
 using Zenvodor.XQuestARPG1.Common;
 using Zenvodor.XQuestARPG1.Utilities;
-using Zenvodor.XQuestARPG1.Engine.Maths;
-using Zenvodor.XQuestARPG1.Common.DataModel;
 using Zenvodor.XQuestARPG1.Domain.Cards;
 using Zenvodor.XQuestARPG1.Engine;
-using Zenvodor.XQuestARPG1.Items.Animation;
 
 namespace Zenvodor.XQuestARPG1.Controllers.Enemies
 {

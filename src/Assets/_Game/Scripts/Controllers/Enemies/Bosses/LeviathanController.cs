@@ -1,8 +1,6 @@
 using UnityEngine;
-using Zenvodor.XQuestARPG1.Game.Characters;
 using Zenvodor.XQuestARPG1.Common;
 using Zenvodor.XQuestARPG1.Utilities;
-using Zenvodor.XQuestARPG1.Common.DataModel;
 using Zenvodor.XQuestARPG1.Engine;
 
 namespace Zenvodor.XQuestARPG1.Controllers.Enemies

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Zenvodor.XQuestARPG1.Utilities;
-using Zenvodor.XQuestARPG1.Common.DataModel;
 using Zenvodor.XQuestARPG1.Engine;
 
 namespace Zenvodor.XQuestARPG1.Controllers.Enemies

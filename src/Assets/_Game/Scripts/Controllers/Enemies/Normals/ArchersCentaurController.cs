@@ -1,5 +1,4 @@
 using UnityEngine;
-using Zenvodor.XQuestARPG1.Common.DataModel;
 using Zenvodor.XQuestARPG1.Engine;
 
 namespace Zenvodor.XQuestARPG1.Controllers.Enemies

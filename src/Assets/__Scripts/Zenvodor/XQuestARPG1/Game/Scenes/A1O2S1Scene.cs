@@ -16,7 +16,7 @@ namespace Zenvodor.XQuestARPG1.Game.Scenes
         protected override float HeroLightRange { get { return 7; } }
         protected override float HeroLightY { get { return 5; } }
 
-        protected override void QuestTask_TaskCompleted(Controllers.Props.QuestTaskController taskController, XQuestARPG1.Common.XQConsts.QuestTaskCompletionTypes completeType, bool isQuestActivator)
+        protected override void QuestTask_TaskCompleted(Zenvodor.XQuestARPG1.Controllers.Props.QuestTaskController taskController, XQuestARPG1.Common.XQConsts.QuestTaskCompletionTypes completeType, bool isQuestActivator)
         {
             if (taskController.TaskId == 1)
             {

@@ -1,13 +1,10 @@
 using CinemaDirector;
 using Zenvodor.XQuestARPG1.Common;
-using Zenvodor.XQuestARPG1.Game.Controllers.NPCs;
-using Zenvodor.XQuestARPG1.Game.Items.Props;
 using Zenvodor.XQuestARPG1.Items.Base;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.UI;
-using XQFramework;
 
 namespace Zenvodor.XQuestARPG1.Game.Scenes
 {
@@ -193,7 +190,7 @@ namespace Zenvodor.XQuestARPG1.Game.Scenes
    {
     foreach (var controller in questControllers)
     {
-     if (controller.QuestInfo != null && controller.QuestInfo.QuestType != XQConsts.QuestTypes.Main)
+     if (controller.QuestInfo != null && controller.QuestInfo.QuestType != XQConsts.QuestTypes.Primary)
      {
       if (controller.IsCompleted == false)
       {

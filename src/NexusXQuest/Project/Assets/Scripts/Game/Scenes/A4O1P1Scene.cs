@@ -5,7 +5,6 @@ using Zenvodor.XQuestARPG1.Items.Base;
 using Zenvodor.XQuestARPG1.Items.Game;
 using UnityEngine;
 using UnityEngine.AI;
-using XQFramework;
 
 namespace Zenvodor.XQuestARPG1.Game.Scenes
 {

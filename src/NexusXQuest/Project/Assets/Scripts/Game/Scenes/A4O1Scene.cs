@@ -1,7 +1,6 @@
 using CinemaDirector;
 using Zenvodor.XQuestARPG1.Common;
 using UnityEngine;
-using XQFramework;
 
 namespace Zenvodor.XQuestARPG1.Game.Scenes
 {

@@ -1,6 +1,5 @@
 using CinemaDirector;
 using Zenvodor.XQuestARPG1.Common;
-using Zenvodor.XQuestARPG1.Controllers.Game;
 using Zenvodor.XQuestARPG1.Engine.UI;
 using Zenvodor.XQuestARPG1.Items.Base;
 using Zenvodor.XQuestARPG1.Items.Game;
@@ -91,7 +90,7 @@ namespace Zenvodor.XQuestARPG1.Game.Scenes
         }
         private void ReturnToBase()
         {
-            XQContext.Slot.LocationId = Zenvodor.XQuestARPG1.Common.XQConsts.GameScenes.A4BASE;
+            XQContext.Slot.LocationId = Zenvodor.XQuestARPG1.Common.XQConsts.QuestLocations.A4BASE;
             ReloadGameScene();
         }
         #endregion

@@ -1,15 +1,7 @@
 using Everlost;
-using Zenvodor.XQuestARPG1.Domain.Game;
-using Zenvodor.XQuestARPG1.Domain.Interfaces;
-using Zenvodor.XQuestARPG1.Domain.Level;
 using Zenvodor.XQuestARPG1.Engine;
-using Zenvodor.XQuestARPG1.Engine.Controls;
-using Zenvodor.XQuestARPG1.Engine.Factories;
 using Zenvodor.XQuestARPG1.Game.Controllers.Player;
 using Zenvodor.XQuestARPG1.Items.Base;
-using Zenvodor.XQuestARPG1.Items.Game.GameCamera;
-using Zenvodor.XQuestARPG1.Items.Game.GameCamera.CamHelpers;
-using Zenvodor.XQuestARPG1.Items.Game.GameCamera.HouseExteriorFadeRemover;
 using Zenvodor.XQuestARPG1.Utilities;
 using System.Collections;
 using UnityEngine;

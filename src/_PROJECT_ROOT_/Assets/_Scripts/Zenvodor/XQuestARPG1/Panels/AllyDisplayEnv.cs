@@ -1,10 +1,8 @@
 using Zenvodor.XQuestARPG1.Common;
-using Zenvodor.XQuestARPG1.Controls.OPS;
 using Zenvodor.XQuestARPG1.Domain.Chars;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenvodor.XQuestARPG1.Engine;
-using XQANGame.MyGame.GameLibs;
 using Zenvodor.XQuestARPG1.Game.Controllers.Player;
 
 namespace Zenvodor.XQuestARPG1.Panels

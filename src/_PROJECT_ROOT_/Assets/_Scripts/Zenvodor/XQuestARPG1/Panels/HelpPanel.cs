@@ -1,6 +1,5 @@
 using Zenvodor.XQuestARPG1.Common;
 using Zenvodor.XQuestARPG1.Controls;
-using Zenvodor.XQuestARPG1.Controls.OPS;
 using Zenvodor.XQuestARPG1.Domain.Chars;
 using Zenvodor.XQuestARPG1.Game.Controllers;
 using Zenvodor.XQuestARPG1.Items.Base;

@@ -3,7 +3,6 @@ using Zenvodor.XQuestARPG1.Controls;
 using Zenvodor.XQuestARPG1.Domain.Chars;
 using Zenvodor.XQuestARPG1.Engine;
 using Zenvodor.XQuestARPG1.Game.Controllers.Player;
-using Zenvodor.XQuestARPG1.GUICtrls;
 using Zenvodor.XQuestARPG1.Utilities;
 using System;
 using UnityEngine;

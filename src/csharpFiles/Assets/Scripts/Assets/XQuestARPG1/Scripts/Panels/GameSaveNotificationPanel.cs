@@ -1,3 +1,4 @@
+using Language = Zenvodor.XQuestARPG1.Engine.Language;
 using Zenvodor.XQuestARPG1.Controls;
 using Zenvodor.XQuestARPG1.Engine.Language;
 using Zenvodor.XQuestARPG1.Items.Base;

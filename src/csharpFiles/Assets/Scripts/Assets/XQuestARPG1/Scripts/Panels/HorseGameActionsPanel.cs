@@ -1,5 +1,4 @@
 using ControlFreak2;
-using Zenvodor.XQuestARPG1.Game.Control;
 using Zenvodor.XQuestARPG1.Items.Base;
 using Zenvodor.XQuestARPG1.Utilities;
 using System;

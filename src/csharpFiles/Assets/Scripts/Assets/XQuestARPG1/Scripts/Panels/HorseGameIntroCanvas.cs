@@ -1,3 +1,4 @@
+using Language = Zenvodor.XQuestARPG1.Engine.Language;
 using System;
 using System.Collections;
 using Zenvodor.XQuestARPG1.Engine.Language;

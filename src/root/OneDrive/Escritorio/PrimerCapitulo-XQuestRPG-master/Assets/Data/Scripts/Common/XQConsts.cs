@@ -1315,6 +1315,31 @@ namespace Zenvodor.XQuestARPG1.Common
             }
         }
 
+        public class QuestTaskCodes
+        {
+            public const string FreeSoldiers = Quests.Q4_02P_Tasks.FreeSoldiers;
+            public const string MeetRovas1 = Quests.Q4_02P_Tasks.MeetRovas1;
+            public const string ClearArea1 = Quests.Q4_02P_Tasks.ClearArea1;
+            public const string KillMiniBoss2 = Quests.Q4_02P_Tasks.KillMiniBoss2;
+            public const string KillBoss2 = Quests.Q4_02P_Tasks.KillBoss2;
+            public const string InvestigateArea2 = Quests.Q4_02P_Tasks.InvestigateArea2;
+            public const string ReturnFort2 = Quests.Q4_02P_Tasks.ReturnFort2;
+            public const string FaceDeath3 = Quests.Q4_03P_Tasks.FaceDeath3;
+        }
+
+        public class GameCodes
+        {
+            public const string MonsterSpawnPoint = "MonsterSpawnPoint";
+        }
+
+        // Ids of the cutscene-completed triggers; Boss is 2 like the boss triggers of the other scenes (3 is their final trigger)
+        public enum GameCutSceneTriggerCodes
+        {
+            MiniBoss = 1,
+            Boss = 2,
+            Monsters = 4
+        }
+
         public class QuestLocations
         {
             public const string A0BASE = "A0BASE";
@@ -1640,7 +1665,7 @@ namespace Zenvodor.XQuestARPG1.Common
             public long ActRewardXP;
         }
 
-        public class Camera
+        public class CameraZoomDistances
         {
             public const float ZoomDistanceDefault = 9.3f;
             public const float ZoomDistanceFar = 11.5f;
@@ -1833,7 +1858,8 @@ namespace Zenvodor.XQuestARPG1.Common
             Side,
             Fight,
             HorseRiding,
-            Mercenary
+            Mercenary,
+            Hidden
         }
 
         public enum QuestMercenaryTypes
@@ -1984,6 +2010,7 @@ namespace Zenvodor.XQuestARPG1.Common
 
         public enum CharStatuses
         {
+            Undefined = -1,
             Normal = 0,
             Dead = 1
         }
@@ -2396,6 +2423,7 @@ namespace Zenvodor.XQuestARPG1.Common
 
         public enum EquipCategories
         {
+            None = -1,
             Weapon = 0,
             Body = 1,
             Shield = 2,
@@ -2516,7 +2544,8 @@ namespace Zenvodor.XQuestARPG1.Common
 
         public enum ManagementModes
         {
-            Game = 0
+            Game = 0,
+            MissionInfo = 1
         }
 
         public enum ProjectileSpecials
