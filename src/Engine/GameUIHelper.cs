@@ -133,7 +133,7 @@ namespace Zenvodor.XQuestARPG1.Engine
                     {
                         foreach (var dialogue in task.Lines)
                         {
-                            sb.AppendLine("<b><color=#ff8b07FF>" + dialogue.GetCharName() + "</color></b>");
+                            sb.AppendLine("<b><color=#ff8b07FF>" + QuestsHelper.GetCharName(dialogue) + "</color></b>");
                             sb.AppendLine(dialogue.LineText);
                         }
                         sb.AppendLine(" ");

@@ -126,7 +126,7 @@ namespace Zenvodor.XQuestARPG1.Engine
 
                         // Position
                         Vector3 newPosition = Vector3.zero;
-                        if (effect.Position == GameCardSpell.ParticlePositions.Bottom)
+                        if (effect.Position == GameCardSpell.ParticlePositions.Feet)
                         {
                             // Because the naim issue
                             var pointAdjust = 0.05f;

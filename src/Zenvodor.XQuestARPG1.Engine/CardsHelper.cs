@@ -150,7 +150,7 @@ namespace Zenvodor.XQuestARPG1.Engine
             if (equipCategory != XQConsts.EquipCategories.Weapon) text = XRes.GetString("equipCategory" + equipCategory.ToString());
 
             string text2 = string.Empty;
-            if (equipSubCategory != XQConsts.EquipSubCategories.Unknown) text2 = XRes.GetString("equipSubCategory" + equipSubCategory.ToString());
+            if (equipSubCategory != XQConsts.EquipSubCategories.None) text2 = XRes.GetString("equipSubCategory" + equipSubCategory.ToString());
 
             if (!string.IsNullOrEmpty(text2)) text = text + (string.IsNullOrEmpty(text) ? string.Empty : " - ") + text2;
 

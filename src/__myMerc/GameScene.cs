@@ -469,7 +469,7 @@ namespace Zenvodor.XQuestARPG1.Game.Scenes
                     AnalyticsHelper.LogVideoRewardCompeled("rewardedvideoingame", "GAME", XQContext.ActiveQuest.QuestId, gold, arcanes);
                     if (XQContext.Slot != null && XQContext.Slot.Stats != null) XQContext.Slot.Stats.WatchedInGameCompletedAds++;
 
-                    ShowAlertDialog(string.Empty, XRes.GetString("rewardAssigned"), 600, 400, showCloseButton: false);
+                    ShowAlertDialog(string.Empty, XRes.GetString("rewardAssigned"), 600, 400, false);
                 }
             }
             catch (Exception ex)
@@ -681,7 +681,7 @@ namespace Zenvodor.XQuestARPG1.Game.Scenes
             {
                 autoEquipCheckTime = 0;
 
-                XQContext.AutoIncreaseHeroesStats(raiseLeveAllowed: true);
+                XQContext.AutoIncreaseHeroesStats(true);
                 var learned = XQContext.AutoLearnSpells();
                 if (learned)
                 {

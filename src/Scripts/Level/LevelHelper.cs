@@ -383,7 +383,7 @@ namespace Zenvodor.XQuestARPG1.Engine
             camera.transform.Rotate(0, 5f, 0);
         }
 
-        public static void CreateMinimapIcon(GameObject gameObject, string iconName, bool rotate, bool rotateWithMap, string directionalIcon, GameObject linkedGameObject, GameObject linkedGameObjectInverse)
+        public static void CreateMinimapIcon(GameObject gameObject, string iconName, bool rotate = false, bool rotateWithMap = false, string directionalIcon = null, GameObject linkedGameObject = null, GameObject linkedGameObjectInverse = null)
         {
             DMMapIcon icon = gameObject.AddComponent<DMMapIcon>();
             icon.icon = LevelPrefabs.GetMinimapIcon(iconName);

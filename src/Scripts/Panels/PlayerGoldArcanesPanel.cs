@@ -33,7 +33,7 @@ namespace Zenvodor.XQuestARPG1.Panels
 		
 		#region Public methods
 
-		public void UpdateCurrentGold (bool animateGold, bool animateArcanes)
+		public void UpdateCurrentGold (bool animateGold = false, bool animateArcanes = false)
 		{
 			if (XQContext.IsIAPEnabled ())
 			{

@@ -143,10 +143,10 @@ namespace Zenvodor.XQuestARPG1.Game.Scenes
                     }
 
                 // Locations
-                Items.Game.GameLocation[] sceneLocations = base.GetComponentsInChildren<Items.Game.GameLocation>();
+                Zenvodor.XQuestARPG1.Items.Game.GameLocation[] sceneLocations = base.GetComponentsInChildren<Zenvodor.XQuestARPG1.Items.Game.GameLocation>();
                 if (sceneLocations != null && sceneLocations.Length > 0)
                     {
-                    foreach (Items.Game.GameLocation location in sceneLocations)
+                    foreach (Zenvodor.XQuestARPG1.Items.Game.GameLocation location in sceneLocations)
                         {
                         if (!lnLocationIds.Contains(location.LocationId))
                             {
@@ -280,12 +280,12 @@ namespace Zenvodor.XQuestARPG1.Game.Scenes
                 }
             }
 
-        public void EnableUserIteraction(bool isEnabled)
+        public void EnableUserIteraction(bool iteractionEnabled = true)
             {
-            EnableUserIteraction(isEnabled, isEnabled, isEnabled);
+            EnableUserIteraction(iteractionEnabled, iteractionEnabled, iteractionEnabled);
             }
 
-        public void EnableUserIteraction(bool isInputEnabled, bool isCameraEnabled, bool isExtrasEnabled) 
+        public void EnableUserIteraction(bool isInputEnabled, bool isCameraEnabled, bool isExtrasEnabled = false) 
             {
             this.IsInputEnabled = isInputEnabled;
 
@@ -530,7 +530,7 @@ namespace Zenvodor.XQuestARPG1.Game.Scenes
 
                         StartCoroutine(ApplySpellEffectOnTargets(caster, spell, effect, targets, delay, castAnimationLength));
                         }
-                    else if (isEffectsOnHit && effect.Area == Domain.Cards.GameCardSpell.SpellAreas.SingleTarget)
+                    else if (isEffectsOnHit && effect.Area == Domain.Cards.GameCardSpell.SpellAreas.Single)
                         {
                         // play additional target effects even if there is no target
                         XQuestARPG1.Controllers.Enemies.BreakableObject breakable = null;
@@ -598,7 +598,7 @@ namespace Zenvodor.XQuestARPG1.Game.Scenes
                                     spellEffectController.Initialize(target, effect, spell);
                                     }
                                 }
-                            else if (effect.Length == Domain.Cards.GameCardSpell.SpellLengths.OneTime)
+                            else if (effect.Length == Domain.Cards.GameCardSpell.SpellLengths.Immediate)
                                 {
                                 // play target effects in the center of the target
                                 if (effect.TargetEffects != null && effect.TargetEffects.Count > 0)
@@ -679,7 +679,7 @@ namespace Zenvodor.XQuestARPG1.Game.Scenes
             return false;
             }
 
-        public void RemoveSummons(string evokerCharId, bool forceDestroy)
+        public void RemoveSummons(string evokerCharId, bool forceDestroy = false)
             {
             EnemyController[] enemyControllers = base.GetComponentsInChildren<EnemyController>();
             foreach (EnemyController enemyController in enemyControllers)

@@ -67,13 +67,19 @@ namespace UnityEngine
                 return file is null ? null : new TextAsset(File.ReadAllBytes(file)) { name = name };
             if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
-                // One prefab placeholder per path, whatever type it is asked for with.
+                // One prefab placeholder per path, whatever type it is asked for with; a shipped view file
+                // (<path>.prefab: a component type name a line, or "layer: X" / "tag: X") says what it carries.
                 var key = (path, typeof(GameObject));
-                if (!s_Cache.TryGetValue(key, out var cached) || !cached) s_Cache[key] = cached = SceneFiller.CreatePrefab(name);
+                if (!s_Cache.TryGetValue(key, out var cached) || !cached)
+                    s_Cache[key] = cached = SceneFiller.CreatePrefab(name, file is not null && file.EndsWith(".prefab") ? File.ReadAllLines(file) : null);
                 var prefab = (GameObject)cached;
                 if (!typeof(Component).IsAssignableFrom(type)) return prefab;
                 return prefab.GetComponent(type) ?? SceneFiller.AddFilled(prefab, type);
             }
+            // Missing art: one blank placeholder per asset; of a numbered series (attack1, attack2, …) only the first stands.
+            int digits = name.Length - name.TrimEnd("0123456789".ToCharArray()).Length;
+            if (file is null && digits > 0 && int.TryParse(name.Substring(name.Length - digits), out int number) && number > 1)
+                return null;
             return SceneFiller.CreateAsset(type, name);
         }
 

@@ -38,11 +38,26 @@ namespace UnityEngine
 
         // A prefab placeholder: an asset GameObject (in no scene, never updated) carrying the project
         // MonoBehaviour named like it, if any, with serialized fields filled.
-        internal static GameObject CreatePrefab(string name)
+        internal static GameObject CreatePrefab(string name, string[] view = null)
         {
             var go = new GameObject(name, true);
-            var own = FindProjectBehaviour(name);
-            if (own is not null) AddFilled(go, own);
+            if (view is null)
+            {
+                var own = FindProjectBehaviour(name);
+                if (own is not null) AddFilled(go, own);
+                return go;
+            }
+            foreach (string line in view.Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#")))
+            {
+                if (line.StartsWith("layer:")) go.layer = LayerMask.NameToLayer(line.Substring(6).Trim());
+                else if (line.StartsWith("tag:")) go.tag = line.Substring(4).Trim();
+                else
+                {
+                    Type type = FindProjectBehaviour(line) ?? typeof(Component).Assembly.GetTypes().FirstOrDefault(t => t.Name == line && typeof(Component).IsAssignableFrom(t))
+                        ?? throw new InvalidOperationException("Prefab view " + name + " names an unknown component: " + line);
+                    if (go.GetComponent(type) is null) AddFilled(go, type);
+                }
+            }
             return go;
         }
 

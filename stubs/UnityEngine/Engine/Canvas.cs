@@ -4,6 +4,7 @@ namespace UnityEngine
     public class Canvas : Behaviour
     {
         public float scaleFactor { get; set; } = 1f;
+        public int sortingOrder { get; set; }
 
         public static void ForceUpdateCanvases() { }
     }

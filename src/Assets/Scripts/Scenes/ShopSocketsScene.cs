@@ -344,8 +344,8 @@ namespace Zenvodor.XQuestARPG1.Scenes
         {
             GemDetailsPanel.GemDetailsModes detailsMode =
                 currentTab == ShopSocketsTabs.Infuse
-                ? GemDetailsPanel.GemDetailsModes.SocketsInfuseActions
-                : GemDetailsPanel.GemDetailsModes.SocketsExtractActions;
+                ? GemDetailsPanel.GemDetailsModes.Enchant
+                : GemDetailsPanel.GemDetailsModes.Extract;
 
             gemDetailsPanel.SetCurrentMode(detailsMode);
             gemDetailsPanel.SetCurrentItem(equipmentDetailsPanel.Item, item, itemIdx);

@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Zenvodor.XQuestARPG1.Domain.Cards;
 using Zenvodor.XQuestARPG1.Engine;
+using Zenvodor.XQuestARPG1.Engine.Language;
 using Zenvodor.XQuestARPG1.Domain.Chars;
 using Zenvodor.XQuestARPG1.Common;
 using Zenvodor.XQuestARPG1.Items.Base;

@@ -31,7 +31,7 @@ namespace Zenvodor.XQuestARPG1.Controllers.Enemies
             {
                 this.Visual.transform.localScale *= 1.3f;
             }
-            else if (Enemy.EnemyVariant == Common.XQConsts.EnemiesVariants.skeleton)
+            else if (Enemy.EnemyVariant == Common.XQConsts.EnemiesVariants.warrior)
             {
                 this.Visual.transform.localScale *= 1.1f;
             }

@@ -1331,7 +1331,7 @@ namespace Zenvodor.XQuestARPG1.Controllers.Enemies {
                     // Calc....
                     possibleTarget.ChancesValue = 50;
                     // Enemy or Ally?
-                    if (possibleTarget.Char.CharType == XQConsts.CharTypes.Player)
+                    if (possibleTarget.Char.CharType == XQConsts.CharTypes.Hero)
                         possibleTarget.ChancesValue += 20;
                     // Always focus on same target (in destination too)
                     if (attackTarget != null && possibleTarget.Char.CharId == attackTarget.Char.CharId)

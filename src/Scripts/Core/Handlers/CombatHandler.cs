@@ -258,7 +258,7 @@ namespace Zenvodor.XQuestARPG1.Engine.Handlers
 
                 //damage & Impact effect
                 CreateHitEffect(result, damageReduction, charAttacker, charTarget, attackerController, targetController, isRanged, false);
-                GameUIHelper.CreateTextEffect(result.IsCrit ? GameUIHelper.HudEffectTextTypes.Critical : GameUIHelper.HudEffectTextTypes.Damage, targetController, finalDamage);
+                GameUIHelper.CreateTextEffect(result.IsCrit ? GameUIHelper.HudEffectTextTypes.CriticalDamage : GameUIHelper.HudEffectTextTypes.Damage, targetController, finalDamage);
 
                 //Life Leech
                 float lifeLeechFactor = charAttacker.GetLifeLeechFactor();

@@ -46,7 +46,7 @@ namespace Zenvodor.XQuestARPG1.Engine.Handlers
 
                 //Indexes
                 int[] probs = null;
-                if (source == XQConsts.DropItemsSource.Area)
+                if (source == XQConsts.DropItemsSource.Breakable)
                 {
                     //Area objects
                     numItemsToDrop = numItemsToDropMax = 1;
@@ -63,7 +63,7 @@ namespace Zenvodor.XQuestARPG1.Engine.Handlers
                 else if (source == XQConsts.DropItemsSource.MonsterKill && enemy != null)
                 {
                     //Monster kill
-                    if (enemy.EnemyGrade == XQConsts.EnemiesGrades.standard)
+                    if (enemy.EnemyGrade == XQConsts.EnemiesGrades.normal)
                     {
                         numItemsToDrop = numItemsToDropMax = 1;
                         probs = monsterProbConsumableGold;

@@ -14,10 +14,10 @@ namespace Zenvodor.XQuestARPG1.Items.Base
 
         public UnityEngine.UI.Graphic fadeObject;
 
-        public void FadeIn(float fadeInDuration, float fadeOutDuration)
+        public void FadeIn(float speed = 1f, float waitTime = 1f)
         {
-            this.fadeInDuration = fadeInDuration;
-            this.fadeOutDuration = fadeOutDuration;
+            this.fadeInDuration = speed;
+            this.fadeOutDuration = waitTime;
 
             this.fadeObject.color = Color.clear;
             var tween = LeanTween.color(fadeObject.rectTransform, Color.black, fadeInDuration);

@@ -90,7 +90,7 @@ namespace Zenvodor.XQuestARPG1.Domain
         var quest = this.GetOrCreateQuest(XQContext.ActiveQuest.QuestId);
         quest.HeroLevelStart = XQContext.Hero.CharLevel;
         quest.HeroHpStart = XQContext.Hero.GetMaxHealthPoints();
-        quest.HeroDpsStart = System.Convert.ToInt32(XQContext.Hero.GetCurrentDamagePerSecond(ignoreProjectile: true));
+        quest.HeroDpsStart = System.Convert.ToInt32(XQContext.Hero.GetCurrentDamagePerSecond(excludeActiveSpells: true));
 
         this.Save();
       }

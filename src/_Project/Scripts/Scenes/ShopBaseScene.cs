@@ -38,7 +38,7 @@ namespace Zenvodor.XQuestARPG1.Scenes
         }
 
         // Update gold and arcane control values
-        protected void UpdateCurrentGold(bool animateGold, bool animateArcanes)
+        protected void UpdateCurrentGold(bool animateGold, bool animateArcanes = false)
         {
             if (playerGoldArcanesPanel != null)
             {

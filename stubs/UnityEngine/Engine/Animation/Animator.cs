@@ -41,5 +41,19 @@ namespace UnityEngine
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo(stateName);
 
         public void Rebind() { }
+
+        // A humanoid's bones: the placeholder model has none of its own, so each is a child of the animator's object.
+        public Transform GetBoneTransform(HumanBodyBones humanBoneId)
+        {
+            Transform bone = transform.Find(humanBoneId.ToString());
+            if (bone is null)
+            {
+                bone = new GameObject(humanBoneId.ToString()).transform;
+                bone.SetParent(transform, false);
+            }
+            return bone;
+        }
     }
+
+    public enum HumanBodyBones { LeftHand = 17, RightHand = 18 }
 }

@@ -10,6 +10,8 @@ namespace UnityEngine
         public Vector3 center { get; set; }
         public float radius { get; set; } = 0.5f;
         public float height { get; set; } = 2f;
+        public float stepOffset { get; set; } = 0.3f;
+        public float slopeLimit { get; set; } = 45f;
         public bool isGrounded => true;
         public Vector3 velocity { get; private set; }
 

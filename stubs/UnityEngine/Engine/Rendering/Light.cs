@@ -4,6 +4,7 @@ namespace UnityEngine
     public class Light : Behaviour
     {
         public float intensity { get; set; } = 1f;
+        public float range { get; set; } = 10f;
         public Color color { get; set; } = Color.white;
     }
 }

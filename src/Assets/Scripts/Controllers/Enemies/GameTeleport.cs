@@ -161,7 +161,7 @@ namespace Zenvodor.XQuestARPG1.Controllers.Enemies
 		/// Установить идентификатор локации.
 		/// </summary>
 		/// <param name="locationId">Идентификатор локации.</param>
-		public void SetLocationId(string locationId, bool isSlotTeleport)
+		public void SetLocationId(string locationId, bool isSlotTeleport = false)
 		{
 			try
 			{

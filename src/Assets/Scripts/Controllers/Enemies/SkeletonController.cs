@@ -18,7 +18,7 @@ namespace Zenvodor.XQuestARPG1.Controllers.Enemies
     {
         public override void InitVisual(GameObject enemyGo)
         {
-            if (Enemy.EnemyVariant == XQConsts.EnemiesVariants.soldier && Enemy.EnemyGrade == XQConsts.EnemiesGrades.normal)
+            if (Enemy.EnemyVariant == XQConsts.EnemiesVariants.warrior && Enemy.EnemyGrade == XQConsts.EnemiesGrades.normal)
             {
                 Enemy.Spells.Clear(); // Do not cast weapon spell if there's no weapon...
             }

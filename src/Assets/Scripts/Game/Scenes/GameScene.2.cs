@@ -577,7 +577,7 @@ namespace Zenvodor.XQuestARPG1.Game.Scenes
 			}
 		}
 
-		public void RemoveAllEnemies(bool includeNotSpawned, bool includeSpawnedByCode, bool onlySpawnedByCode = false)
+		public void RemoveAllEnemies(bool includeNotSpawned = true, bool includeSpawnedByCode = true, bool onlySpawnedByCode = false)
 		{
 			EnemyRegionSpawner[] regionSpawners = GetComponentsInChildren<EnemyRegionSpawner>(false);
 			for (int i = regionSpawners.Length - 1; i >= 0; i--)

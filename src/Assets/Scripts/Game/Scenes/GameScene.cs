@@ -25,7 +25,7 @@ namespace Zenvodor.XQuestARPG1.Game.Scenes
 	public abstract partial class GameScene : BaseUIScene
 	{
 		protected AllyController InitQuestAllies(GameObject alliesGroup, Transform alliesPosition,
-							GameObject[] targetDestinations, bool destroyOnReachDestination)
+							GameObject[] targetDestinations, bool destroyOnReachDestination = false)
 		{
 			AllyController allyButcher = null;
 
@@ -303,7 +303,7 @@ namespace Zenvodor.XQuestARPG1.Game.Scenes
 		}
 
 		protected virtual void QuestTask_TaskCompleted(QuestTaskController taskController, QuestTaskCompletionTypes completeType,
-													bool isQuestActivator)
+													bool isQuestActivator = false)
 		{
 			if (isQuestActivator)
 			{
@@ -412,7 +412,7 @@ namespace Zenvodor.XQuestARPG1.Game.Scenes
 			return enemiesAlive;
 		}
 
-		protected virtual void TaskCompleted(bool isQuestActivator)
+		protected virtual void TaskCompleted(bool isQuestActivator = false)
 		{
 			if(isQuestActivator)
 			{

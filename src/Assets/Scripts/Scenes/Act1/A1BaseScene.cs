@@ -243,7 +243,7 @@ namespace Zenvodor.XQuestARPG1.Game.Scenes
 
 		private IEnumerator StartCutscene2(bool waitForLevelUp)
 		{
-			EnableUserIteraction(iteractionEnabled: false, ignoreWavesCheck: true);
+			EnableUserIteraction(false, true, false);
 			yield return waitForLevelUp ? (object)new WaitForSeconds(2.5f) : (object)new WaitForSeconds(0.4f);
 			SceneFader cutscene2Fader = FaderHelper.GetSimpleFader(gameObject);
 			cutscene2Fader.FadeInCompleted += Cutscene2Fader_FadeInCompleted;
@@ -265,7 +265,7 @@ namespace Zenvodor.XQuestARPG1.Game.Scenes
 
 		private IEnumerator StartCutscene3(bool waitForLevelUp)
 		{
-			EnableUserIteraction(iteractionEnabled: false, ignoreWavesCheck: true);
+			EnableUserIteraction(false, true, false);
 			yield return waitForLevelUp ? (object)new WaitForSeconds(2.5f) : (object)new WaitForSeconds(0.4f);
 			SceneFader cutscene3Fader = FaderHelper.GetSimpleFader(gameObject);
 			cutscene3Fader.FadeInCompleted += Cutscene3Fader_FadeInCompleted;
@@ -288,7 +288,7 @@ namespace Zenvodor.XQuestARPG1.Game.Scenes
 		{
 			XQContext.CutsceneDialogueTask = XQContext.ActiveTask;
 
-			EnableUserIteraction(iteractionEnabled: false, ignoreWavesCheck: true);
+			EnableUserIteraction(false, true, false);
 			RemoveAlly(false);
 
 			yield return waitForLevelUp ? (object)new WaitForSeconds(2.5f) : (object)new WaitForSeconds(0.4f);

@@ -99,7 +99,7 @@ namespace Zenvodor.XQuestARPG1.Game.Scenes
 
 		private void SpawnBoss()
 		{
-			RemoveAllEnemies(isCollectExp: true, isIinitialWaytpointRegions: false);
+			RemoveAllEnemies(true, false, false);
 			SpawnRegionsByCode(null);
 
 			SetCurrentMusic("game_boss_battle1", true);
@@ -171,7 +171,7 @@ namespace Zenvodor.XQuestARPG1.Game.Scenes
 
 		private void StartBossCutscene()
 		{
-			EnableUserIteraction(iteractionEnabled: false, ignoreWavesCheck: true);
+			EnableUserIteraction(false, true, false);
 
 			SceneFader fader = FaderHelper.GetSimpleFader(gameObject);
 			fader.FadeInCompleted += BossFader_FadeInCompleted;
@@ -184,7 +184,7 @@ namespace Zenvodor.XQuestARPG1.Game.Scenes
 		{
 			ReviveAllyIfDead();
 			EnableUserIteraction(iteractionEnabled: false);
-			RemoveAllEnemies(isIinitialWaytpointRegions: false);
+			RemoveAllEnemies(true, false, false);
 			heroController.SetIdleCutscene(true);
 			cutsceneBoss.gameObject.SetActive(true);
 
@@ -193,7 +193,7 @@ namespace Zenvodor.XQuestARPG1.Game.Scenes
 
 		private IEnumerator StartFinalCutscene()
 		{
-			EnableUserIteraction(iteractionEnabled: false, ignoreWavesCheck: true);
+			EnableUserIteraction(false, true, false);
 
 			yield return new WaitForSeconds(2.0f);
 

@@ -310,7 +310,7 @@ namespace Zenvodor.XQuestARPG1.Game.Scenes
         {
             try
             {
-                if (this.GameStatus == GameStatuses.Playing)
+                if (this.GameStatus == GameStatuses.Normal)
                 {
                     string locationName = QuestsHelper.GetLocationNameById(locationId);
                     if (action == GameLocation.GameLocationActions.Exiting)
@@ -552,7 +552,7 @@ namespace Zenvodor.XQuestARPG1.Game.Scenes
             try
             {
                 this.EnableUserIteraction(true);
-                if (result != XQConsts.GameMerchantResults.Cancel)
+                if (result != XQConsts.GameMerchantResults.None)
                 {
                     SceneFader fader = FaderHelper.GetSimpleFader(null);
                     if (result == XQConsts.GameMerchantResults.Identify)

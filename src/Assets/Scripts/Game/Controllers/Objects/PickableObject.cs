@@ -97,7 +97,7 @@ namespace Zenvodor.XQuestARPG1.Controllers.Enemies
 		}
 
 		//Убирает лут, чтобы его убрать и со сцены. 
-		public void RemoveFromGame(bool isPickedUp)
+		public void RemoveFromGame(bool isPickedUp = true)
 		{
 			try
 			{

@@ -325,7 +325,7 @@ namespace Zenvodor.XQuestARPG1.Game.Scenes
                     }
                 }
             }
-            else if (effect.Area == GameCardSpell.SpellAreas.Pointblank)
+            else if (effect.Area == GameCardSpell.SpellAreas.Single)
             {
                 if (effect.Target == GameCardSpell.SpellTargets.Enemy)
                 {
@@ -349,7 +349,7 @@ namespace Zenvodor.XQuestARPG1.Game.Scenes
             CharBaseController attacker,
             bool isSpell)
         {
-            if (GameStatus == GameStatuses.Game)
+            if (GameStatus == GameStatuses.Normal)
             {
                 if (controller.IsCharHero)
                 {
@@ -430,7 +430,7 @@ namespace Zenvodor.XQuestARPG1.Game.Scenes
                 breakable.BreakObject();
 
                 CreatePickableItem(breakable.transform.position, breakable.GetColliderRadius(),
-                    breakable.IsOpenableItem ? XQConsts.DropItemsSource.Chest : XQConsts.DropItemsSource.Barrel,
+                    breakable.IsOpenableItem ? XQConsts.DropItemsSource.Treasure : XQConsts.DropItemsSource.Breakable,
                     null, null);
 
                 XQContext.SetObjectOpened(SceneLocationId, breakable.ObjectId, breakable.IsOpenableItem);
@@ -550,7 +550,7 @@ namespace Zenvodor.XQuestARPG1.Game.Scenes
 
             foreach (ItemDropResult itemResult in droppedItems)
             {
-                if (itemResult.ResultType != ItemDropResult.ResultTypes.Empty)
+                if (itemResult.ResultType != ItemDropResult.ResultTypes.Nothing)
                 {
                     float spawnAngle = 0;
 

@@ -71,11 +71,11 @@ namespace Zenvodor.XQuestARPG1.Controllers.Enemies
         public bool IsSpawnedByCode; //no creados por el jugador
         public SpawnEffects SpawnEffect = SpawnEffects.None; //solo aplica para el spawn por código del jugador
 
-        public XQConsts.EnemiesTypes AutoEnemyType = XQConsts.EnemiesTypes.None;
-        public XQConsts.EnemiesTypes AutoLeaderType = XQConsts.EnemiesTypes.None;
-        public XQConsts.EnemiesVariants AutoLeaderVariant = XQConsts.EnemiesVariants.normal;
-        public XQConsts.EnemiesTypes AutoMiniBossType = XQConsts.EnemiesTypes.None;
-        public XQConsts.EnemiesVariants AutoMiniBossVariant = XQConsts.EnemiesVariants.normal;
+        public XQConsts.EnemiesTypes AutoEnemyType = XQConsts.EnemiesTypes.none;
+        public XQConsts.EnemiesTypes AutoLeaderType = XQConsts.EnemiesTypes.none;
+        public XQConsts.EnemiesVariants AutoLeaderVariant = XQConsts.EnemiesVariants.warrior;
+        public XQConsts.EnemiesTypes AutoMiniBossType = XQConsts.EnemiesTypes.none;
+        public XQConsts.EnemiesVariants AutoMiniBossVariant = XQConsts.EnemiesVariants.warrior;
         public AutoEnemyCounts AutoEnemyCount = AutoEnemyCounts.c4_7;
         public enum AutoEnemyCounts
         {
@@ -300,7 +300,7 @@ namespace Zenvodor.XQuestARPG1.Controllers.Enemies
                             UnityEngine.Object.Destroy(spawner.LookAt.gameObject);
                         }
 
-                        if (ddType != XQConsts.EnemiesTypes.None)
+                        if (ddType != XQConsts.EnemiesTypes.none)
                         {
                             EnemyController enemyController = GameScene.Instance.SpawnEnemy(ddType, variant, grade, spawner.SpawnProperties, spawner.gameObject);
                             enemyController.gameObject.SetActive(false);
@@ -457,7 +457,7 @@ namespace Zenvodor.XQuestARPG1.Controllers.Enemies
         {
             List<Vector3> generatedPositions = new List<Vector3>();
 
-            if (this.AutoMiniBossType != XQConsts.EnemiesTypes.None)
+            if (this.AutoMiniBossType != XQConsts.EnemiesTypes.none)
             {
                 Vector3 spawnPosition = this.SpawnAreaBoss.transform.position;
                 EnemyController boss = this.GenerateEnemy("EnemyBoss", spawnPosition, this.AutoMiniBossType, this.AutoMiniBossVariant, XQConsts.EnemiesGrades.miniboss);
@@ -467,7 +467,7 @@ namespace Zenvodor.XQuestARPG1.Controllers.Enemies
                     this.GenerateFocusOnBoss(boss.gameObject);
                 }
             }
-            else if (this.AutoLeaderType != XQConsts.EnemiesTypes.None)
+            else if (this.AutoLeaderType != XQConsts.EnemiesTypes.none)
             {
                 Vector3 spawnPosition = this.SpawnAreaBoss.transform.position;
                 EnemyController leader = this.GenerateEnemy("EnemyLeader", spawnPosition, this.AutoLeaderType, this.AutoLeaderVariant, XQConsts.EnemiesGrades.leader);
@@ -478,7 +478,7 @@ namespace Zenvodor.XQuestARPG1.Controllers.Enemies
                 }
             }
 
-            if (this.AutoEnemyType != XQConsts.EnemiesTypes.None)
+            if (this.AutoEnemyType != XQConsts.EnemiesTypes.none)
             {
                 int minEnemyCount;
                 int maxEnemyCount;

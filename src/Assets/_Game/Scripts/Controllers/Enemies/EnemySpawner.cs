@@ -5,8 +5,8 @@ namespace Zenvodor.XQuestARPG1.Controllers.Enemies
 {
     public class EnemySpawner : MonoBehaviour
     {
-        public XQConsts.EnemiesTypes EnemyType = XQConsts.EnemiesTypes.None;
-        public XQConsts.EnemiesVariants Variant = XQConsts.EnemiesVariants.normal;
+        public XQConsts.EnemiesTypes EnemyType = XQConsts.EnemiesTypes.none;
+        public XQConsts.EnemiesVariants Variant = XQConsts.EnemiesVariants.warrior;
         public XQConsts.EnemiesGrades Grade = XQConsts.EnemiesGrades.normal;
 
         public Transform Placeholder;

@@ -398,6 +398,35 @@ namespace Zenvodor.XQuestARPG1.Domain.Chars
             return null;
         }
         /// <summary>
+        /// Get the minimum and maximum damage of the character's attack: equipment damage, raised 1% per strength point and by damage factor skills/spells.
+        /// </summary>
+        /// <param name="excludeActiveSpells">If true, any activated spells of the character are ignored.</param>
+        /// <returns>[min, max]</returns>
+        public int[] GetCurrentDamage(bool excludeActiveSpells = false)
+        {
+            int min = 0, max = 0;
+            List<GameCardEquipment> equipment = GetEquipments();
+            if (equipment != null)
+            {
+                min = equipment.Sum(x => x.GetDamageMin());
+                max = equipment.Sum(x => x.GetDamageMax());
+            }
+            float factor = 1f + GetCurrentStats().Str * 0.01f;
+            GameCardEquipment weapon = Weapon;
+            if (Spells != null)
+            {
+                factor += Spells.Where(x => x.IsPassive && x.Effects != null).SelectMany(x => x.Effects)
+                    .Where(x => x.EffectType == EffectTypes.DamageFactor && (x.FilterWeaponCategories == null || (weapon != null && x.FilterWeaponCategories.Contains(weapon.EquipmentSubCategory))))
+                    .Sum(x => x.Value);
+            }
+            if (!excludeActiveSpells && SpellEffects != null)
+            {
+                factor += SpellEffects.Where(x => x.EffectType == EffectTypes.DamageFactor).Sum(x => x.Value);
+            }
+            if (factor < 0f) { factor = 0f; }
+            return new int[] { (int)(min * factor), (int)(max * factor) };
+        }
+        /// <summary>
         /// Get an average or exact damage value for the character's attack strength, increased by equipment and skills/spells. Used for calculating got experience points.
         /// </summary>
         /// <param name="excludeActiveSpells">If true, any activated spells of the ally are ignored.</param>
@@ -808,7 +837,7 @@ namespace Zenvodor.XQuestARPG1.Domain.Chars
             if (CharType == XQConsts.CharTypes.Enemy) return 0f;
             float value = 0.65f;
             if (CharType == XQConsts.CharTypes.Ally) { value = 0.6f; }
-            if (CharType == XQConsts.CharTypes.Player)
+            if (CharType == XQConsts.CharTypes.Hero)
             {
                 StdStats charStats = GetCurrentStats();
                 value += (value * (charStats.Int * 0.03f));
@@ -1004,7 +1033,7 @@ namespace Zenvodor.XQuestARPG1.Domain.Chars
                     value += effect.Value;
                 }
             }
-            if (CharType == XQConsts.CharTypes.Player)
+            if (CharType == XQConsts.CharTypes.Hero)
             {
                 StdStats totalStats = GetCurrentStats();
                 float temp1 = 1f + (0.003f * totalStats.Dex);

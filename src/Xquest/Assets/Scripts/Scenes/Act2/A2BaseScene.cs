@@ -210,7 +210,7 @@ namespace Zenvodor.XQuestARPG1.Game.Scenes
             {
                 foreach (var questController in questControllers)
                 {
-                    if (questController.QuestInfo != null && questController.QuestInfo.QuestType != QuestTypes.Primary && !questController.IsCompleted)
+                    if (questController.QuestInfo != null && questController.QuestInfo.QuestType != XQConsts.QuestTypes.Primary && !questController.IsCompleted)
                     {
                         if (questController.QuestId == "Q2_04F")
                         {

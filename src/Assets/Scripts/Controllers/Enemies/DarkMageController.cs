@@ -1,0 +1,15 @@
+using Zenvodor.XQuestARPG1.Engine;
+
+namespace Zenvodor.XQuestARPG1.Controllers.Enemies
+{
+    /// <summary>
+    /// DarkMage enemies: the common enemy visual (LevelPrefabs.GetEnemyPrefab) with their own animations.
+    /// </summary>
+    public class DarkMageController : EnemyController
+    {
+        protected override void SetupVisual()
+        {
+            AnimationHelper.SetupAnimationClips(this);
+        }
+    }
+}
