@@ -10,12 +10,14 @@ using System.Runtime.CompilerServices;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using Zenvodor.XQuestARPG1.Common;
 
 namespace XQuestARPG1.Player
 {
     public class GamePlayer
     {
         public const string StartScene = "SplashScene";
+        public const string GameAssembly = "XQuestARPG1";
         readonly TextWriter output;
         static Dictionary<string, Type> sceneTypes;
 
@@ -31,6 +33,16 @@ namespace XQuestARPG1.Player
             EngineLoop.LogSink = line => output.WriteLine(line);
             SceneManager.SceneTypeResolver = ResolveSceneType;
             SceneManager.activeSceneChanged += (previous, next) => output.WriteLine("[scene] " + next.name);
+            // A new process: the game's context is loaded afresh from the data folder.
+            XQContext.IsInitialized = false;
+            XQContext.Slot = null;
+            if (sceneName != StartScene && sceneName != "MainMenuScene")
+            {
+                // Started past the menus: the game as the main menu's Continue leaves it, on the newest saved slot.
+                XQContext.Initialize();
+                if (XQContext.Slots.SavedSlotsInfos.Count > 0)
+                    XQContext.LoadSavedSlot(XQContext.Slots.SavedSlotsInfos[0]);
+            }
             SceneManager.LoadScene(sceneName);
             EngineLoop.Frame();
         }
@@ -41,8 +53,7 @@ namespace XQuestARPG1.Player
             if (sceneTypes == null)
             {
                 sceneTypes = new Dictionary<string, Type>(StringComparer.Ordinal);
-                foreach (Type type in typeof(GamePlayer).Assembly.GetReferencedAssemblies().Select(Assembly.Load)
-                             .SelectMany(a => a.GetTypes()).Where(t => typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract))
+                foreach (Type type in Assembly.Load(GameAssembly).GetTypes().Where(t => typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract))
                 {
                     PropertyInfo locationId = type.GetProperty("SceneLocationId");
                     if (locationId != null && locationId.GetGetMethod() != null)
@@ -163,23 +174,27 @@ namespace XQuestARPG1.Player
 
         T FindActive<T>(string name) where T : Component
         {
-            T found = null;
-            Walk((go, depth) => { if (found == null && go.name == name) found = go.GetComponent<T>(); });
-            return found ?? throw new PlayerException("no active " + typeof(T).Name + " named " + name);
+            return FindObject(name, go => go.GetComponent<T>() != null)?.GetComponent<T>()
+                ?? throw new PlayerException("no active " + typeof(T).Name + " named " + name);
         }
 
-        GameObject FindObject(string name)
+        // NAME, or NAME[N] for the Nth (from 0) active object of that name; `scene` is the active scene's object.
+        GameObject FindObject(string name, Func<GameObject, bool> wanted = null)
         {
             if (name == "scene")
                 name = SceneManager.GetActiveScene().name;
-            GameObject found = null;
-            Walk((go, depth) => { if (found == null && go.name == name) found = go; });
-            return found ?? throw new PlayerException("no active GameObject named " + name);
+            int index = 0, bracket = name.LastIndexOf('[');
+            if (bracket > 0 && name.EndsWith("]") && int.TryParse(name.Substring(bracket + 1, name.Length - bracket - 2), out index))
+                name = name.Substring(0, bracket);
+            List<GameObject> found = new List<GameObject>();
+            Walk((go, depth) => { if (go.name == name && (wanted == null || wanted(go))) found.Add(go); });
+            return index < found.Count ? found[index] : wanted != null ? null : throw new PlayerException("no active GameObject named " + name);
         }
 
         void Call(string objectName, string methodName, string[] args)
         {
-            foreach (Component component in FindObject(objectName).GetComponents<Component>())
+            bool HasMethod(GameObject go) => go.GetComponents<Component>().Any(c => c.GetType().GetMethods().Any(m => m.Name == methodName));
+            foreach (Component component in (FindObject(objectName, HasMethod) ?? FindObject(objectName)).GetComponents<Component>())
             {
                 MethodInfo method = component.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
                     .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == args.Length);

@@ -214,8 +214,9 @@ namespace UnityEngine
             }
             if (c.m_Awoken) SendMessageTo(c, "OnDestroy");
             c.m_Destroyed = true;
-            c.m_GameObject?.m_Components.Remove(c);
-            s_Components.Remove(c);
+            // By identity, as the engine does: game classes override Equals (CharBaseController, FightingBaseController).
+            c.m_GameObject?.m_Components.RemoveAll(x => ReferenceEquals(x, c));
+            s_Components.RemoveAll(x => ReferenceEquals(x, c));
         }
 
         // ---- messages by reflection ----

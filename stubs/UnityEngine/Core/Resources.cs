@@ -46,6 +46,13 @@ namespace UnityEngine
                 .OrderBy(f => f, StringComparer.Ordinal).FirstOrDefault();
         }
 
+        // The lines of a shipped view file at path (a scene's: Scenes/<scene name>.scene), or null.
+        internal static string[] ReadView(string path)
+        {
+            string file = FindFile(path);
+            return file is null ? null : File.ReadAllLines(file);
+        }
+
         public static Object Load(string path) => Load(path, typeof(Object));
 
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
@@ -63,13 +70,15 @@ namespace UnityEngine
         {
             string name = path.Split('/').Last();
             string file = FindFile(path);
-            if (type == typeof(TextAsset) || (type == typeof(Object) && file is not null))
+            if (type == typeof(TextAsset) || (type == typeof(Object) && file is not null && !file.EndsWith(".prefab")))
                 return file is null ? null : new TextAsset(File.ReadAllBytes(file)) { name = name };
             if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
                 // One prefab placeholder per path, whatever type it is asked for with; a shipped view file
                 // (<path>.prefab: a component type name a line, or "layer: X" / "tag: X") says what it carries.
                 var key = (path, typeof(GameObject));
+                // A folder of prefabs named at run time may ship one view for all its missing names: <folder>/_default.prefab.
+                if (file is null && path.Contains('/')) file = FindFile(path.Substring(0, path.LastIndexOf('/')) + "/_default");
                 if (!s_Cache.TryGetValue(key, out var cached) || !cached)
                     s_Cache[key] = cached = SceneFiller.CreatePrefab(name, file is not null && file.EndsWith(".prefab") ? File.ReadAllLines(file) : null);
                 var prefab = (GameObject)cached;

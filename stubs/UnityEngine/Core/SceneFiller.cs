@@ -47,18 +47,45 @@ namespace UnityEngine
                 if (own is not null) AddFilled(go, own);
                 return go;
             }
+            ApplyView(go, view);
+            return go;
+        }
+
+        // A view (of a prefab, or of a scene's objects that the code finds by name): a component type name a line,
+        // "layer: X", "tag: X", or "child: Path/To/Child [Type …]" for a blank descendant carrying those components;
+        // "member=value" after a type sets a value of that component as the prefab holds it (isTrigger=true, radius=1.2).
+        internal static void ApplyView(GameObject go, IEnumerable<string> view)
+        {
+            Component last = null;
             foreach (string line in view.Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#")))
             {
                 if (line.StartsWith("layer:")) go.layer = LayerMask.NameToLayer(line.Substring(6).Trim());
                 else if (line.StartsWith("tag:")) go.tag = line.Substring(4).Trim();
+                else if (line.StartsWith("child:"))
+                {
+                    string[] words = line.Substring(6).Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                    GameObject child = go;
+                    foreach (string part in words[0].Split('/'))
+                        child = child.transform.Cast<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == part) ?? NewChild(child, part);
+                    ApplyView(child, words.Skip(1));
+                }
+                else if (line.Contains('=') && last is not null)
+                {
+                    string[] pair = line.Split('=', 2);
+                    var property = last.GetType().GetProperty(pair[0]);
+                    var field = last.GetType().GetField(pair[0]);
+                    Type valueType = property?.PropertyType ?? field?.FieldType
+                        ?? throw new InvalidOperationException("View of " + go.name + " sets an unknown member: " + line);
+                    object value = valueType.IsEnum ? Enum.Parse(valueType, pair[1]) : Convert.ChangeType(pair[1], valueType, System.Globalization.CultureInfo.InvariantCulture);
+                    if (property is not null) property.SetValue(last, value); else field.SetValue(last, value);
+                }
                 else
                 {
                     Type type = FindProjectBehaviour(line) ?? typeof(Component).Assembly.GetTypes().FirstOrDefault(t => t.Name == line && typeof(Component).IsAssignableFrom(t))
-                        ?? throw new InvalidOperationException("Prefab view " + name + " names an unknown component: " + line);
-                    if (go.GetComponent(type) is null) AddFilled(go, type);
+                        ?? throw new InvalidOperationException("View of " + go.name + " names an unknown component: " + line);
+                    last = go.GetComponent(type) ?? AddFilled(go, type);
                 }
             }
-            return go;
         }
 
         internal static Component AddFilled(GameObject go, Type componentType)
@@ -108,7 +135,7 @@ namespace UnityEngine
                     if (typeof(Object).IsAssignableFrom(ft))
                     {
                         if (!Object.IsNull((Object)current)) continue;
-                        var value = Provide(ft, f.Name, owner, root);
+                        var value = Provide(ft, f.Name, owner, root, target);
                         if (value is not null) f.SetValue(target, value);
                     }
                     else if (current is not null) continue;
@@ -147,19 +174,23 @@ namespace UnityEngine
         }
 
         // owner is null when filling an asset: references to scene objects stay empty.
-        private static Object Provide(Type ft, string fieldName, GameObject owner, GameObject root)
+        private static Object Provide(Type ft, string fieldName, GameObject owner, GameObject root, object target)
         {
             if (ft.IsAbstract || ft == typeof(Object) || ft == typeof(Component) || ft == typeof(Behaviour) || ft == typeof(MonoBehaviour))
                 return null;
             bool sceneObject = ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft);
             if (sceneObject && owner is null) return null;
-            if (ft == typeof(GameObject)) return NewChild(owner, fieldName);
+            // A child the view already made under the field's name (e.g. a list's item prefab carrying its panel) is the one the field holds.
+            if (ft == typeof(GameObject)) return owner.transform.Cast<Transform>().FirstOrDefault(t => t.name == fieldName)?.gameObject ?? NewChild(owner, fieldName);
             if (ft == typeof(Transform) || ft == typeof(RectTransform)) return NewChild(owner, fieldName).transform;
             if (typeof(Component).IsAssignableFrom(ft))
             {
+                var listed = owner.transform.Cast<Transform>().FirstOrDefault(t => t.name == fieldName)?.GetComponent(ft);
+                if (listed is not null) return listed;
                 if (ft.Assembly != s_StandIn)
                 {
-                    var existing = root.SelfAndDescendants(true).Select(g => g.GetComponent(ft)).FirstOrDefault(x => x is not null);
+                    // Two fields of one component are two scene objects (detailsPanel1/detailsPanel2, hero/ally placeholders).
+                    var existing = root.SelfAndDescendants(true).Select(g => g.GetComponent(ft)).FirstOrDefault(x => x is not null && !Holds(target, x));
                     if (existing is not null) return existing;
                     var made = NewChild(owner, fieldName).AddComponent(ft);
                     Fill(made, root);
@@ -169,6 +200,9 @@ namespace UnityEngine
             }
             return CreateAsset(ft, fieldName);
         }
+
+        private static bool Holds(object target, Component c) =>
+            target.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Any(f => ReferenceEquals(f.GetValue(target), c));
 
         private static GameObject NewChild(GameObject owner, string name)
         {

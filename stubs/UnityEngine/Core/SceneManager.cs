@@ -1,5 +1,6 @@
 // Stand-in for Unity's SceneManager: a scene loaded by name is a new scene holding one GameObject (named like the
-// scene) carrying the scene's MonoBehaviour class, its serialized fields filled with blank placeholders.
+// scene) carrying the scene's MonoBehaviour class, its serialized fields filled with blank placeholders, and the
+// objects its code finds by name as blank placeholders listed in the scene's view file Resources/Scenes/<name>.scene.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -198,6 +199,9 @@ namespace UnityEngine.SceneManagement
             try
             {
                 root = new GameObject(name, false, false);
+                // The scene's objects that its code finds by name, as its view file lists them (blank placeholders).
+                string[] view = Resources.ReadView("Scenes/" + name);
+                if (view is not null) SceneFiller.ApplyView(root, view);
                 SceneFiller.Fill(root.AddComponent(type), root);
             }
             finally { s_Loading = null; }

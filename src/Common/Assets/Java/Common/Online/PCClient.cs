@@ -11,7 +11,8 @@ namespace Zenvodor.XQuestARPG1.Online
     {
         private static string GetBaseUrl(string page, bool includePlayerId)
         {
-            string result = PCConsts.SERVER_ADDRESS + page;
+            // The server address: the setting XQ_SERVER_ADDRESS (e.g. the coupon server stand-in on this machine), else the game's.
+            string result = (Environment.GetEnvironmentVariable("XQ_SERVER_ADDRESS") ?? PCConsts.SERVER_ADDRESS) + page;
             result += "?" + PCConsts.STD_PARAM_DEVICEID + "=" + WWW.EscapeURL(PCContext.DeviceId);
             result += "&" + PCConsts.STD_PARAM_DEVICE_TYPE + "=" + WWW.EscapeURL(PCContext.OsVersion);
             result += "&" + PCConsts.STD_PARAM_APPVERSION + "=" + PCContext.AppVersionNumber;

@@ -2545,7 +2545,7 @@ namespace Zenvodor.XQuestARPG1.Common
         public enum ManagementModes
         {
             Game = 0,
-            MissionInfo = 1
+            MissionInfo = Game
         }
 
         public enum ProjectileSpecials

@@ -1,0 +1,111 @@
+using System;
+using System.IO;
+using System.Linq;
+using DMM;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using Zenvodor.XQuestARPG1.Common;
+using Zenvodor.XQuestARPG1.Controllers.Enemies;
+using Zenvodor.XQuestARPG1.Domain.Chars;
+using Zenvodor.XQuestARPG1.Domain.Status;
+using Zenvodor.XQuestARPG1.Engine;
+using Zenvodor.XQuestARPG1.Game.Controllers.Player;
+using Zenvodor.XQuestARPG1.Game.Scenes;
+
+namespace XQuestARPG1.Tests
+{
+    /// <summary>A location loaded as the game loads it: from a saved slot, through LoadingGameScene.</summary>
+    public sealed class LocationTests
+    {
+        // The slot hero creation saves (act 1 starts at A1BASE), continued as the main menu does, then the loading screen.
+        static GameSession StartLocationFromSavedSlot(Action<SaveSlotStatus> changeSlot = null)
+        {
+            string dataPath = Path.Combine(Path.GetTempPath(), "xq-location-" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("XQ_DATA_PATH", dataPath);
+            EngineLoop.Reset();
+            XQContext.IsInitialized = false;
+            XQContext.Initialize();
+            XQContext.CreateNewGameSlot(false);
+            Hero hero = XQContext.CreateNewHero();
+            XQContext.InitNewHeroClass(hero, true, false, false);
+            XQContext.TutorialCompleted(hero, 0);
+            changeSlot?.Invoke(XQContext.Slot);
+            XQContext.SaveCurrentSlot(XQContext.Slot.SaveType);
+
+            XQContext.LoadSavedSlot(XQContext.Slots.GetSlotById(XQContext.Slot.SlotId));
+            XQContext.TmpGameScene = LevelHelper.GetCurrentGameScene();
+            return new GameSession("LoadingGameScene", dataPath);
+        }
+
+        static HeroController Hero => GameScene.Instance.heroController;
+
+        static void AssertNoExceptionLines(GameSession game) =>
+            Assert.DoesNotContain(game.Log.Split('\n'), line => line.StartsWith("Exception:"));
+
+        [Fact]
+        public void SavedSlotLoadsItsLocationWithTheHeroPlacedAndTheHud()
+        {
+            using GameSession game = StartLocationFromSavedSlot();
+            game.Run("wait 10");
+
+            Assert.Equal("A1BASE", SceneManager.GetActiveScene().name);
+            Assert.Contains("[scene] LoadingGameScene\n", game.Log);
+            AssertNoExceptionLines(game);
+            Assert.Equal("Q1_01P", XQContext.ActiveQuest.QuestId);
+            // The hero stands where the scene's placeholder stood, its equipment and weapon mounted; the ally beside it.
+            Assert.Equal("Hero", Hero.name);
+            Assert.Null(GameObject.Find("Hero").GetComponent<CharPlaceholder>());
+            Assert.NotNull(Hero.Weapon1);
+            Assert.NotEmpty(Hero.transform.Find("Model/Equipment").Cast<Transform>());
+            Assert.IsAssignableFrom<AllyController>(GameScene.Instance.allyController);
+            Assert.NotNull(Hero.GetComponent<DMMapIcon>());
+            Assert.NotNull(GameScene.Instance.allyController.GetComponent<DMMapIcon>());
+            Assert.False(Hero.enabled, "the intro keeps the hero still until its cutscene hands over");
+
+            // The cutscene's end event hands the game over to the player: the HUD shows the hero, the task and the counters.
+            string hud = game.Run("call scene EnableUserIteraction true", "frames 1", "show");
+            Assert.Contains("GameHeroInfoPanel/hpBar/Value \"180/180\"", hud);
+            Assert.Contains("GameHeroInfoPanel/txtLevel \"1\"", hud);
+            Assert.Contains("GameAllyInfoPanel/hpBar/Value", hud);
+            Assert.Contains("\"Listen to the commander\"", hud);
+            Assert.Contains("TxtPotionHPCount \"2\"", hud);
+        }
+
+        [Fact]
+        public void SlotWithoutAllyLeavesTheAllyPlaceholderOutAndItsPanelHidden()
+        {
+            using GameSession game = StartLocationFromSavedSlot(slot => slot.Ally = null);
+            string hud = game.Run("wait 1", "call scene EnableUserIteraction true", "frames 1", "show");
+
+            AssertNoExceptionLines(game);
+            Assert.Null(GameScene.Instance.allyController);
+            Assert.Null(GameObject.Find("Ally"));
+            Assert.Contains("GameHeroInfoPanel/hpBar/Value", hud);
+            Assert.DoesNotContain("GameAllyInfoPanel", hud);
+        }
+
+        [Fact]
+        public void HeroMovesOnTheInputAxesOnlyOnceTheGameHandsItOver()
+        {
+            using GameSession game = StartLocationFromSavedSlot();
+            game.Run("wait 1", "axis Horizontal 1", "wait 1");
+            Assert.Equal(Vector3.zero, Hero.transform.position);
+
+            game.Run("axis Horizontal 0", "call scene EnableUserIteraction true", "wait 1");
+            Animator model = Hero.GetComponentInChildren<Animator>();
+            Assert.Equal(Vector3.zero, Hero.transform.position);
+            Assert.False(model.GetBool("Moving"));
+
+            game.Run("axis Horizontal 1", "wait 1");
+            Vector3 afterRight = Hero.transform.position;
+            Assert.True(afterRight.x > 3f && Math.Abs(afterRight.z) < 0.01f, "moved right: " + afterRight);
+            Assert.True(model.GetBool("Moving"));
+
+            game.Run("axis Horizontal 0", "axis Vertical 1", "wait 1");
+            Vector3 afterUp = Hero.transform.position;
+            Assert.True(afterUp.z > 3f && Math.Abs(afterUp.x - afterRight.x) < 0.01f, "moved forward: " + afterUp);
+            AssertNoExceptionLines(game);
+        }
+    }
+}
