@@ -91,7 +91,8 @@ namespace XQuestARPG1.Player
                         Walk((go, depth) => { string ui = Describe(go); if (ui != null) output.WriteLine(PathOf(go) + ui); });
                         break;
                     case "tree":
-                        Walk((go, depth) => output.WriteLine(new string(' ', depth * 2) + go.name + (go.activeSelf ? "" : " (inactive)") + " ["
+                        Walk((go, depth) => output.WriteLine(new string(' ', depth * 2) + go.name + (go.activeSelf ? "" : " (inactive)")
+                            + (go.transform.position == Vector3.zero ? "" : " @" + go.transform.position) + " ["
                             + string.Join(", ", go.GetComponents<Component>().Where(c => !(c is Transform)).Select(c => c.GetType().Name)) + "]"), true);
                         break;
                     case "click":

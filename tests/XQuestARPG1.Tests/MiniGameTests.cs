@@ -66,30 +66,54 @@ namespace XQuestARPG1.Tests
         }
 
         [Fact]
-        public void Debug1()
+        public void LostFightShowsGameOverAndAbandonReturnsToThePrimaryQuest()
         {
-            using var game = StartOnQuest("Q1_08H", "A1H1");
-            var sb = new System.Text.StringBuilder();
-            File.WriteAllText("/tmp/j9-dbg.txt", game.Log + game.Run("frames 1"));
-            var sc = Zenvodor.XQuestARPG1.Game.Scenes.HorseGameScene.Instance;
-            for (int k = 0; k < 16; k++) { sb.AppendLine("B " + sc.GameStatus + " " + UnityEngine.Time.timeScale + " " + sc.playerController.transform.position); game.Run("wait 0.5"); }
-            File.WriteAllText("/tmp/j9-dbg.txt", sb.ToString() + game.Log);
+            using var game = StartOnQuest("Q1_06F", "A1O3F1", "Q1_05P");
+
+            // the hero stands still: the champion comes and punches until the hero falls
+            string fight = RunUntil(game, "You lost the fight.", 30, "wait 2", "show");
+            Assert.Contains("GameFightingHeroInfoPanel/hpBar/Value", fight);
+            Assert.Contains("Canvas_GameOver/txtSubtitle \"You lost the fight.\"", fight);
+
+            string abandoned = game.Run("call Canvas_GameOver ButtonAbandonQuestClicked", "wait 1");
+            Assert.Contains("[scene] A1O3\n", abandoned);
+            Assert.Equal("Q1_05P", XQContext.ActiveQuest.QuestId);
+            Assert.Equal("A1O3", XQContext.LocationId);
+            Assert.Equal(XQConsts.SlotSaveTypes.SideQuestAbandoned, XQContext.Slot.SaveType);
         }
 
         [Fact]
-        public void RideEndsWithTheScoreAndAcceptPaysTheRewardAndCompletesTheQuest()
+        public void RideEndsWithItsScoreAndAcceptPaysTheRewardAndCompletesTheQuest()
         {
             using var game = StartOnQuest("Q1_08H", "A1H1");
-            game.Run("wait 7");
-            string ride = RunUntil(game, "HorseGameGameOver/txtScore", 120, "key Jump down", "frames 1", "key Jump up", "wait 1.3", "show");
-            File.WriteAllText("/tmp/j9-ride.txt", game.Log);
-            Assert.Contains("HorseGameGameOver/txtScore \"Score: ", ride);
+            Assert.Contains("HorseGameScorePanel/txtScore \"0\"", game.Run("wait 3", "show"));
+
+            // after the countdown, the coins lane on the right, until the rider runs into an obstacle
+            string ride = game.Run("wait 1", "key Right down", "frames 1", "key Right up", "wait 30", "show");
+            Assert.Contains("HorseGameGameOver/txtScore \"Score: 667\"", ride);
+            Assert.Contains("HorseGameGameOver/txtBonusGold \"+780\"", ride);
             int gold = XQContext.Slot.PlayerGold;
+            long actRewardGold = QuestsHelper.GetActReward(XQContext.Hero, XQContext.ActiveQuest.Info)[1];
 
             string accepted = game.Run("call HorseGameGameOver ButtonAcceptClicked", "wait 1");
-            Assert.True(XQContext.Slot.PlayerGold > gold);
+            Assert.Equal(gold + 780 + actRewardGold, XQContext.Slot.PlayerGold);
             Assert.Contains(XQContext.Slot.CompletedQuests, q => q.QuestId == "Q1_08H");
-            Assert.Contains("[scene] ", accepted);
+            Assert.Contains("[scene] ActCompleteScene", accepted);
         }
+
+        [Fact]
+        public void RetryRestartsTheRideWithoutReward()
+        {
+            using var game = StartOnQuest("Q1_08H", "A1H1");
+            game.Run("wait 12");
+            int gold = XQContext.Slot.PlayerGold;
+
+            string retried = game.Run("call HorseGameGameOver ButtonRetryClicked", "wait 1", "show");
+            Assert.Contains("[scene] A1H1", retried);
+            Assert.Contains("HorseGameScorePanel/txtScore \"0\"", retried);
+            Assert.Equal(gold, XQContext.Slot.PlayerGold);
+            Assert.Equal("Q1_08H", XQContext.ActiveQuest.QuestId);
+        }
+
     }
 }
