@@ -36,6 +36,7 @@ namespace XQuestARPG1.Player
             // A new process: the game's context is loaded afresh from the data folder.
             XQContext.IsInitialized = false;
             XQContext.Slot = null;
+            XQContext.ScenesStack = new Zenvodor.XQuestARPG1.Utilities.StackList<string>();
             if (sceneName != StartScene && sceneName != "MainMenuScene")
             {
                 // Started past the menus: the game as the main menu's Continue leaves it, on the newest saved slot.

@@ -38,8 +38,16 @@ namespace XQuestARPG1.Tests
         public void Scratch()
         {
             using GameSession game = StartFieldLocation();
-            string s = game.Run("wait 5", "tree", "call scene EnableUserIteraction true", "frames 1", "show");
-            File.WriteAllText("/tmp/j6log.txt", game.Log);
+            string s = game.Run("frames 1");
+            var g = GameObject.Find("Goblin1");
+            s += string.Join(",", g.GetComponents<Component>().Select(c => c.GetType().Name + (c == null ? "(null)" : ""))) + "\n";
+            s += game.Run("frames 1");
+            s += string.Join(",", g.GetComponents<Component>().Select(c => c.GetType().Name + (c == null ? "(null)" : ""))) + "\n";
+            var ec = g.GetComponent<EnemyController>();
+            try { var go2 = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("GameScene/Placeholders/Enemy")); GameScene.Instance.SpawnEnemy(XQConsts.EnemiesTypes.goblin, XQConsts.EnemiesVariants.warrior, XQConsts.EnemiesGrades.normal, null, go2); } catch (Exception e) { s += e + "\n"; }
+            s += ec.aiStatus + " " + ec.transform.position + " " + ec.gameObject.activeInHierarchy + "\n";
+            s += game.Run("wait 5", "tree", "call scene EnableUserIteraction true", "frames 1", "show");
+            File.WriteAllText("/tmp/j6log.txt", game.Log + "\n=====\n" + s);
         }
     }
 }

@@ -53,7 +53,8 @@ namespace UnityEngine
 
         // A view (of a prefab, or of a scene's objects that the code finds by name): a component type name a line,
         // "layer: X", "tag: X", or "child: Path/To/Child [Type …]" for a blank descendant carrying those components;
-        // "member=value" after a type sets a value of that component as the prefab holds it (isTrigger=true, radius=1.2).
+        // "member=value" after a type sets a value of that component as the prefab holds it (isTrigger=true, radius=1.2);
+        // a list or array of components is wired to the named children carrying them (slots=Slot1,Slot2).
         internal static void ApplyView(GameObject go, IEnumerable<string> view)
         {
             Component last = null;
@@ -76,7 +77,9 @@ namespace UnityEngine
                     var field = last.GetType().GetField(pair[0]);
                     Type valueType = property?.PropertyType ?? field?.FieldType
                         ?? throw new InvalidOperationException("View of " + go.name + " sets an unknown member: " + line);
-                    object value = valueType.IsEnum ? Enum.Parse(valueType, pair[1]) : Convert.ChangeType(pair[1], valueType, System.Globalization.CultureInfo.InvariantCulture);
+                    object value = valueType.IsEnum ? Enum.Parse(valueType, pair[1])
+                        : valueType.IsArray || valueType.IsGenericType ? WiredList(go, valueType, pair[1])
+                        : Convert.ChangeType(pair[1], valueType, System.Globalization.CultureInfo.InvariantCulture);
                     if (property is not null) property.SetValue(last, value); else field.SetValue(last, value);
                 }
                 else
@@ -86,6 +89,17 @@ namespace UnityEngine
                     last = go.GetComponent(type) ?? AddFilled(go, type);
                 }
             }
+        }
+
+        // The components of the element type on the named children of go, as a list or array of listType.
+        private static object WiredList(GameObject go, Type listType, string names)
+        {
+            Type element = listType.IsArray ? listType.GetElementType() : listType.GetGenericArguments()[0];
+            Component[] found = names.Split(',').Select(n => go.transform.Find(n)?.GetComponent(element)
+                ?? throw new InvalidOperationException("View of " + go.name + " names no " + element.Name + " child " + n)).ToArray();
+            var array = Array.CreateInstance(element, found.Length);
+            Array.Copy(found, array, found.Length);
+            return listType.IsArray ? array : Activator.CreateInstance(listType, array);
         }
 
         internal static Component AddFilled(GameObject go, Type componentType)
