@@ -211,12 +211,14 @@ namespace XQuestARPG1.Player
             throw new PlayerException("no public method " + methodName + " with " + args.Length + " arguments on " + objectName);
         }
 
-        static object Convert(string value, Type type)
+        object Convert(string value, Type type)
         {
             if (type.IsEnum)
                 return Enum.Parse(type, value, true);
             if (type == typeof(GameObject))
-                return GameObject.Find(value);
+                return FindObject(value);
+            if (typeof(Component).IsAssignableFrom(type))
+                return FindObject(value, go => go.GetComponent(type) != null)?.GetComponent(type) ?? throw new PlayerException("no active " + type.Name + " named " + value);
             return System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
         }
 

@@ -1,13 +1,20 @@
 using System;
 using System.IO;
 using System.Linq;
+using UnityEngine.SceneManagement;
 using Xunit;
 using Zenvodor.XQuestARPG1.Common;
+using Zenvodor.XQuestARPG1.Domain.Cards;
+using Zenvodor.XQuestARPG1.Domain.Quests;
+using Zenvodor.XQuestARPG1.Domain.Status;
 using Zenvodor.XQuestARPG1.Engine;
+using Zenvodor.XQuestARPG1.Game.Scenes;
+using static Zenvodor.XQuestARPG1.Engine.Language.XRes;
 
 namespace XQuestARPG1.Tests
 {
-    /// <summary>Hero management and shops (issue 8), each scene started alone on a saved slot.</summary>
+    /// <summary>Hero management, shops, allies and respec (issue 8): each scene started alone on a saved slot, or opened
+    /// over the location A1BASE as the game opens it, the location saving the slot when it closes.</summary>
     public class ManagementTests
     {
         /// <summary>A slot made as the hero creation and act selection make it, saved, then loaded back from disk
@@ -120,6 +127,159 @@ namespace XQuestARPG1.Tests
                 Assert.Contains(Zenvodor.XQuestARPG1.Engine.Language.XRes.GetString("shopnotenoughgoldorarcanes"), shown);
             Assert.Equal(refused, owned.IsUnidentified);
             Assert.Equal(refused ? (gold, arcanes) : (gold - goldCost, arcanes - arcanesCost), (XQContext.Slot.PlayerGold, XQContext.Slot.PlayerArcanes));
+        }
+
+        /// <summary>The slot as saved on disk, loaded back as the main menu's Continue loads it.</summary>
+        static SaveSlotStatus SavedSlot()
+        {
+            XQContext.IsInitialized = false;
+            XQContext.Initialize();
+            XQContext.LoadSavedSlot(XQContext.Slots.SavedSlotsInfos[0]);
+            return XQContext.Slot;
+        }
+
+        static void AssertNoExceptionLines(GameSession game) =>
+            Assert.DoesNotContain(game.Log.Split('\n'), line => line.StartsWith("Exception:"));
+
+        static GameCardEquipment SocketedSword(SaveSlotStatus slot)
+        {
+            var sword = new GameCardEquipment(XQConsts.EquipCardTypes.Sword07, XQConsts.EquipRarities.C_Rare) { SuffixesSlots = 2 };
+            sword.Suffixes.Add(new EquipmentAffix { Type = XQConsts.EquipmentAffixesTypes.crit_pct, Level = 2, Value = 4 });
+            slot.Equipments.Add(sword);
+            slot.Affixes = new System.Collections.Generic.List<EquipmentAffix> { new EquipmentAffix { Type = XQConsts.EquipmentAffixesTypes.dmg_pct, Level = 1, Value = 5 } };
+            return sword;
+        }
+
+        [Fact]
+        public void EquipmentIsComparedEquippedAndUnequippedAndTheLocationSavesIt()
+        {
+            using var game = OnSavedSlot("A1BASE", 0, h => h.CharLevel = 2, 0, slot => slot.Equipments.Add(new GameCardEquipment(XQConsts.EquipCardTypes.Sword02)));
+            game.Run("wait 1", "key HeroManagement down", "frames 1", "key HeroManagement up", "wait 2", "call listPanel SelectItemAtIndex 0",
+                "call detailsPanel BtnDoubleLeftClicked", "wait 1");
+            Assert.Contains("compareDlg/DetailsPanel/txtItemName \"Rusty Sword\"", game.Run("show"));
+            game.Run("call DetailsPanel BtnSingleClicked", "wait 1", "call detailsPanel BtnDoubleRightClicked", "wait 0.5",
+                "call slotBody OnButtonClick", "call detailsPanel BtnSingleClicked", "call HeroManagementScene ButtonBackClicked", "wait 1");
+            Assert.Equal(1, SceneManager.sceneCount);
+            AssertNoExceptionLines(game);
+            var hero = SavedSlot().Hero;
+            Assert.Equal((XQConsts.EquipCardTypes.Sword02, null), (hero.Weapon.EquipmentType, hero.EquipmentSlots.Get(XQConsts.EquipSlots.Body)));
+        }
+
+        [Fact]
+        public void QuestLogListsActiveAndCompletedQuests()
+        {
+            using var game = OnSavedSlot("HeroManagementScene", 0, null, 0,
+                slot => slot.CompletedQuests.Add(new CompletedQuestStatus { QuestId = "Q1_02S", CompletedTime = DateTime.Now }));
+            string active = game.Run("wait 0.5", "call scene ButtonTabQuestsClicked", "show");
+            Assert.Contains("questList/GridItems/ItemPrefab(Clone)/txtQuestTitle \"The Spider Cave\"", active);
+            Assert.Contains("taskList/GridTasks/TaskItemPrefab(Clone)/txtTaskTitle \"Go to the oasis\"", active);
+            string completed = game.Run("call questsPanel ButtonCompletedClicked", "frames 1", "show");
+            Assert.Contains("txtQuestTitle \"Vermin in the Ruins\"", completed);
+            Assert.DoesNotContain("The Spider Cave", completed);
+        }
+
+        [Theory]
+        [InlineData(5000, 0, true)]
+        [InlineData(10, 0, false)]
+        [InlineData(5000, 5, false)]
+        public void ConsumableIsBoughtForGoldAndRefusedWithoutGoldOrInventorySpace(int gold, int extraItems, bool bought)
+        {
+            using var game = OnSavedSlot("ShopScene", gold, null, 0,
+                slot => slot.Items.AddRange(Enumerable.Range(0, extraItems).Select(i => new GameCardItem(XQConsts.ItemCardTypes.ScrollOfTeleportation))));
+            int owned = XQContext.Slot.Items.Count;
+            string shown = game.Run("wait 0.5", "call CategoryButtonPrefab(Clone)[9] OnButtonClick", "call itemsDetailsPanel BtnSingleClicked", "show");
+            var potion = XQContext.Slot.Items.Last();
+            Assert.Equal(bought ? (owned + 1, gold - potion.GoldCost) : (owned, gold), (XQContext.Slot.Items.Count, XQContext.Slot.PlayerGold));
+            Assert.Equal(gold == 10, shown.Contains(GetString("shopNotEnoughGold")));
+        }
+
+        [Fact]
+        public void GemIsInfusedAtTheMerchantForGoldAndTheLocationSavesIt()
+        {
+            GameCardEquipment sword = null;
+            using var game = OnSavedSlot("A1BASE", 5000, null, 0, slot => sword = SocketedSword(slot));
+            game.Run("wait 1", "call Canvas_Merchant Show", "wait 1", "call Canvas_Merchant ButtonSocketsClicked", "wait 2",
+                "call gemsListPanel SelectFirstItem", "call gemDetailsPanel BtnSingleClicked", "call CanvasWindowConfirmAlt(Clone) ButtonYesClicked",
+                "wait 0.5", "call ShopSocketsScene ButtonBackClicked", "wait 1");
+            AssertNoExceptionLines(game);
+            var slot = SavedSlot();
+            var saved = slot.Equipments.Single(e => e.AssignedCardId == sword.AssignedCardId);
+            Assert.Equal(new[] { XQConsts.EquipmentAffixesTypes.crit_pct, XQConsts.EquipmentAffixesTypes.dmg_pct }, saved.Suffixes.Select(a => a.Type));
+            Assert.Empty(slot.Affixes);
+            Assert.Equal(4000, slot.PlayerGold);
+        }
+
+        [Theory]
+        [InlineData(false, 999, 0, false)]
+        [InlineData(true, 0, 2, true)]
+        [InlineData(true, 0, 1, false)]
+        public void AffixIsExtractedForArcanesAndSocketingIsRefusedWithoutThem(bool extract, int gold, int arcanes, bool done)
+        {
+            GameCardEquipment sword = null;
+            using var game = OnSavedSlot("ShopSocketsScene", gold, null, arcanes, slot => sword = SocketedSword(slot));
+            sword = XQContext.Slot.Equipments.Single(e => e.AssignedCardId == sword.AssignedCardId);
+            string shown = game.Run("wait 0.5", extract ? "call scene ButtonTabExtractClicked" : "frames 1", "call gemsListPanel SelectFirstItem",
+                "call gemDetailsPanel BtnSingleClicked", "show", "call CanvasWindowConfirmAlt(Clone) ButtonYesClicked", "wait 0.5");
+            int socketed = !done ? 1 : extract ? 0 : 2;
+            Assert.Equal((socketed, 2 - socketed), (sword.Suffixes.Count, XQContext.Slot.Affixes.Count));
+            Assert.Equal(done ? (gold, 0) : (gold, arcanes), (XQContext.Slot.PlayerGold, XQContext.Slot.PlayerArcanes));
+            Assert.Equal(!done, shown.Contains(GetString("shopnotenoughgoldorarcanes")));
+        }
+
+        [Fact]
+        public void AllyIsHiredForGoldAndArcanesAndTheLocationSavesAndReinitsIt()
+        {
+            using var game = OnSavedSlot("A1BASE", 50000, null, 10);
+            game.Run("wait 1");
+            GameScene.Instance.AlliesNpcActivated(null);
+            game.Run("call CanvasWindowConfirmAlt(Clone) ButtonYesClicked", "wait 2", "call AllySelectionScene NextAllyClicked",
+                "call AllySelectionScene NextAllyClicked", "call AllySelectionScene PrevAllyClicked", "call statsPanel ButtonHireClicked");
+            var ally = new Zenvodor.XQuestARPG1.Domain.Chars.Ally(XQConsts.AllyTypes.wizard1, 1);
+            Assert.Contains(ally.HireGoldCost.ToString("#,##0") + " " + GetString("allyHireGold"), game.Run("show"));
+            game.Run("call CanvasWindowConfirmAlt(Clone) ButtonYesClicked", "call AllySelectionScene ButtonBackClicked", "wait 1");
+            Assert.Equal(XQConsts.AllyTypes.wizard1, GameScene.Instance.allyController.Ally.AllyType);
+            AssertNoExceptionLines(game);
+            var slot = SavedSlot();
+            Assert.Equal((XQConsts.AllyTypes.wizard1, 50000 - ally.HireGoldCost, 10 - ally.HireArcanesCost),
+                (slot.Ally.AllyType, slot.PlayerGold, slot.PlayerArcanes));
+        }
+
+        [Theory]
+        [InlineData(false, 100, false)]
+        [InlineData(true, 0, true)]
+        public void AllyHiredBeforeIsFreeAndOthersAreRefusedWithoutGold(bool hiredBefore, int gold, bool hired)
+        {
+            using var game = OnSavedSlot("AllySelectionScene", gold, null, 0, slot => slot.HiredAllies = hiredBefore
+                ? new System.Collections.Generic.List<Zenvodor.XQuestARPG1.Domain.HiredAllyStatus> { new Zenvodor.XQuestARPG1.Domain.HiredAllyStatus { AllyType = XQConsts.AllyTypes.barbarian1 } } : null);
+            string shown = game.Run("wait 0.5", "call statsPanel ButtonHireClicked", "show");
+            Assert.Equal(hired, XQContext.Ally.AllyType == XQConsts.AllyTypes.barbarian1);
+            Assert.Equal((gold, 0), (XQContext.Slot.PlayerGold, XQContext.Slot.PlayerArcanes));
+            Assert.Equal(!hired, shown.Contains(GetString("shopnotenoughgoldorarcanes")));
+        }
+
+        [Fact]
+        public void RespecResetsStatsAndSkillsForTheActsArcanesThenHeroManagementAndTheLocationSaves()
+        {
+            using var game = OnSavedSlot("A1BASE", 0, null, 10, slot => slot.ActiveAct.ActNumber = 2);
+            var stats = XQContext.Hero.Stats;
+            int points = XQContext.Hero.AvailableStatsPoints + stats.UserStr + stats.UserInt + stats.UserDex + stats.UserCon;
+            Assert.Contains("Canvas_Respec/txtCostStatsAndSkills \"8\"", game.Run("wait 1", "call Canvas_Respec Show", "wait 1", "show"));
+            string shown = game.Run("call Canvas_Respec RespecStatsAndSkillsClicked", "wait 2", "show");
+            Assert.Contains("HeroManagementScene/statsPanel/CharStatsPanel/txtStatsPoints \"" + points + "\"", shown);
+            game.Run("call HeroManagementScene ButtonBackClicked", "wait 1");
+            AssertNoExceptionLines(game);
+            var hero = SavedSlot().Hero;
+            Assert.Equal((0, points, 1, 0, 2), (hero.Stats.UserStr, hero.AvailableStatsPoints, hero.AvailableSpellPoints, hero.Spells.Count, XQContext.Slot.PlayerArcanes));
+        }
+
+        [Fact]
+        public void RespecIsRefusedWithoutArcanes()
+        {
+            using var game = OnSavedSlot("A1BASE", 50000, null, 4, slot => slot.ActiveAct.ActNumber = 2);
+            string shown = game.Run("wait 1", "call Canvas_Respec Show", "wait 1", "call Canvas_Respec RespecStatsClicked", "wait 2", "show");
+            Assert.Contains(GetString("gamenoarcanes"), shown);
+            Assert.Equal(1, SceneManager.sceneCount);
+            Assert.Equal(4, XQContext.Slot.PlayerArcanes);
         }
     }
 }

@@ -1,8 +1,11 @@
 using System;
 using System.IO;
+using System.Linq;
 using Xunit;
 using Zenvodor.XQuestARPG1.Common;
+using Zenvodor.XQuestARPG1.Controllers.Enemies;
 using Zenvodor.XQuestARPG1.Domain;
+using Zenvodor.XQuestARPG1.Game.Scenes;
 using Zenvodor.XQuestARPG1.Utilities;
 
 namespace XQuestARPG1.Tests
@@ -10,18 +13,26 @@ namespace XQuestARPG1.Tests
     public sealed class QuestTests
     {
         [Fact]
-        public void ScratchMakeBase()
+        public void ScratchRun()
         {
-            string d = "/tmp/j7a/base";
-            if (Directory.Exists(d)) Directory.Delete(d, true);
+            if (!File.Exists("/tmp/j7a/cmds.txt")) return;
+            string[] lines = File.ReadAllLines("/tmp/j7a/cmds.txt");
             XQContext.IsInitialized = false;
             XQContext.ScenesStack = new StackList<string>();
-            Environment.SetEnvironmentVariable("XQ_DATA_PATH", d);
-            new GameSettings { IsTutorialPlayed = true }.Save();
-            using var game = new GameSession(dataPath: d);
-            string log = game.Run("wait 4", "call scene NewAdventureButtonClicked", "call tutorialDlg ButtonNoClicked", "wait 1",
-                "type txtHeroName Aldric", "call scene ConfirmHeroClicked", "click btnYes", "wait 1", "call detailsPanel BtnConfirmClicked", "wait 2", "quit");
-            File.WriteAllText("/tmp/j7a/base.log", log);
+            using var game = new GameSession(lines[0], "/tmp/j7a/w");
+            var log = new System.Text.StringBuilder();
+            foreach (string l in lines.Skip(1))
+            {
+                if (l == "killboss")
+                {
+                    var boss = UnityEngine.Object.FindObjectsOfType<EnemyController>().First(e => e.Enemy.EnemyGrade == XQConsts.EnemiesGrades.boss || e.Enemy.EnemyGrade == XQConsts.EnemiesGrades.miniboss);
+                    boss.Enemy.RemoveHealthPoints(boss.Enemy.HPCurrent);
+                    GameScene.Instance.NotifyCharacterDeath(boss, GameScene.Instance.heroController, false);
+                    log.AppendLine("> killed " + boss.name);
+                }
+                else log.Append("> " + l + "\n" + game.Run(l));
+            }
+            File.WriteAllText("/tmp/j7a/scratch.log", game.Log + "\n=====\n" + log);
         }
     }
 }

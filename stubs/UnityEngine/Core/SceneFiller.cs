@@ -53,14 +53,17 @@ namespace UnityEngine
 
         // A view (of a prefab, or of a scene's objects that the code finds by name): a component type name a line,
         // "layer: X", "tag: X", or "child: Path/To/Child [Type …]" for a blank descendant carrying those components;
-        // "member=value" after a type sets a value of that component as the prefab holds it (isTrigger=true, radius=1.2);
-        // a list or array of components is wired to the named children carrying them (slots=Slot1,Slot2).
+        // "member=value" after a type sets a value of that component as the prefab holds it (isTrigger=true, radius=1.2,
+        // Transform position=0,0,20);
+        // a list or array of components is wired to the named children carrying them (slots=Slot1,Slot2); a reference
+        // field to the scene's object of that name (DialogueNpc=Commander, CompleteOnTrigger=null); "inactive" sets the object inactive.
         internal static void ApplyView(GameObject go, IEnumerable<string> view)
         {
             Component last = null;
             foreach (string line in view.Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#")))
             {
-                if (line.StartsWith("layer:")) go.layer = LayerMask.NameToLayer(line.Substring(6).Trim());
+                if (line == "inactive") go.SetActive(false);
+                else if (line.StartsWith("layer:")) go.layer = LayerMask.NameToLayer(line.Substring(6).Trim());
                 else if (line.StartsWith("tag:")) go.tag = line.Substring(4).Trim();
                 else if (line.StartsWith("child:"))
                 {
@@ -79,6 +82,8 @@ namespace UnityEngine
                         ?? throw new InvalidOperationException("View of " + go.name + " sets an unknown member: " + line);
                     object value = valueType.IsEnum ? Enum.Parse(valueType, pair[1])
                         : valueType.IsArray || valueType.IsGenericType ? WiredList(go, valueType, pair[1])
+                        : valueType == typeof(Vector3) ? ParseVector3(pair[1])
+                        : typeof(Object).IsAssignableFrom(valueType) ? SceneObject(go, valueType, pair[1])
                         : Convert.ChangeType(pair[1], valueType, System.Globalization.CultureInfo.InvariantCulture);
                     if (property is not null) property.SetValue(last, value); else field.SetValue(last, value);
                 }
@@ -89,6 +94,24 @@ namespace UnityEngine
                     last = go.GetComponent(type) ?? AddFilled(go, type);
                 }
             }
+        }
+
+        // A reference to another object of the scene, by its name (null: the field is empty, as the scene leaves it).
+        private static Object SceneObject(GameObject go, Type type, string name)
+        {
+            if (name == "null") return null;
+            Transform root = go.transform;
+            while (root.parent is not null) root = root.parent;
+            GameObject found = root.gameObject.SelfAndDescendants(true).FirstOrDefault(g => g.name == name)
+                ?? throw new InvalidOperationException("View of " + go.name + " names no object " + name);
+            return type == typeof(GameObject) ? found : found.GetComponent(type);
+        }
+
+        // "x,y,z" (a position or a centre as the scene holds it).
+        private static Vector3 ParseVector3(string text)
+        {
+            float[] v = text.Split(',').Select(n => float.Parse(n, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+            return new Vector3(v[0], v[1], v[2]);
         }
 
         // The components of the element type on the named children of go, as a list or array of listType.

@@ -109,6 +109,7 @@ namespace Zenvodor.XQuestARPG1.Engine
 
             canvas.gameObject.SetActive(false);
             PanelDialogueRight.gameObject.SetActive(false);
+            WinQuestConfirm.onTransitionComplete.AddListener(WinQuestConfirm_TransitionCompleted);
 
             sfx = GameUtils.AddSfxSource(gameObject, 0.65f);
 

@@ -104,3 +104,21 @@ namespace CinemaDirector
         }
     }
 }
+
+namespace CinemaDirector
+{
+    /// <summary>Cinema Director's enable-game-object event: sets its target active when fired (how a cutscene's end
+    /// hands back to the scene, e.g. by activating a complete trigger the scene's code listens to).</summary>
+    public class EnableGameObjectGlobal : CinemaGlobalEvent
+    {
+        public GameObject target;
+
+        public override void Trigger()
+        {
+            if (target != null)
+            {
+                target.SetActive(true);
+            }
+        }
+    }
+}

@@ -515,6 +515,7 @@ namespace Zenvodor.XQuestARPG1.Game.Scenes
 
         public void HandleAlliesSelectionClosed(bool isAllyChanged)
         {
+            this.gameObject.SetActive(true);
             if (isAllyChanged)
             {
                 this.ReInitAlly();
@@ -528,7 +529,6 @@ namespace Zenvodor.XQuestARPG1.Game.Scenes
                 npcAlliesController.InitAllies();
             }
 
-            this.gameObject.SetActive(true);
             this.ActivateWindowManager(true);
             this.DisplayGameSavedNotification();
 
