@@ -89,7 +89,7 @@ namespace XQuestARPG1.Tests
         {
             using GameSession game = StartFieldLocation(slot => slot.Ally = null);
             EnemyController goblin = Goblin;
-            game.Run("move Goblin1 10 0 0", "call scene EnableUserIteraction true", "wait 1");
+            game.Run("call scene EnableUserIteraction true", "wait 1");
             Assert.Equal(AIStatuses.Idle, goblin.aiStatus);
             Assert.Equal(new Vector3(10, 0, 0), goblin.transform.position);
 

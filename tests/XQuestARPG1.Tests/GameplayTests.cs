@@ -33,10 +33,9 @@ namespace XQuestARPG1.Tests
             changeSlot?.Invoke(XQContext.Slot);
             XQContext.SaveCurrentSlot(XQContext.Slot.SaveType);
 
-            XQContext.LoadSavedSlot(XQContext.Slots.GetSlotById(XQContext.Slot.SlotId));
-            XQContext.TmpGameScene = LevelHelper.GetCurrentGameScene();
-            GameSession game = new GameSession("LoadingGameScene", dataPath);
-            game.Run("wait 5", "call scene EnableUserIteraction true", "frames 1");
+            // The player starts the game at the main menu and continues the saved slot.
+            GameSession game = new GameSession("MainMenuScene", dataPath);
+            game.Run("call scene ContinueAdventureButtonClicked", "wait 6", "call scene EnableUserIteraction true", "frames 1");
             return game;
         }
 
@@ -50,9 +49,9 @@ namespace XQuestARPG1.Tests
         [Fact]
         public void Explore()
         {
-            using GameSession game = StartLocation("A1O2");
             string[] lines = File.ReadAllLines("/tmp/j7b/cmds.txt");
-            foreach (string l in lines) game.Run(l);
+            using GameSession game = StartLocation(lines[0]);
+            foreach (string l in lines.Skip(1)) game.Run(l);
             File.WriteAllText("/tmp/j7b/out.txt", game.Log);
         }
     }

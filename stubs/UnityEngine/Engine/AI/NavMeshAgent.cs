@@ -20,7 +20,9 @@ namespace UnityEngine.AI
         public bool updatePosition { get; set; } = true;
         public bool updateRotation { get; set; } = true;
         public ObstacleAvoidanceType obstacleAvoidanceType { get; set; } = ObstacleAvoidanceType.HighQualityObstacleAvoidance;
-        public Vector3 destination { get; private set; }
+        private Vector3 m_Destination;
+        // With no path (reset, reached or the agent re-enabled) the destination is where the agent stands, as in Unity.
+        public Vector3 destination => hasPath ? m_Destination : transform.position;
         public bool hasPath { get; private set; }
         public bool pathPending => false;
         public bool isOnNavMesh => true;
@@ -40,7 +42,7 @@ namespace UnityEngine.AI
 
         public bool SetDestination(Vector3 target)
         {
-            destination = target;
+            m_Destination = target;
             hasPath = true;
             return true;
         }
@@ -57,6 +59,8 @@ namespace UnityEngine.AI
             ResetPath();
             return true;
         }
+
+        private void OnDisable() => ResetPath();
 
         private void Update()
         {

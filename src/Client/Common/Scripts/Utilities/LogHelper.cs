@@ -13,7 +13,6 @@ namespace Zenvodor.XQuestARPG1.Utilities
         /// </summary>
         public static void LogDebug(string message)
         {
-            UnityEngine.Debug.Log("DBG " + message);
         }
 
         public static void LogException(Exception ex)
