@@ -6,15 +6,17 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using Zenvodor.XQuestARPG1.Common;
 using Zenvodor.XQuestARPG1.Controllers.Enemies;
+using Zenvodor.XQuestARPG1.Domain.Cards;
 using Zenvodor.XQuestARPG1.Domain.Chars;
 using Zenvodor.XQuestARPG1.Domain.Status;
 using Zenvodor.XQuestARPG1.Engine;
 using Zenvodor.XQuestARPG1.Game.Scenes;
+using Zenvodor.XQuestARPG1.Panels;
 
 namespace XQuestARPG1.Tests
 {
     /// <summary>Potions, inventory, loot, merchant, level up, game over and pause in locations the player loads from a
-    /// slot made by hero creation (A1O2: a goblin camp 20 ahead of the hero; A1BASE: the merchant 12 ahead).</summary>
+    /// slot made by hero creation (A1O2: a goblin camp 20 ahead of the hero; A1BASE: the merchant at (10, 0, 10)).</summary>
     public sealed class GameplayTests
     {
         static GameSession StartLocation(string locationId, Action<SaveSlotStatus> changeSlot = null)
@@ -31,7 +33,7 @@ namespace XQuestARPG1.Tests
             XQContext.BeginPrimaryQuest("Q1_01P");
             XQContext.Slot.LocationId = locationId;
             changeSlot?.Invoke(XQContext.Slot);
-            XQContext.SaveCurrentSlot(XQContext.Slot.SaveType);
+            XQContext.SaveCurrentSlot(XQConsts.SlotSaveTypes.TaskCompleted);
 
             // The player starts the game at the main menu and continues the saved slot.
             GameSession game = new GameSession("MainMenuScene", dataPath);
@@ -41,18 +43,203 @@ namespace XQuestARPG1.Tests
 
         static LevelCharacter HeroChar => GameScene.Instance.heroController.Char;
 
+        // The slot as saved in the data folder.
+        static SaveSlotStatus Saved() => SaveSlotStatus.Load(XQContext.Slots.SavedSlotsInfos.Single());
+
         static int Potions(bool hp) => XQContext.Slot.GetPotionsCount(hp);
 
         static void AssertNoExceptionLines(GameSession game) =>
             Assert.DoesNotContain(game.Log.Split('\n'), line => line.StartsWith("Exception:"));
 
-        [Fact]
-        public void Explore()
+        static T[] Live<T>() where T : Component => UnityEngine.Object.FindObjectsOfType<T>();
+
+        static bool Active(string name) => GameObject.Find(name) != null;
+
+        // Walks into the goblin camp and waits, the game running, until they have killed the hero.
+        static void DieInTheCamp(GameSession game)
         {
-            string[] lines = File.ReadAllLines("/tmp/j7b/cmds.txt");
-            using GameSession game = StartLocation(lines[0]);
-            foreach (string l in lines.Skip(1)) game.Run(l);
-            File.WriteAllText("/tmp/j7b/out.txt", game.Log);
+            game.Run("move Hero 0 0 17");
+            for (int i = 0; i < 90 && HeroChar.HPCurrent > 0; i++)
+                game.Run("wait 1");
+            game.Run("wait 3");
+        }
+
+        [Fact]
+        public void InventoryPotionHealsQuickKeyDrinksAnotherAndDropLeavesTheItemOnTheGround()
+        {
+            using GameSession game = StartLocation("A1O2");
+            game.Run("move Hero 0 0 17", "wait 3");
+            int hurt = HeroChar.HPCurrent;
+            Assert.True(hurt < HeroChar.GetMaxHealthPoints(), "the goblins hit the hero: " + hurt);
+
+            int potions = Potions(true);
+            string shown = game.Run("key Inventory down", "frames 1", "key Inventory up", "frames 1", "show");
+            Assert.Contains("detailsPanel/txtItemName \"Minor Healing Potion\"", shown);
+            Assert.Equal(0f, Time.timeScale);
+            game.Run("call detailsPanel BtnDoubleLeftClicked", "frames 1");
+            Assert.Equal(hurt + 18, HeroChar.HPCurrent);
+            Assert.Equal(potions - 1, Potions(true));
+
+            int items = XQContext.Items.Count;
+            game.Run("call listPanel TrySelectItemType PotionMP01", "call detailsPanel BtnDoubleRightClicked", "frames 1");
+            Assert.Equal(items - 1, XQContext.Items.Count);
+            PickableObject dropped = Assert.Single(Live<PickableObject>());
+            Assert.Equal(XQConsts.ItemCardTypes.PotionMP01, dropped.ItemType);
+            Assert.True(Vector3.Distance(dropped.transform.position, GameScene.Instance.heroController.transform.position) < 2f);
+
+            game.Run("key QuickHP down", "frames 1", "key QuickHP up", "frames 1");
+            Assert.True(HeroChar.HPCurrent > hurt + 18);
+            Assert.Equal(potions - 2, Potions(true));
+            Assert.Contains("TxtPotionHPCount \"" + (potions - 2) + "\"", game.Run("show"));
+            AssertNoExceptionLines(game);
+        }
+
+        [Fact]
+        public void TeleportScrollIsRefusedWithEnemiesNearAndTakesTheHeroToTheCampOnceTheyAreDead()
+        {
+            using GameSession game = StartLocation("A1O2");
+            string shown = game.Run("key Inventory down", "frames 1", "key Inventory up", "frames 1",
+                "call listPanel TrySelectItemType ScrollOfTeleportation", "show");
+            Assert.Contains("\"You cannot teleport while enemies are near.\"", shown);
+            Assert.DoesNotContain("btnDoubleLeft [button]", shown);
+            game.Run("call detailsPanel BtnDoubleLeftClicked", "wait 3");
+            Assert.Equal("A1O2", SceneManager.GetActiveScene().name);
+            Assert.Contains(XQContext.Items, item => item.ItemType == XQConsts.ItemCardTypes.ScrollOfTeleportation);
+
+            game.Run("call scene KillAllEnemies false", "wait 1", "call listPanel TrySelectItemType ScrollOfTeleportation",
+                "call detailsPanel BtnDoubleLeftClicked", "wait 6");
+            Assert.Equal("A1BASE", SceneManager.GetActiveScene().name);
+            Assert.DoesNotContain(XQContext.Items, item => item.ItemType == XQConsts.ItemCardTypes.ScrollOfTeleportation);
+            Assert.Equal("A1BASE", Saved().LocationId);
+        }
+
+        [Fact]
+        public void KilledEnemiesDropLootThatTheHeroPicksUpByWalkingOntoIt()
+        {
+            using GameSession game = StartLocation("A1O2");
+            int gold = XQContext.Slot.PlayerGold, arcanes = XQContext.Slot.PlayerArcanes;
+            int equipments = XQContext.Equipments.Count, items = XQContext.Items.Count;
+            game.Run("call scene KillAllEnemies false", "wait 1");
+            PickableObject[] drops = Live<PickableObject>();
+            Assert.NotEmpty(drops);
+            Assert.All(drops, drop => Assert.True(drop.transform.position.z > 18f, "dropped where the goblins fell"));
+
+            // Walking up to the drops: each flies to the hero and is picked up, the pickup panel naming what isn't gold.
+            string shown = game.Run("axis Vertical 1", "wait 3", "axis Vertical 0");
+            for (int i = 0; i < 12; i++)
+                shown += game.Run("wait 0.5", "show");
+            Assert.All(drops, drop => Assert.True(drop.IsRemoved));
+            Assert.Equal(gold + drops.Where(d => d.ItemType == XQConsts.ItemCardTypes.GoldCoins && !d.IsEquipment).Sum(d => d.GoldAmount),
+                XQContext.Slot.PlayerGold);
+            Assert.Equal(arcanes + drops.Where(d => d.ItemType == XQConsts.ItemCardTypes.ArcaneStone && !d.IsEquipment).Sum(d => d.ArcanesAmount),
+                XQContext.Slot.PlayerArcanes);
+            Assert.Equal(equipments + drops.Count(d => d.IsEquipment), XQContext.Equipments.Count);
+            Assert.Equal(items + drops.Count(d => !d.IsEquipment && d.ItemType.IsItemAddedToInventory()), XQContext.Items.Count);
+            if (drops.Any(d => d.IsEquipment || d.ItemType != XQConsts.ItemCardTypes.GoldCoins))
+                Assert.Contains("CanvasPickup/GamePickupPanel", shown);
+            AssertNoExceptionLines(game);
+        }
+
+        [Fact]
+        public void WalkingUpToTheMerchantOpensItsWindowAndTheShopLoadsOverTheCamp()
+        {
+            using GameSession game = StartLocation("A1BASE");
+            game.Run("move Hero 10 0 10", "frames 2");
+            Assert.True(GameObject.Find("Canvas_Merchant").GetComponent<GameMerchantWindow>().IsOpen);
+
+            game.Run("call Canvas_Merchant ButtonShopClicked", "wait 3");
+            Assert.Equal(2, SceneManager.sceneCount);
+            Assert.True(SceneManager.GetSceneByName("ShopScene").isLoaded);
+            Assert.False(GameScene.Instance.gameObject.activeSelf, "the camp waits under the shop");
+            Assert.Contains("ShopScene/equipmentListPanel/txtTitle \"Items for sale\"", game.Run("show"));
+            AssertNoExceptionLines(game);
+        }
+
+        [Fact]
+        public void KillsPastTheLevelThresholdShowTheLevelUpPanelWithPointsToSpend()
+        {
+            using GameSession game = StartLocation("A1O2");
+            Assert.Equal(0, XQContext.Hero.AvailableStatsPoints);
+            string shown = game.Run("call scene KillAllEnemies false", "frames 2", "show");
+
+            Assert.Equal(2, XQContext.Hero.CharLevel);
+            Assert.Contains("Canvas_LevelUp/txtNewLevel \"2\"", shown);
+            Assert.Contains("GameHeroInfoPanel/txtLevel \"2\"", shown);
+            Assert.True(XQContext.Hero.AvailableStatsPoints > 0);
+            Assert.True(Active("ImgLevelUp"), "the HUD marks the points to spend");
+            game.Run("wait 6");
+            Assert.False(Active("Canvas_LevelUp"));
+            AssertNoExceptionLines(game);
+        }
+
+        [Fact]
+        public void HeroKilledShowsGameOverReviveWithoutArcanesOffersThemAndReloadStartsTheLocationAgain()
+        {
+            using GameSession game = StartLocation("A1O2");
+            DieInTheCamp(game);
+            string shown = game.Run("show");
+            Assert.Contains("Canvas_GameOver/txtTitle \"Game over\"", shown);
+            Assert.Contains("Canvas_GameOver/txtReviveArcanesCost \"10\"", shown);
+            Assert.Equal(GameScene.GameStatuses.GameOver, GameScene.Instance.GameStatus);
+
+            shown = game.Run("call Canvas_GameOver ButtonReviveHeroClicked", "frames 1", "show");
+            Assert.Contains("txtBody \"You do not have enough arcanes. Do you want to get more?\"", shown);
+            Assert.Equal(GameScene.GameStatuses.GameOver, GameScene.Instance.GameStatus);
+            game.Run("call CanvasWindowConfirmAlt(Clone) ButtonNoClicked", "frames 1");
+
+            game.Run("call Canvas_GameOver ButtonReloadLastSaveClicked", "wait 6");
+            Assert.Equal("A1O2", SceneManager.GetActiveScene().name);
+            Assert.Equal(GameScene.GameStatuses.Normal, GameScene.Instance.GameStatus);
+            Assert.Equal(HeroChar.GetMaxHealthPoints(), HeroChar.HPCurrent);
+        }
+
+        [Fact]
+        public void ReviveWithEnoughArcanesCostsThemAndTheHeroPlaysOn()
+        {
+            using GameSession game = StartLocation("A1O2", slot => slot.PlayerArcanes = 12);
+            DieInTheCamp(game);
+            game.Run("call Canvas_GameOver ButtonReviveHeroClicked", "frames 2");
+
+            Assert.Equal(2, XQContext.Slot.PlayerArcanes);
+            Assert.True(HeroChar.HPCurrent > 0);
+            Assert.Equal(GameScene.GameStatuses.Normal, GameScene.Instance.GameStatus);
+            Assert.Equal(2, Saved().PlayerArcanes);
+            AssertNoExceptionLines(game);
+        }
+
+        [Fact]
+        public void PauseThenExitInTheCampSavesTheHerosPlaceAndGoesBackToTheMainMenu()
+        {
+            using GameSession game = StartLocation("A1BASE");
+            string shown = game.Run("move Hero 5 0 -5", "frames 1", "key PauseGame down", "frames 1", "key PauseGame up", "frames 1", "show");
+            Assert.Contains("GamePauseWindow/btnExitGame [button]", shown);
+            Assert.Equal(0f, Time.timeScale);
+
+            shown = game.Run("call GamePauseWindow ButtonExitGameClicked", "wait 3", "show");
+            Assert.Equal("MainMenuScene", SceneManager.GetActiveScene().name);
+            Assert.Contains("btnContinueAdventure [button]", shown);
+            SaveSlotStatus saved = Saved();
+            Assert.Equal("A1BASE", saved.LocationId);
+            Assert.Equal(XQConsts.SlotSaveTypes.CustomPosition, saved.SaveType);
+            Assert.Equal(5f, saved.SavedGameStatus.HeroPosX, 1);
+            Assert.Equal(-5f, saved.SavedGameStatus.HeroPosZ, 1);
+        }
+
+        [Fact]
+        public void ExitFromAFieldLocationAsksFirstAndLeavesTheLastSave()
+        {
+            using GameSession game = StartLocation("A1O2");
+            string shown = game.Run("key PauseGame down", "frames 1", "key PauseGame up", "frames 1",
+                "call GamePauseWindow ButtonExitGameClicked", "frames 2", "show");
+            Assert.Contains("txtBody \"Exit the game? Progress since the last save will be lost.\"", shown);
+            game.Run("call CanvasWindowConfirmAlt(Clone) ButtonNoClicked", "wait 1");
+            Assert.Equal("A1O2", SceneManager.GetActiveScene().name);
+            Assert.Equal(1f, Time.timeScale);
+
+            game.Run("key PauseGame down", "frames 1", "key PauseGame up", "frames 1", "call GamePauseWindow ButtonExitGameClicked",
+                "frames 2", "call CanvasWindowConfirmAlt(Clone) ButtonYesClicked", "wait 3");
+            Assert.Equal("MainMenuScene", SceneManager.GetActiveScene().name);
+            Assert.Equal(XQConsts.SlotSaveTypes.TaskCompleted, Saved().SaveType);
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -9,13 +10,27 @@ using Zenvodor.XQuestARPG1.Domain.Chars;
 using Zenvodor.XQuestARPG1.Domain.Quests;
 using Zenvodor.XQuestARPG1.Domain.Status;
 using Zenvodor.XQuestARPG1.Engine;
+using Zenvodor.XQuestARPG1.Game.Scenes;
 
 namespace XQuestARPG1.Tests
 {
-    /// <summary>Every location loaded as the game loads it: a saved slot standing there, then LoadingGameScene.</summary>
+    /// <summary>Every location loaded as the game loads it (a saved slot standing there, then LoadingGameScene), and the tutorial.</summary>
     public sealed class LocationLoadTests
     {
-        // The slot hero creation saves, moved to the location with the quest task played there, as the quest chain leaves it.
+        // Every location of QuestsHelper's table but the mini-games (A*F1 fights, A*H1 horse runs).
+        static readonly string[] Locations =
+        {
+            "A0BASE",
+            "A1BASE", "A1O1", "A1O1S1", "A1O1X1", "A1O1S2", "A1O1P1", "A1O2", "A1O2X1", "A1O2S1", "A1O2P1_0", "A1O2P1",
+            "A1O3", "A1O3P1_0", "A1O3P1", "A1O4",
+            "A2BASE", "A2O1", "A2O1P1", "A2O1S1", "A2O2", "A2O2S1", "A2O2P1_0", "A2O2P1_1", "A2O2P1", "A2O3", "A2O3P1_0", "A2O3P1",
+            "A3BASE", "A3O1", "A3O1P1", "A3O2", "A3O2S1", "A3O2P1", "A3O3", "A3O3P1",
+            "A4BASE", "A4O1", "A4O1P1", "A4O2", "A4O2P1", "A4O3", "A4O3P1", "A4O3P1_DEATH", "A4O4", "A4O4P1_0", "A4O4P1_1",
+            "A4O4P1_2", "A4O4P1_3", "A4O4P1_HOME", "A4O4P1", "A4O4P1_FINAL",
+        };
+
+        // The slot hero creation saves (the tutorial's slot for A0BASE), moved to the location with the quest task played
+        // there (of a side quest: begun from the act's first primary quest, as its offer does).
         static GameSession StartAt(string locationId)
         {
             string dataPath = Path.Combine(Path.GetTempPath(), "xq-locload-" + Guid.NewGuid().ToString("N"));
@@ -29,15 +44,14 @@ namespace XQuestARPG1.Tests
                 Hero hero = XQContext.CreateNewHero();
                 XQContext.InitNewHeroClass(hero, true, false, false);
                 XQContext.TutorialCompleted(hero, 0);
-                int act = QuestsHelper.GetLocationById(locationId).ActNumber;
-                XQContext.Slot.ActiveAct = new ActStatus() { ActNumber = act };
-                GameActInfo actInfo = QuestsHelper.GetActInfo(act);
-                QuestInfo quest = actInfo.PrimaryQuestIds.Concat(actInfo.SideQuestIds).Select(QuestsHelper.GetQuestInfo)
-                    .First(q => q.Tasks.Any(t => t.TaskLocationId == locationId));
-                XQContext.BeginPrimaryQuest(quest.QuestType == XQConsts.QuestTypes.Primary ? quest.Id : actInfo.PrimaryQuestIds[0]);
+                GameActInfo act = QuestsHelper.GetActInfo(QuestsHelper.GetLocationById(locationId).ActNumber);
+                XQContext.Slot.ActiveAct = new ActStatus() { ActNumber = act.Number };
+                QuestInfo quest = act.PrimaryQuestIds.Concat(act.SideQuestIds).Select(QuestsHelper.GetQuestInfo)
+                    .FirstOrDefault(q => q.Tasks.Any(t => t.TaskLocationId == locationId)) ?? QuestsHelper.GetQuestInfo(act.PrimaryQuestIds[0]);
+                XQContext.BeginPrimaryQuest(quest.QuestType == XQConsts.QuestTypes.Primary ? quest.Id : act.PrimaryQuestIds[0]);
                 if (quest.QuestType != XQConsts.QuestTypes.Primary)
                     XQContext.BeginSideQuest(quest, quest.Tasks[0]);
-                QuestTaskInfo task = quest.Tasks.First(t => t.TaskLocationId == locationId);
+                QuestTaskInfo task = quest.Tasks.FirstOrDefault(t => t.TaskLocationId == locationId) ?? quest.Tasks[0];
                 XQContext.Slot.ActiveTask = new QuestTaskStatus() { TaskId = task.Id, Info = task };
                 XQContext.Slot.LocationId = locationId;
                 XQContext.SaveCurrentSlot(XQContext.Slot.SaveType);
@@ -47,65 +61,50 @@ namespace XQuestARPG1.Tests
             return new GameSession("LoadingGameScene", dataPath);
         }
 
-        [Theory]
-        [InlineData("A0BASE")]
-        [InlineData("A1BASE")]
-        [InlineData("A1O1")]
-        [InlineData("A1O1S1")]
-        [InlineData("A1O1X1")]
-        [InlineData("A1O1S2")]
-        [InlineData("A1O1P1")]
-        [InlineData("A1O2")]
-        [InlineData("A1O2X1")]
-        [InlineData("A1O2S1")]
-        [InlineData("A1O2P1_0")]
-        [InlineData("A1O2P1")]
-        [InlineData("A1O3")]
-        [InlineData("A1O3P1_0")]
-        [InlineData("A1O3P1")]
-        [InlineData("A1O4")]
-        [InlineData("A2BASE")]
-        [InlineData("A2O1")]
-        [InlineData("A2O1P1")]
-        [InlineData("A2O1S1")]
-        [InlineData("A2O2")]
-        [InlineData("A2O2S1")]
-        [InlineData("A2O2P1_0")]
-        [InlineData("A2O2P1_1")]
-        [InlineData("A2O2P1")]
-        [InlineData("A2O3")]
-        [InlineData("A2O3P1_0")]
-        [InlineData("A2O3P1")]
-        [InlineData("A3BASE")]
-        [InlineData("A3O1")]
-        [InlineData("A3O1P1")]
-        [InlineData("A3O2")]
-        [InlineData("A3O2S1")]
-        [InlineData("A3O2P1")]
-        [InlineData("A3O3")]
-        [InlineData("A3O3P1")]
-        [InlineData("A4BASE")]
-        [InlineData("A4O1")]
-        [InlineData("A4O1P1")]
-        [InlineData("A4O2")]
-        [InlineData("A4O2P1")]
-        [InlineData("A4O3")]
-        [InlineData("A4O3P1")]
-        [InlineData("A4O3P1_DEATH")]
-        [InlineData("A4O4")]
-        [InlineData("A4O4P1_0")]
-        [InlineData("A4O4P1_1")]
-        [InlineData("A4O4P1_2")]
-        [InlineData("A4O4P1_3")]
-        [InlineData("A4O4P1_HOME")]
-        [InlineData("A4O4P1")]
-        [InlineData("A4O4P1_FINAL")]
-        public void Explore(string id)
+        static string ExceptionLine(GameSession game) => game.Log.Split('\n').FirstOrDefault(line => line.StartsWith("Exception:"));
+
+        [Fact]
+        public void EveryLocationLoadsThroughTheLoadingSceneWithItsHeroAndRunsWithoutException()
         {
-            using GameSession game = StartAt(id);
-            game.Run("wait 10");
-            File.AppendAllText("/tmp/j7c-out.txt", "==== " + id + " -> " + SceneManager.GetActiveScene().name + "\n"
-                + string.Join("\n", game.Log.Split('\n').SkipWhile(l => !l.StartsWith("Exception")).Take(8)) + "\n");
+            List<string> failures = new List<string>();
+            foreach (string id in Locations)
+            {
+                using GameSession game = StartAt(id);
+                game.Run("wait 1");
+                string reached = SceneManager.GetActiveScene().name;
+                bool placed = GameScene.Instance != null && GameScene.Instance.SceneLocationId == id && GameScene.Instance.heroController != null;
+                // Its first seconds (A4O4P1_FINAL's last cutscene ends the act meanwhile).
+                game.Run("wait 9");
+                string exception = ExceptionLine(game);
+                if (!game.Log.StartsWith("[scene] LoadingGameScene\n") || reached != id || !placed || exception != null)
+                    failures.Add(id + " -> " + reached + " " + exception);
+            }
+            Assert.Empty(failures);
+        }
+
+        [Fact]
+        public void TutorialPlaysFromTheFirstNewAdventureToHeroCreation()
+        {
+            XQContext.IsInitialized = false;
+            using GameSession game = new GameSession();
+            game.Run("wait 4", "call scene NewAdventureButtonClicked", "wait 30");
+            // The intro, the first cutscene and the mother's line: the task is to talk with the father.
+            Assert.Equal("A0BASE", SceneManager.GetActiveScene().name);
+            Assert.Contains("textTxtTaskDesc \"Talk with your father\"", game.Run("show"));
+
+            Assert.Contains("textTxtTaskDesc \"Pick up the mace from the shed\"", game.Run("move Hero 8 0 0", "wait 16", "show"));
+            Assert.Contains("counterTxtCount \"0/3\"", game.Run("move Hero 0 0 15", "wait 11", "show"));
+            Assert.Equal(XQConsts.EquipCardTypes.Mace01, XQContext.Hero.EquipmentSlots.Get(XQConsts.EquipSlots.WeaponPrimary).EquipmentType);
+            string shown = game.Run("move Hero 15 0 10", "wait 1", "move Hero 18 0 10", "wait 1", "move Hero 21 0 10", "wait 1", "show");
+            Assert.Contains("counterTxtCount \"3/3\"", shown);
+            Assert.Contains("textTxtTaskDesc \"Return home\"", shown);
+
+            // Home: the final cutscene (the cult takes the parents) ends the tutorial.
+            string final = game.Run("move Hero -8 0 0", "wait 2", "show");
+            Assert.Contains("DialogueTxtLine \"Run! They have come for us!\"", final);
+            game.Run("wait 9");
+            Assert.Equal("HeroCreationScene", SceneManager.GetActiveScene().name);
+            Assert.Null(ExceptionLine(game));
         }
     }
 }

@@ -1,40 +1,227 @@
 using System;
 using System.IO;
 using System.Linq;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using UnityEngine.SceneManagement;
 using Xunit;
 using Zenvodor.XQuestARPG1.Common;
 using Zenvodor.XQuestARPG1.Controllers.Enemies;
-using Zenvodor.XQuestARPG1.Domain;
+using Zenvodor.XQuestARPG1.Domain.Chars;
+using Zenvodor.XQuestARPG1.Engine;
 using Zenvodor.XQuestARPG1.Game.Scenes;
-using Zenvodor.XQuestARPG1.Utilities;
 
 namespace XQuestARPG1.Tests
 {
+    /// <summary>Quests, dialogues and cutscenes, the mercenaries' board, travel and the acts' end, played in the locations.</summary>
     public sealed class QuestTests
     {
-        [Fact]
-        public void ScratchRun()
+        // A slot as hero creation saves it (act 1 at A1BASE), moved on through the game's own task completions to the
+        // given quest's task, then loaded as the main menu's Continue does, through the loading screen.
+        static GameSession StartAt(string questId = "Q1_01P", int taskId = 0, string dataPath = null, int act = 1)
         {
-            if (!File.Exists("/tmp/j7a/cmds.txt")) return;
-            string[] lines = File.ReadAllLines("/tmp/j7a/cmds.txt");
+            dataPath ??= Path.Combine(Path.GetTempPath(), "xq-quests-" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("XQ_DATA_PATH", dataPath);
+            EngineLoop.Reset();
             XQContext.IsInitialized = false;
-            XQContext.ScenesStack = new StackList<string>();
-            using var game = new GameSession(lines[0], "/tmp/j7a/w");
-            UnityEngine.SceneManagement.SceneManager.SceneTypeResolver = n => n == "A1O4" ? typeof(A1O4Scene) : XQuestARPG1.Player.GamePlayer.ResolveSceneType(n);
-            if (lines[0] == "A1O4") { XQContext.IsInitialized = false; game.Player.Start("A1O4"); UnityEngine.SceneManagement.SceneManager.SceneTypeResolver = n => n == "A1O4" ? typeof(A1O4Scene) : XQuestARPG1.Player.GamePlayer.ResolveSceneType(n); game.Run("quit"); }
-            var log = new System.Text.StringBuilder();
-            foreach (string l in lines.Skip(1))
+            XQContext.Initialize();
+            XQContext.CreateNewGameSlot(false);
+            Hero hero = XQContext.CreateNewHero();
+            XQContext.InitNewHeroClass(hero, true, false, false);
+            XQContext.TutorialCompleted(hero, 0);
+            if (act != 1)
+                XQContext.BeginNewAct(QuestsHelper.GetActInfo(act));
+            if (XQContext.ActiveQuest?.QuestId != questId)
+                XQContext.BeginPrimaryQuest(questId);
+            while (XQContext.ActiveTask.TaskId < taskId)
+                XQContext.ActiveTaskCompleted();
+            XQContext.SaveCurrentSlot(XQContext.Slot.SaveType);
+            XQContext.LoadSavedSlot(XQContext.Slots.GetSlotById(XQContext.Slot.SlotId));
+            XQContext.TmpGameScene = LevelHelper.GetCurrentGameScene();
+            return new GameSession("LoadingGameScene", dataPath);
+        }
+
+        static string Scene => SceneManager.GetActiveScene().name;
+        static string Task => XQContext.ActiveQuest.QuestId + "/" + XQContext.ActiveTask.TaskId;
+
+        static void AssertNoExceptionLines(GameSession game) =>
+            Assert.DoesNotContain(game.Log.Split('\n'), line => line.StartsWith("Exception:"));
+
+        [Fact]
+        public void TheQuestsLastTaskPaysItsRewardsAndItsCutsceneAndDialogueBeginTheNextQuest()
+        {
+            // The spider is dead: the cave's teleport leads back to the camp, where the quest ends.
+            using GameSession game = StartAt("Q1_01P", 5);
+            string asked = game.Run("wait 2", "move Hero 10 0 0", "wait 1", "show");
+            Assert.Contains("\"Travel to Desert Camp ?\"", asked);
+            int gold = XQContext.Slot.PlayerGold;
+
+            string completed = game.Run("click btnYes", "wait 3", "show");
+            Assert.Equal("A1BASE", Scene);
+            Assert.Contains(XQContext.Slot.CompletedQuests, q => q.QuestId == "Q1_01P");
+            long[] reward = QuestsHelper.GetQuestReward(XQContext.Hero, QuestsHelper.GetQuestInfo("Q1_01P"));
+            Assert.Equal(gold + reward[1], XQContext.Slot.PlayerGold);
+            Assert.Contains($"Canvas_QuestCompleted/txtRewardGoldValue \"+{reward[1]:#,##0}\"", completed);
+            Assert.Equal("Q1_03P/0", Task);
+
+            // Closing the panel plays the next quest's cutscene; its end completes the first task, the commander speaks.
+            string next = game.Run("call Canvas_QuestCompleted ButtonCloseClicked", "wait 8", "show");
+            Assert.Contains("DialogueTxtLine \"The dead walk out of the old graveyard every night.\"", next);
+            Assert.Contains("\"Go to the desert\"", game.Run("wait 14", "show"));
+            Assert.Equal("Q1_03P/1", Task);
+            AssertNoExceptionLines(game);
+        }
+
+        [Fact]
+        public void ASideQuestOfferedByItsNpcIsRejectedOrAcceptedAndPauseAbandonsItOrRestartsThePrimaryQuest()
+        {
+            using GameSession game = StartAt("Q1_01P", 2);
+            string offered = game.Run("wait 2", "move Hero -20 0 -28", "wait 10", "show");
+            Assert.Contains("WinQuestConfirm/TxtQuestTitle \"Vermin in the Ruins\"", offered);
+            game.Run("call WinQuestConfirm QuestConfirmRejectClicked", "wait 1");
+            Assert.Equal(("A1O1", "Q1_01P/2"), (Scene, Task));
+
+            // Offered again when the oasis is entered again: accepted, the hero goes to the ruins.
+            using GameSession again = new GameSession("A1O1", game.DataPath);
+            again.Run("wait 2", "move Hero -20 0 -28", "wait 10", "call WinQuestConfirm QuestConfirmAcceptClicked", "wait 3");
+            Assert.Equal(("A1O1S1", "Q1_02S/1"), (Scene, Task));
+
+            string abandon = again.Run("key PauseGame down", "frames 1", "key PauseGame up", "call GamePauseWindow ButtonAbandonQuestClicked", "show");
+            Assert.Contains("btnYes [button]", abandon);
+            again.Run("click btnYes", "wait 3");
+            Assert.Equal(("A1O1", "Q1_01P/2"), (Scene, Task));
+            Assert.Equal(XQConsts.SlotSaveTypes.SideQuestAbandoned, XQContext.Slot.SaveType);
+            Assert.DoesNotContain(XQContext.Slot.CompletedQuests, q => q.QuestId == "Q1_02S");
+
+            // Restarting the primary quest goes back to its first task after the start, where it is played.
+            again.Run("key PauseGame down", "frames 1", "key PauseGame up", "call GamePauseWindow ButtonRestartQuestClicked", "click btnYes", "wait 3");
+            Assert.Equal(("A1BASE", "Q1_01P/1"), (Scene, Task));
+            AssertNoExceptionLines(again);
+        }
+
+        [Fact]
+        public void AQuestDialogueShowsItsLinesInTurnPausesAndSkips()
+        {
+            using GameSession game = StartAt();
+            game.Run("wait 10", "call scene EnableUserIteraction true", "move Hero -10 0 10");
+            Assert.Contains("DialogueTxtLine \"Welcome to the camp, stranger. The caravans no longer reach us.\"", game.Run("wait 3", "show"));
+
+            string paused = game.Run("call DialoguesEngine DialoguePauseClicked", "wait 8", "show");
+            Assert.Contains("\"Welcome to the camp, stranger.", paused);
+            string resumed = game.Run("call DialoguesEngine DialoguePauseClicked", "wait 0.5", "show");
+            Assert.Contains("DialogueTxtLine \"Something lives in the cave of the oasis. Find it and kill it.\"", resumed);
+
+            string skipped = game.Run("call DialoguesEngine DialogueSkipClicked", "wait 0.5", "show");
+            Assert.DoesNotContain("DialoguesEngine", skipped);
+            Assert.Contains("\"Go to the oasis\"", skipped);
+            Assert.True(GameScene.Instance.IsInputEnabled);
+            AssertNoExceptionLines(game);
+        }
+
+        [Fact]
+        public void TheBossCutscenePlaysItsLineSkipsAndEndsOnItsTriggerThenTheBossesDeathEndsTheTask()
+        {
+            using GameSession game = StartAt("Q1_01P", 3);
+            game.Run("wait 2", "move Hero 0 0 40", "wait 8");
+            Assert.Equal("Q1_01P/4", Task);
+            string cutscene = game.Run("show");
+            Assert.Contains("DialoguesCutscene(Clone)/DialogueTxtLine \"What a monster!\"", cutscene);
+            Assert.False(GameScene.Instance.IsInputEnabled);
+
+            game.Run("call DialoguesCutscene(Clone) ButtonSkipClicked", "frames 1");
+            Assert.Equal(15f, Time.timeScale);
+            game.Run("wait 1");
+            Assert.Equal(1f, Time.timeScale);
+            Assert.True(GameScene.Instance.IsInputEnabled);
+            EnemyController spider = UnityEngine.Object.FindObjectsOfType<EnemyController>().Single(e => e.Enemy.EnemyGrade == XQConsts.EnemiesGrades.boss);
+
+            // The fight's end as the combat reports it: the task is done, the final cutscene lights the teleport home.
+            spider.Enemy.RemoveHealthPoints(spider.Enemy.HPCurrent);
+            GameScene.Instance.NotifyCharacterDeath(spider, GameScene.Instance.heroController, false);
+            game.Run("wait 8");
+            Assert.Equal("Q1_01P/5", Task);
+            Assert.Contains("\"Travel to Desert Camp ?\"", game.Run("move Hero 10 0 0", "wait 1", "show"));
+            AssertNoExceptionLines(game);
+        }
+
+        [Fact]
+        public void AMercenaryContractIsBuiltAtRuntimeAndItsEndReturnsTheHeroToTheCamp()
+        {
+            using GameSession game = StartAt("Q1_03P", 1);
+            string board = game.Run("wait 3", "move Hero 10 0 -10", "wait 1", "show");
+            Assert.Contains("detailsPanel/txtQuestTitle \"Contract: The Ruby Ring\"", board);
+            long[] reward = QuestsHelper.GetMercenaryQuestReward(XQContext.Hero, QuestsHelper.GetMercenaryQuestById("Q1_09M"));
+            Assert.Contains($"detailsPanel/txtRewardGold \"{reward[1]:#,##0}\"", board);
+
+            game.Run("call detailsPanel BtnAcceptClicked", "wait 3");
+            Assert.Equal(("A1O1", "Q1_09M/1"), (Scene, Task));
+            Vector3 ring = GameObject.Find("QuestRubyRing(Clone)").transform.position;
+            string picked = game.Run(FormattableString.Invariant($"move Hero {ring.x} {ring.y} {ring.z}"), "wait 1", "show");
+            Assert.Contains("AutoReturnToBasePanel/txtTimer \"10\"", picked);
+            Assert.Equal("Q1_09M/2", Task);
+
+            int gold = XQContext.Slot.PlayerGold;
+            game.Run("wait 11");
+            Assert.Equal("A1BASE", Scene);
+            Assert.Contains(XQContext.Slot.CompletedQuests, q => q.QuestId == "Q1_09M");
+            Assert.Equal(gold + reward[1], XQContext.Slot.PlayerGold);
+            Assert.Equal("Q1_03P/1", Task);
+            AssertNoExceptionLines(game);
+        }
+
+        [Fact]
+        public void ALocationExitAsksBeforeLoadingItsLocationAndACheckpointSavesWhereTheHeroComesBack()
+        {
+            using GameSession game = StartAt("Q1_01P", 1);
+            string asked = game.Run("wait 3", "move Hero 32 0 0", "wait 1", "show");
+            Assert.Contains("txtBody \"Do you want to enter \nThe Oasis ?\"", asked);
+            game.Run("click btnNo", "move Hero 0 0 0", "wait 1");
+            Assert.Equal(("A1BASE", "Q1_01P/1"), (Scene, Task));
+
+            game.Run("move Hero 32 0 0", "wait 1", "click btnYes", "wait 3");
+            Assert.Equal(("A1O1", "Q1_01P/2"), (Scene, Task));
+            Assert.Equal(new Vector3(-40, 0, 0), GameScene.Instance.heroController.transform.position);
+
+            game.Run("move Hero 20 0 20", "wait 1");
+            Assert.Equal((XQConsts.SlotSaveTypes.GameCheckpoint, "A1O1"), (XQContext.Slot.SaveType, XQContext.LocationId));
+            using GameSession again = new GameSession("A1O1", game.DataPath);
+            again.Run("wait 1");
+            Assert.Equal(new Vector3(20, 0, 23), GameScene.Instance.heroController.transform.position);
+            AssertNoExceptionLines(again);
+        }
+
+        [Fact]
+        public void TheLastQuestOfActFourShowsTheActsRewardsThenTheGamesEnd()
+        {
+            // Acts 2 to 4 bought first, as the game asks (the billing stand-in approves only for this test's call).
+            string dataPath = Path.Combine(Path.GetTempPath(), "xq-quests-" + Guid.NewGuid().ToString("N"));
+            XQContext.IsInitialized = false;
+            using (GameSession market = new GameSession("MarketplaceScene", dataPath))
             {
-                if (l == "killboss")
-                try {
-                    var boss = UnityEngine.Object.FindObjectsOfType<EnemyController>().First(e => e.Enemy.EnemyGrade == XQConsts.EnemiesGrades.boss || e.Enemy.EnemyGrade == XQConsts.EnemiesGrades.miniboss);
-                    boss.Enemy.RemoveHealthPoints(boss.Enemy.HPCurrent);
-                    GameScene.Instance.NotifyCharacterDeath(boss, GameScene.Instance.heroController, false);
-                    log.AppendLine("> killed " + boss.name);
-                } catch (Exception e) { log.AppendLine("> killboss failed " + e.Message); }
-                else log.Append("> " + l + "\n" + game.Run(l));
+                UnityPurchasing.TestApprovePurchases = true;
+                try
+                {
+                    market.Run("wait 1", "call detailsPanel1 OnPurchaseButtonClick", "wait 1", "call detailsPanel1 OnPurchaseButtonClick", "wait 1",
+                        "call detailsPanel1 OnPurchaseButtonClick", "wait 1");
+                }
+                finally
+                {
+                    UnityPurchasing.TestApprovePurchases = false;
+                }
             }
-            File.WriteAllText("/tmp/j7a/scratch.log", game.Log + "\n=====\n" + log);
+            using GameSession game = StartAt("Q4_04P", 26, dataPath, act: 4);
+            Assert.True(QuestsHelper.GetActInfo(4).IsEnabled);
+
+            string act = game.Run("wait 10", "show");
+            Assert.Equal("ActCompleteScene", Scene);
+            Assert.True(XQContext.Slot.IsGameCompletedAct4);
+            long[] reward = QuestsHelper.GetActReward(XQContext.Hero, QuestsHelper.GetQuestInfo("Q4_04P"));
+            Assert.Contains("txtTitle \"Act 4 complete!\"", act);
+            Assert.Contains($"txtRewardGold \"{reward[1]:#,##0}\"", act);
+
+            game.Run("call scene ButtonContinueClick", "wait 2");
+            Assert.Equal("FinalGameScene", Scene);
+            AssertNoExceptionLines(game);
         }
     }
 }

@@ -58,8 +58,8 @@ namespace Zenvodor.XQuestARPG1.Panels	{
 
 					var rewGoldAndXp= QuestsHelper.GetMercenaryQuestReward(XQContext.Hero, Item);
 					
-					SetText(txtRewardGold, rewGoldAndXp[0].ToString("#,##0") );
-					SetText(txtRewardXp, rewGoldAndXp[1].ToString("#,##0") );
+					SetText(txtRewardGold, rewGoldAndXp[1].ToString("#,##0") );
+					SetText(txtRewardXp, rewGoldAndXp[0].ToString("#,##0") );
 				}
 				else
 				{
