@@ -82,6 +82,30 @@ namespace Zenvodor.XQuestARPG1.Engine
 
         #region Controls
 
+        public static void SetActive(GameObject obj, bool active)
+        {
+            if (obj != null)
+            {
+                obj.SetActive(active);
+            }
+        }
+
+        public static void SetActive(Component obj, bool active)
+        {
+            if (obj != null)
+            {
+                obj.gameObject.SetActive(active);
+            }
+        }
+
+        public static void SetText(Text txt, string text)
+        {
+            if (txt != null)
+            {
+                txt.text = text;
+            }
+        }
+
         public static void SetButtonText(Button button, string text)
         {
             Text buttonText = button.GetComponentInChildren<Text>(true);

@@ -60,7 +60,8 @@ namespace XQuestARPG1.Player
                     if (locationId != null && locationId.GetGetMethod() != null)
                     {
                         object scene = RuntimeHelpers.GetUninitializedObject(type);
-                        if (locationId.GetValue(scene) is string id)
+                        // A location claimed twice (TestGameScene plays any of them) goes to the class named after it.
+                        if (locationId.GetValue(scene) is string id && (!sceneTypes.ContainsKey(id) || NamedAfter(type, id)))
                             sceneTypes[id] = type;
                     }
                     sceneTypes[type.Name] = type;
@@ -68,6 +69,9 @@ namespace XQuestARPG1.Player
             }
             return sceneTypes.TryGetValue(sceneName, out Type found) ? found : null;
         }
+
+        static bool NamedAfter(Type type, string id) =>
+            type.Name.Replace("_", "").StartsWith(id.Replace("_", ""), StringComparison.OrdinalIgnoreCase);
 
         /// <summary>Carries out one typed command; false when the player should stop.</summary>
         public bool Execute(string line)

@@ -1,3 +1,4 @@
+using Zenvodor.XQuestARPG1.Engine;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.Events;
@@ -45,28 +46,10 @@ namespace Zenvodor.XQuestARPG1.Controls
             }
         }
 
-        protected void SetActive(GameObject obj, bool active)
-        {
-            if (obj != null)
-            {
-                obj.SetActive(active);
-            }
-        }
+        protected void SetActive(GameObject obj, bool active) => UIHelper.SetActive(obj, active);
 
-        protected void SetActive(Component obj, bool active)
-        {
-            if (obj != null)
-            {
-                obj.gameObject.SetActive(active);
-            }
-        }
+        protected void SetActive(Component obj, bool active) => UIHelper.SetActive(obj, active);
 
-        protected void SetText(Text txt, string text)
-        {
-            if (txt != null)
-            {
-                txt.text = text;
-            }
-        }
+        protected void SetText(Text txt, string text) => UIHelper.SetText(txt, text);
     }
 }

@@ -1,3 +1,4 @@
+using Zenvodor.XQuestARPG1.Engine;
 using Zenvodor.XQuestARPG1.Utilities;
 using System.Collections;
 using UnityEngine;
@@ -17,29 +18,11 @@ namespace Zenvodor.XQuestARPG1.Items.Base
 
         #region Set Active / Text
 
-        protected void SetActive(GameObject obj, bool active)
-        {
-            if (obj != null)
-            {
-                obj.SetActive(active);
-            }
-        }
+        protected void SetActive(GameObject obj, bool active) => UIHelper.SetActive(obj, active);
 
-        protected void SetActive(Component obj, bool active)
-        {
-            if (obj != null)
-            {
-                obj.gameObject.SetActive(active);
-            }
-        }
+        protected void SetActive(Component obj, bool active) => UIHelper.SetActive(obj, active);
 
-        protected void SetText(Text txt, string text)
-        {
-            if (txt != null)
-            {
-                txt.text = text;
-            }
-        }
+        protected void SetText(Text txt, string text) => UIHelper.SetText(txt, text);
 
         /// <summary>
         /// Sets the text and shows the text object only when there is something to read
