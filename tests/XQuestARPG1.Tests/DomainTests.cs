@@ -19,15 +19,8 @@ namespace XQuestARPG1.Tests
     /// <summary>The game's domain as the screens call it: XQContext, the helpers, the handlers, the language classes.</summary>
     public sealed class DomainTests : IDisposable
     {
-        readonly string dataPath = Path.Combine(Path.GetTempPath(), "xq-domain-" + Guid.NewGuid().ToString("N"));
-
-        public DomainTests()
-        {
-            // A fresh data folder, then the context loaded from it as the splash screen does on a first start.
-            Environment.SetEnvironmentVariable("XQ_DATA_PATH", dataPath);
-            XQContext.IsInitialized = false;
-            XQContext.Initialize();
-        }
+        // A fresh data folder, then the context loaded from it as the splash screen does on a first start.
+        readonly string dataPath = GameSession.NewContext();
 
         public void Dispose()
         {
@@ -38,12 +31,9 @@ namespace XQuestARPG1.Tests
         }
 
         // The new game without tutorial, as the main menu and the hero creation screen start it.
-        static Hero StartNewGame()
+        Hero StartNewGame()
         {
-            XQContext.CreateNewGameSlot(false);
-            Hero hero = XQContext.CreateNewHero();
-            XQContext.InitNewHeroClass(hero, true, false, false);
-            XQContext.TutorialCompleted(hero, 0);
+            GameSession.SaveNewHero(dataPath: dataPath);
             return XQContext.Hero;
         }
 

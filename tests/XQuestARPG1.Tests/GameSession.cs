@@ -1,7 +1,13 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
+using Xunit;
 using XQuestARPG1.Player;
+using Zenvodor.XQuestARPG1.Common;
+using Zenvodor.XQuestARPG1.Domain.Chars;
+using Zenvodor.XQuestARPG1.Domain.Status;
+using Zenvodor.XQuestARPG1.Engine;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
@@ -23,6 +29,45 @@ namespace XQuestARPG1.Tests
         }
 
         public string Log => log.ToString();
+
+        /// <summary>The first <c>Exception:</c> line logged (the game, as in Unity, logs an exception and goes on), or null.</summary>
+        public string FirstException => Log.Split('\n').FirstOrDefault(line => line.StartsWith("Exception:"));
+
+        public void AssertNoExceptions() => Assert.Null(FirstException);
+
+        /// <summary>A fresh data folder (or dataPath), and the game's context loaded from it as on a first start.</summary>
+        public static string NewContext(string dataPath = null)
+        {
+            dataPath ??= Path.Combine(Path.GetTempPath(), "xq-tests-" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("XQ_DATA_PATH", dataPath);
+            EngineLoop.Reset();
+            XQContext.IsInitialized = false;
+            XQContext.Initialize();
+            return dataPath;
+        }
+
+        /// <summary>In a new context, the slot saved as hero creation saves it without the tutorial (act 1 at A1BASE):
+        /// shapeHero changes the new hero before it is confirmed, changeSlot the slot, saved again after it. Returns the data path.</summary>
+        public static string SaveNewHero(Action<SaveSlotStatus> changeSlot = null, Action<Hero> shapeHero = null, string dataPath = null)
+        {
+            dataPath = NewContext(dataPath);
+            XQContext.CreateNewGameSlot(false);
+            Hero hero = XQContext.CreateNewHero();
+            XQContext.InitNewHeroClass(hero, true, false, false);
+            shapeHero?.Invoke(hero);
+            XQContext.TutorialCompleted(hero, 0);
+            changeSlot?.Invoke(XQContext.Slot);
+            XQContext.SaveCurrentSlot(XQContext.Slot.SaveType);
+            return dataPath;
+        }
+
+        /// <summary>The saved slot continued as the main menu continues it: the player started at the loading screen, which
+        /// loads the slot's location.</summary>
+        public static GameSession ContinueThroughLoading(string dataPath)
+        {
+            XQContext.TmpGameScene = LevelHelper.GetCurrentGameScene();
+            return new GameSession("LoadingGameScene", dataPath);
+        }
 
         /// <summary>Runs typed commands, one a line, and returns what the game printed meanwhile.</summary>
         public string Run(params string[] commands)

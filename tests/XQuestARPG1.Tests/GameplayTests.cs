@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -9,7 +8,6 @@ using Zenvodor.XQuestARPG1.Controllers.Enemies;
 using Zenvodor.XQuestARPG1.Domain.Cards;
 using Zenvodor.XQuestARPG1.Domain.Chars;
 using Zenvodor.XQuestARPG1.Domain.Status;
-using Zenvodor.XQuestARPG1.Engine;
 using Zenvodor.XQuestARPG1.Game.Scenes;
 using Zenvodor.XQuestARPG1.Panels;
 
@@ -21,19 +19,13 @@ namespace XQuestARPG1.Tests
     {
         static GameSession StartLocation(string locationId, Action<SaveSlotStatus> changeSlot = null)
         {
-            string dataPath = Path.Combine(Path.GetTempPath(), "xq-gameplay-" + Guid.NewGuid().ToString("N"));
-            Environment.SetEnvironmentVariable("XQ_DATA_PATH", dataPath);
-            EngineLoop.Reset();
-            XQContext.IsInitialized = false;
-            XQContext.Initialize();
-            XQContext.CreateNewGameSlot(false);
-            Hero hero = XQContext.CreateNewHero();
-            XQContext.InitNewHeroClass(hero, true, false, false);
-            XQContext.TutorialCompleted(hero, 0);
-            XQContext.BeginPrimaryQuest("Q1_01P");
-            XQContext.Slot.LocationId = locationId;
-            changeSlot?.Invoke(XQContext.Slot);
-            XQContext.SaveCurrentSlot(XQConsts.SlotSaveTypes.TaskCompleted);
+            string dataPath = GameSession.SaveNewHero(slot =>
+            {
+                XQContext.BeginPrimaryQuest("Q1_01P");
+                slot.LocationId = locationId;
+                changeSlot?.Invoke(slot);
+                slot.SaveType = XQConsts.SlotSaveTypes.TaskCompleted;
+            });
 
             // The player starts the game at the main menu and continues the saved slot.
             GameSession game = new GameSession("MainMenuScene", dataPath);
@@ -47,9 +39,6 @@ namespace XQuestARPG1.Tests
         static SaveSlotStatus Saved() => SaveSlotStatus.Load(XQContext.Slots.SavedSlotsInfos.Single());
 
         static int Potions(bool hp) => XQContext.Slot.GetPotionsCount(hp);
-
-        static void AssertNoExceptionLines(GameSession game) =>
-            Assert.DoesNotContain(game.Log.Split('\n'), line => line.StartsWith("Exception:"));
 
         static T[] Live<T>() where T : Component => UnityEngine.Object.FindObjectsOfType<T>();
 
@@ -91,7 +80,7 @@ namespace XQuestARPG1.Tests
             Assert.True(HeroChar.HPCurrent > hurt + 18);
             Assert.Equal(potions - 2, Potions(true));
             Assert.Contains("TxtPotionHPCount \"" + (potions - 2) + "\"", game.Run("show"));
-            AssertNoExceptionLines(game);
+            game.AssertNoExceptions();
         }
 
         [Fact]
@@ -137,7 +126,7 @@ namespace XQuestARPG1.Tests
             Assert.Equal(items + drops.Count(d => !d.IsEquipment && d.ItemType.IsItemAddedToInventory()), XQContext.Items.Count);
             if (drops.Any(d => d.IsEquipment || d.ItemType != XQConsts.ItemCardTypes.GoldCoins))
                 Assert.Contains("CanvasPickup/GamePickupPanel", shown);
-            AssertNoExceptionLines(game);
+            game.AssertNoExceptions();
         }
 
         [Fact]
@@ -152,7 +141,7 @@ namespace XQuestARPG1.Tests
             Assert.True(SceneManager.GetSceneByName("ShopScene").isLoaded);
             Assert.False(GameScene.Instance.gameObject.activeSelf, "the camp waits under the shop");
             Assert.Contains("ShopScene/equipmentListPanel/txtTitle \"Items for sale\"", game.Run("show"));
-            AssertNoExceptionLines(game);
+            game.AssertNoExceptions();
         }
 
         [Fact]
@@ -169,7 +158,7 @@ namespace XQuestARPG1.Tests
             Assert.True(Active("ImgLevelUp"), "the HUD marks the points to spend");
             game.Run("wait 6");
             Assert.False(Active("Canvas_LevelUp"));
-            AssertNoExceptionLines(game);
+            game.AssertNoExceptions();
         }
 
         [Fact]
@@ -178,8 +167,8 @@ namespace XQuestARPG1.Tests
             using GameSession game = StartLocation("A1O2");
             DieInTheCamp(game);
             string shown = game.Run("show");
-            Assert.Contains("Canvas_GameOver/txtTitle \"Game over\"", shown);
-            Assert.Contains("Canvas_GameOver/txtReviveArcanesCost \"10\"", shown);
+            Assert.Contains("Canvas_GameOver/Win/txtTitle \"Game over\"", shown);
+            Assert.Contains("Canvas_GameOver/Win/txtReviveArcanesCost \"10\"", shown);
             Assert.Equal(GameScene.GameStatuses.GameOver, GameScene.Instance.GameStatus);
 
             shown = game.Run("call Canvas_GameOver ButtonReviveHeroClicked", "frames 1", "show");
@@ -204,7 +193,7 @@ namespace XQuestARPG1.Tests
             Assert.True(HeroChar.HPCurrent > 0);
             Assert.Equal(GameScene.GameStatuses.Normal, GameScene.Instance.GameStatus);
             Assert.Equal(2, Saved().PlayerArcanes);
-            AssertNoExceptionLines(game);
+            game.AssertNoExceptions();
         }
 
         [Fact]

@@ -1,14 +1,11 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 using Zenvodor.XQuestARPG1.Common;
-using Zenvodor.XQuestARPG1.Domain.Chars;
 using Zenvodor.XQuestARPG1.Domain.Quests;
-using Zenvodor.XQuestARPG1.Domain.Status;
 using Zenvodor.XQuestARPG1.Engine;
 using Zenvodor.XQuestARPG1.Game.Scenes;
 
@@ -33,35 +30,26 @@ namespace XQuestARPG1.Tests
         // there (of a side quest: begun from the act's first primary quest, as its offer does).
         static GameSession StartAt(string locationId)
         {
-            string dataPath = Path.Combine(Path.GetTempPath(), "xq-locload-" + Guid.NewGuid().ToString("N"));
-            Environment.SetEnvironmentVariable("XQ_DATA_PATH", dataPath);
-            EngineLoop.Reset();
-            XQContext.IsInitialized = false;
-            XQContext.Initialize();
-            XQContext.CreateNewGameSlot(locationId == "A0BASE");
-            if (locationId != "A0BASE")
+            if (locationId == "A0BASE")
             {
-                Hero hero = XQContext.CreateNewHero();
-                XQContext.InitNewHeroClass(hero, true, false, false);
-                XQContext.TutorialCompleted(hero, 0);
+                string tutorial = GameSession.NewContext();
+                XQContext.CreateNewGameSlot(true);
+                return GameSession.ContinueThroughLoading(tutorial);
+            }
+            return GameSession.ContinueThroughLoading(GameSession.SaveNewHero(slot =>
+            {
                 GameActInfo act = QuestsHelper.GetActInfo(QuestsHelper.GetLocationById(locationId).ActNumber);
-                XQContext.Slot.ActiveAct = new ActStatus() { ActNumber = act.Number };
+                slot.ActiveAct = new ActStatus() { ActNumber = act.Number };
                 QuestInfo quest = act.PrimaryQuestIds.Concat(act.SideQuestIds).Select(QuestsHelper.GetQuestInfo)
                     .FirstOrDefault(q => q.Tasks.Any(t => t.TaskLocationId == locationId)) ?? QuestsHelper.GetQuestInfo(act.PrimaryQuestIds[0]);
                 XQContext.BeginPrimaryQuest(quest.QuestType == XQConsts.QuestTypes.Primary ? quest.Id : act.PrimaryQuestIds[0]);
                 if (quest.QuestType != XQConsts.QuestTypes.Primary)
                     XQContext.BeginSideQuest(quest, quest.Tasks[0]);
                 QuestTaskInfo task = quest.Tasks.FirstOrDefault(t => t.TaskLocationId == locationId) ?? quest.Tasks[0];
-                XQContext.Slot.ActiveTask = new QuestTaskStatus() { TaskId = task.Id, Info = task };
-                XQContext.Slot.LocationId = locationId;
-                XQContext.SaveCurrentSlot(XQContext.Slot.SaveType);
-            }
-            XQContext.LoadSavedSlot(XQContext.Slots.GetSlotById(XQContext.Slot.SlotId));
-            XQContext.TmpGameScene = LevelHelper.GetCurrentGameScene();
-            return new GameSession("LoadingGameScene", dataPath);
+                slot.ActiveTask = new QuestTaskStatus() { TaskId = task.Id, Info = task };
+                slot.LocationId = locationId;
+            }));
         }
-
-        static string ExceptionLine(GameSession game) => game.Log.Split('\n').FirstOrDefault(line => line.StartsWith("Exception:"));
 
         [Fact]
         public void EveryLocationLoadsThroughTheLoadingSceneWithItsHeroAndRunsWithoutException()
@@ -75,7 +63,7 @@ namespace XQuestARPG1.Tests
                 bool placed = GameScene.Instance != null && GameScene.Instance.SceneLocationId == id && GameScene.Instance.heroController != null;
                 // Its first seconds (A4O4P1_FINAL's last cutscene ends the act meanwhile).
                 game.Run("wait 9");
-                string exception = ExceptionLine(game);
+                string exception = game.FirstException;
                 if (!game.Log.StartsWith("[scene] LoadingGameScene\n") || reached != id || !placed || exception != null)
                     failures.Add(id + " -> " + reached + " " + exception);
             }
@@ -85,7 +73,6 @@ namespace XQuestARPG1.Tests
         [Fact]
         public void TutorialPlaysFromTheFirstNewAdventureToHeroCreation()
         {
-            XQContext.IsInitialized = false;
             using GameSession game = new GameSession();
             game.Run("wait 4", "call scene NewAdventureButtonClicked", "wait 30");
             // The intro, the first cutscene and the mother's line: the task is to talk with the father.
@@ -104,7 +91,7 @@ namespace XQuestARPG1.Tests
             Assert.Contains("DialogueTxtLine \"Run! They have come for us!\"", final);
             game.Run("wait 9");
             Assert.Equal("HeroCreationScene", SceneManager.GetActiveScene().name);
-            Assert.Null(ExceptionLine(game));
+            game.AssertNoExceptions();
         }
     }
 }

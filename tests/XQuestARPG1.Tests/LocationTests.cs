@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using DMM;
 using UnityEngine;
@@ -7,9 +6,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using Zenvodor.XQuestARPG1.Common;
 using Zenvodor.XQuestARPG1.Controllers.Enemies;
-using Zenvodor.XQuestARPG1.Domain.Chars;
 using Zenvodor.XQuestARPG1.Domain.Status;
-using Zenvodor.XQuestARPG1.Engine;
 using Zenvodor.XQuestARPG1.Game.Controllers.Player;
 using Zenvodor.XQuestARPG1.Game.Scenes;
 
@@ -19,29 +16,10 @@ namespace XQuestARPG1.Tests
     public sealed class LocationTests
     {
         // The slot hero creation saves (act 1 starts at A1BASE), continued as the main menu does, then the loading screen.
-        static GameSession StartLocationFromSavedSlot(Action<SaveSlotStatus> changeSlot = null)
-        {
-            string dataPath = Path.Combine(Path.GetTempPath(), "xq-location-" + Guid.NewGuid().ToString("N"));
-            Environment.SetEnvironmentVariable("XQ_DATA_PATH", dataPath);
-            EngineLoop.Reset();
-            XQContext.IsInitialized = false;
-            XQContext.Initialize();
-            XQContext.CreateNewGameSlot(false);
-            Hero hero = XQContext.CreateNewHero();
-            XQContext.InitNewHeroClass(hero, true, false, false);
-            XQContext.TutorialCompleted(hero, 0);
-            changeSlot?.Invoke(XQContext.Slot);
-            XQContext.SaveCurrentSlot(XQContext.Slot.SaveType);
-
-            XQContext.LoadSavedSlot(XQContext.Slots.GetSlotById(XQContext.Slot.SlotId));
-            XQContext.TmpGameScene = LevelHelper.GetCurrentGameScene();
-            return new GameSession("LoadingGameScene", dataPath);
-        }
+        static GameSession StartLocationFromSavedSlot(Action<SaveSlotStatus> changeSlot = null) =>
+            GameSession.ContinueThroughLoading(GameSession.SaveNewHero(changeSlot));
 
         static HeroController Hero => GameScene.Instance.heroController;
-
-        static void AssertNoExceptionLines(GameSession game) =>
-            Assert.DoesNotContain(game.Log.Split('\n'), line => line.StartsWith("Exception:"));
 
         [Fact]
         public void SavedSlotLoadsItsLocationWithTheHeroPlacedAndTheHud()
@@ -51,7 +29,7 @@ namespace XQuestARPG1.Tests
 
             Assert.Equal("A1BASE", SceneManager.GetActiveScene().name);
             Assert.Contains("[scene] LoadingGameScene\n", game.Log);
-            AssertNoExceptionLines(game);
+            game.AssertNoExceptions();
             Assert.Equal("Q1_01P", XQContext.ActiveQuest.QuestId);
             // The hero stands where the scene's placeholder stood, its equipment and weapon mounted; the ally beside it.
             Assert.Equal("Hero", Hero.name);
@@ -78,7 +56,7 @@ namespace XQuestARPG1.Tests
             using GameSession game = StartLocationFromSavedSlot(slot => slot.Ally = null);
             string hud = game.Run("wait 1", "call scene EnableUserIteraction true", "frames 1", "show");
 
-            AssertNoExceptionLines(game);
+            game.AssertNoExceptions();
             Assert.Null(GameScene.Instance.allyController);
             Assert.Null(GameObject.Find("Ally"));
             Assert.Contains("GameHeroInfoPanel/hpBar/Value", hud);
@@ -105,7 +83,7 @@ namespace XQuestARPG1.Tests
             game.Run("axis Horizontal 0", "axis Vertical 1", "wait 1");
             Vector3 afterUp = Hero.transform.position;
             Assert.True(afterUp.z > 3f && Math.Abs(afterUp.x - afterRight.x) < 0.01f, "moved forward: " + afterUp);
-            AssertNoExceptionLines(game);
+            game.AssertNoExceptions();
         }
     }
 }

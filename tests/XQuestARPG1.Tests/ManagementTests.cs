@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -18,28 +17,22 @@ namespace XQuestARPG1.Tests
     public class ManagementTests
     {
         /// <summary>A slot made as the hero creation and act selection make it, saved, then loaded back from disk
-        /// (what the main menu's Continue does), before the scene starts.</summary>
+        /// (what the main menu's Continue does) as the scene starts.</summary>
         static GameSession OnSavedSlot(string scene, int gold, Action<Zenvodor.XQuestARPG1.Domain.Chars.Hero> setUp = null, int arcanes = 0,
             Action<Zenvodor.XQuestARPG1.Domain.Status.SaveSlotStatus> slotSetUp = null)
         {
-            string dataPath = Path.Combine(Path.GetTempPath(), "xq-tests-" + Guid.NewGuid().ToString("N"));
-            Environment.SetEnvironmentVariable("XQ_DATA_PATH", dataPath);
-            XQContext.IsInitialized = false;
-            XQContext.Initialize();
-            XQContext.CreateNewGameSlot(false);
-            var hero = XQContext.CreateNewHero();
-            XQContext.InitNewHeroClass(hero, true, false, false);
-            hero.Name = "Aldric";
-            setUp?.Invoke(hero);
-            XQContext.TutorialCompleted(hero, 0);
-            XQContext.BeginNewAct(QuestsHelper.GetActInfo(1));
-            XQContext.Slot.PlayerGold = gold;
-            XQContext.Slot.PlayerArcanes = arcanes;
-            slotSetUp?.Invoke(XQContext.Slot);
-            XQContext.SaveCurrentSlot(XQConsts.SlotSaveTypes.GameShop);
-            XQContext.IsInitialized = false;
-            XQContext.Initialize();
-            XQContext.LoadSavedSlot(XQContext.Slots.SavedSlotsInfos[0]);
+            string dataPath = GameSession.SaveNewHero(slot =>
+            {
+                XQContext.BeginNewAct(QuestsHelper.GetActInfo(1));
+                slot.PlayerGold = gold;
+                slot.PlayerArcanes = arcanes;
+                slotSetUp?.Invoke(slot);
+                slot.SaveType = XQConsts.SlotSaveTypes.GameShop;
+            }, hero =>
+            {
+                hero.Name = "Aldric";
+                setUp?.Invoke(hero);
+            });
             return new GameSession(scene, dataPath);
         }
 
@@ -138,9 +131,6 @@ namespace XQuestARPG1.Tests
             return XQContext.Slot;
         }
 
-        static void AssertNoExceptionLines(GameSession game) =>
-            Assert.DoesNotContain(game.Log.Split('\n'), line => line.StartsWith("Exception:"));
-
         static GameCardEquipment SocketedSword(SaveSlotStatus slot)
         {
             var sword = new GameCardEquipment(XQConsts.EquipCardTypes.Sword07, XQConsts.EquipRarities.C_Rare) { SuffixesSlots = 2 };
@@ -160,7 +150,7 @@ namespace XQuestARPG1.Tests
             game.Run("call DetailsPanel BtnSingleClicked", "wait 1", "call detailsPanel BtnDoubleRightClicked", "wait 0.5",
                 "call slotBody OnButtonClick", "call detailsPanel BtnSingleClicked", "call HeroManagementScene ButtonBackClicked", "wait 1");
             Assert.Equal(1, SceneManager.sceneCount);
-            AssertNoExceptionLines(game);
+            game.AssertNoExceptions();
             var hero = SavedSlot().Hero;
             Assert.Equal((XQConsts.EquipCardTypes.Sword02, null), (hero.Weapon.EquipmentType, hero.EquipmentSlots.Get(XQConsts.EquipSlots.Body)));
         }
@@ -201,7 +191,7 @@ namespace XQuestARPG1.Tests
             game.Run("wait 1", "call Canvas_Merchant Show", "wait 1", "call Canvas_Merchant ButtonSocketsClicked", "wait 2",
                 "call gemsListPanel SelectFirstItem", "call gemDetailsPanel BtnSingleClicked", "call CanvasWindowConfirmAlt(Clone) ButtonYesClicked",
                 "wait 0.5", "call ShopSocketsScene ButtonBackClicked", "wait 1");
-            AssertNoExceptionLines(game);
+            game.AssertNoExceptions();
             var slot = SavedSlot();
             var saved = slot.Equipments.Single(e => e.AssignedCardId == sword.AssignedCardId);
             Assert.Equal(new[] { XQConsts.EquipmentAffixesTypes.crit_pct, XQConsts.EquipmentAffixesTypes.dmg_pct }, saved.Suffixes.Select(a => a.Type));
@@ -238,7 +228,7 @@ namespace XQuestARPG1.Tests
             Assert.Contains(ally.HireGoldCost.ToString("#,##0") + " " + GetString("allyHireGold"), game.Run("show"));
             game.Run("call CanvasWindowConfirmAlt(Clone) ButtonYesClicked", "call AllySelectionScene ButtonBackClicked", "wait 1");
             Assert.Equal(XQConsts.AllyTypes.wizard1, GameScene.Instance.allyController.Ally.AllyType);
-            AssertNoExceptionLines(game);
+            game.AssertNoExceptions();
             var slot = SavedSlot();
             Assert.Equal((XQConsts.AllyTypes.wizard1, 50000 - ally.HireGoldCost, 10 - ally.HireArcanesCost),
                 (slot.Ally.AllyType, slot.PlayerGold, slot.PlayerArcanes));
@@ -267,7 +257,7 @@ namespace XQuestARPG1.Tests
             string shown = game.Run("call Canvas_Respec RespecStatsAndSkillsClicked", "wait 2", "show");
             Assert.Contains("HeroManagementScene/statsPanel/CharStatsPanel/txtStatsPoints \"" + points + "\"", shown);
             game.Run("call HeroManagementScene ButtonBackClicked", "wait 1");
-            AssertNoExceptionLines(game);
+            game.AssertNoExceptions();
             var hero = SavedSlot().Hero;
             Assert.Equal((0, points, 1, 0, 2), (hero.Stats.UserStr, hero.AvailableStatsPoints, hero.AvailableSpellPoints, hero.Spells.Count, XQContext.Slot.PlayerArcanes));
         }

@@ -11,7 +11,6 @@ using Zenvodor.XQuestARPG1.Domain;
 using Zenvodor.XQuestARPG1.Domain.Chars;
 using Zenvodor.XQuestARPG1.Game.Scenes;
 using Zenvodor.XQuestARPG1.Panels;
-using Zenvodor.XQuestARPG1.Utilities;
 
 namespace XQuestARPG1.Tests
 {
@@ -28,8 +27,6 @@ namespace XQuestARPG1.Tests
         GameSession Start(bool tutorialPlayed = false)
         {
             game?.Dispose();
-            XQContext.IsInitialized = false;
-            XQContext.ScenesStack = new StackList<string>();
             if (tutorialPlayed)
             {
                 Environment.SetEnvironmentVariable("XQ_DATA_PATH", dataPath);
@@ -64,7 +61,6 @@ namespace XQuestARPG1.Tests
         [Fact]
         public void SplashShowsTheLogoThreeSecondsThenLoadsTheMainMenu()
         {
-            XQContext.IsInitialized = false;
             game = new GameSession(dataPath: dataPath);
             game.Run("wait 3");
             Assert.Equal("SplashScene", Scene);

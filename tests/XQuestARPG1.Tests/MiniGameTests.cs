@@ -73,7 +73,7 @@ namespace XQuestARPG1.Tests
             // the hero stands still: the champion comes and punches until the hero falls
             string fight = RunUntil(game, "You lost the fight.", 30, "wait 2", "show");
             Assert.Contains("GameFightingHeroInfoPanel/hpBar/Value", fight);
-            Assert.Contains("Canvas_GameOver/txtSubtitle \"You lost the fight.\"", fight);
+            Assert.Contains("Canvas_GameOver/Win/txtSubtitle \"You lost the fight.\"", fight);
 
             string abandoned = game.Run("call Canvas_GameOver ButtonAbandonQuestClicked", "wait 1");
             Assert.Contains("[scene] A1O3\n", abandoned);

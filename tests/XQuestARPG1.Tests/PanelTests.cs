@@ -1,12 +1,8 @@
-using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 using Zenvodor.XQuestARPG1.Common;
 using Zenvodor.XQuestARPG1.Domain;
-using Zenvodor.XQuestARPG1.Domain.Chars;
 using Zenvodor.XQuestARPG1.Domain.Quests;
-using Zenvodor.XQuestARPG1.Engine;
 using Zenvodor.XQuestARPG1.Engine.Language;
 using Zenvodor.XQuestARPG1.Panels;
 
@@ -17,7 +13,7 @@ namespace XQuestARPG1.Tests
     {
         static void AssertNoExceptionNorMissingText(GameSession game)
         {
-            Assert.DoesNotContain(game.Log.Split('\n'), line => line.StartsWith("Exception:"));
+            game.AssertNoExceptions();
             Assert.DoesNotContain("Cannot find resource key", game.Log);
         }
 
@@ -26,24 +22,17 @@ namespace XQuestARPG1.Tests
         {
             // A slot just saved (as hero creation and every checkpoint save it) on the second quest's way out of the camp,
             // the hero with a stat point to spend, loaded through the loading screen.
-            string dataPath = Path.Combine(Path.GetTempPath(), "xq-panels-" + Guid.NewGuid().ToString("N"));
-            Environment.SetEnvironmentVariable("XQ_DATA_PATH", dataPath);
-            XQContext.IsInitialized = false;
-            XQContext.Initialize();
-            XQContext.CreateNewGameSlot(false);
-            Hero hero = XQContext.CreateNewHero();
-            XQContext.InitNewHeroClass(hero, true, false, false);
-            XQContext.TutorialCompleted(hero, 0);
-            hero.AvailableStatsPoints = 1;
-            XQContext.BeginPrimaryQuest("Q1_03P");
-            QuestTaskInfo task = XQContext.ActiveQuest.Info.Tasks[1];
-            XQContext.Slot.ActiveTask = new QuestTaskStatus() { TaskId = task.Id, Info = task };
-            XQContext.Slot.LocationId = task.TaskLocationId;
-            XQContext.SaveCurrentSlot(XQConsts.SlotSaveTypes.TaskCompleted);
-            XQContext.LoadSavedSlot(XQContext.Slots.GetSlotById(XQContext.Slot.SlotId));
-            XQContext.TmpGameScene = LevelHelper.GetCurrentGameScene();
+            string dataPath = GameSession.SaveNewHero(slot =>
+            {
+                slot.Hero.AvailableStatsPoints = 1;
+                XQContext.BeginPrimaryQuest("Q1_03P");
+                QuestTaskInfo task = XQContext.ActiveQuest.Info.Tasks[1];
+                slot.ActiveTask = new QuestTaskStatus() { TaskId = task.Id, Info = task };
+                slot.LocationId = task.TaskLocationId;
+                slot.SaveType = XQConsts.SlotSaveTypes.TaskCompleted;
+            });
 
-            using (var game = new GameSession("LoadingGameScene", dataPath))
+            using (var game = GameSession.ContinueThroughLoading(dataPath))
             {
                 // The save notification (LevelPrefabs.CreateUIInstance) and the level-up help page (Canvas_Help).
                 string shown = game.Run("wait 1", "show");

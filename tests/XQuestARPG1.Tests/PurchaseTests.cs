@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics;
-using System.IO;
 using UnityEngine;
 using UnityEngine.Analytics;
 using UnityEngine.Purchasing;
@@ -17,21 +16,12 @@ using CouponServerStandIn = XQuestARPG1.CouponServer.CouponServer;
 namespace XQuestARPG1.Tests
 {
     /// <summary>Act packs, gold/arcanes packs and coupons, ads, the Facebook reward and analytics, from the player.</summary>
-    public class PurchaseTests : IDisposable
+    public class PurchaseTests
     {
-        /// <summary>The next session loads its purchases and settings from its own data folder.</summary>
-        public void Dispose()
-        {
-            XQContext.IsInitialized = false;
-        }
-
         /// <summary>A fresh data folder with a new act 1 slot (on primaryQuestId when given), then the player started at scene.</summary>
         static GameSession StartWithSlot(string scene, string primaryQuestId = null, int taskIndex = 0)
         {
-            string dataPath = Path.Combine(Path.GetTempPath(), "xq-tests-" + Guid.NewGuid().ToString("N"));
-            Environment.SetEnvironmentVariable("XQ_DATA_PATH", dataPath);
-            XQContext.IsInitialized = false;
-            XQContext.Initialize();
+            string dataPath = GameSession.NewContext();
             XQContext.CreateNewGameSlot(false);
             if (primaryQuestId != null)
             {
@@ -48,7 +38,6 @@ namespace XQuestARPG1.Tests
         public void UnpaidPurchaseOfAnActPackLeavesTheActLocked()
         {
             Analytics.SentEvents.Clear();
-            XQContext.IsInitialized = false;
             using var game = new GameSession("MarketplaceScene");
 
             string listed = game.Run("wait 1", "show");
@@ -66,7 +55,6 @@ namespace XQuestARPG1.Tests
         [Fact]
         public void APaidActPackUnlocksItsActAndTheListOffersTheNextPack()
         {
-            XQContext.IsInitialized = false;
             using var game = new GameSession("MarketplaceScene");
             game.Run("wait 1");
             UnityPurchasing.TestApprovePurchases = true;
@@ -207,7 +195,6 @@ namespace XQuestARPG1.Tests
             }
 
             // Back in the town later: the reward is not offered again.
-            XQContext.IsInitialized = false;
             using (var again = new GameSession("A1BASE", Environment.GetEnvironmentVariable("XQ_DATA_PATH")))
             {
                 again.Run("wait 1");

@@ -7,7 +7,6 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using Zenvodor.XQuestARPG1.Common;
 using Zenvodor.XQuestARPG1.Controllers.Enemies;
-using Zenvodor.XQuestARPG1.Domain.Chars;
 using Zenvodor.XQuestARPG1.Engine;
 using Zenvodor.XQuestARPG1.Game.Scenes;
 
@@ -20,32 +19,19 @@ namespace XQuestARPG1.Tests
         // given quest's task, then loaded as the main menu's Continue does, through the loading screen.
         static GameSession StartAt(string questId = "Q1_01P", int taskId = 0, string dataPath = null, int act = 1)
         {
-            dataPath ??= Path.Combine(Path.GetTempPath(), "xq-quests-" + Guid.NewGuid().ToString("N"));
-            Environment.SetEnvironmentVariable("XQ_DATA_PATH", dataPath);
-            EngineLoop.Reset();
-            XQContext.IsInitialized = false;
-            XQContext.Initialize();
-            XQContext.CreateNewGameSlot(false);
-            Hero hero = XQContext.CreateNewHero();
-            XQContext.InitNewHeroClass(hero, true, false, false);
-            XQContext.TutorialCompleted(hero, 0);
-            if (act != 1)
-                XQContext.BeginNewAct(QuestsHelper.GetActInfo(act));
-            if (XQContext.ActiveQuest?.QuestId != questId)
-                XQContext.BeginPrimaryQuest(questId);
-            while (XQContext.ActiveTask.TaskId < taskId)
-                XQContext.ActiveTaskCompleted();
-            XQContext.SaveCurrentSlot(XQContext.Slot.SaveType);
-            XQContext.LoadSavedSlot(XQContext.Slots.GetSlotById(XQContext.Slot.SlotId));
-            XQContext.TmpGameScene = LevelHelper.GetCurrentGameScene();
-            return new GameSession("LoadingGameScene", dataPath);
+            return GameSession.ContinueThroughLoading(GameSession.SaveNewHero(slot =>
+            {
+                if (act != 1)
+                    XQContext.BeginNewAct(QuestsHelper.GetActInfo(act));
+                if (XQContext.ActiveQuest?.QuestId != questId)
+                    XQContext.BeginPrimaryQuest(questId);
+                while (XQContext.ActiveTask.TaskId < taskId)
+                    XQContext.ActiveTaskCompleted();
+            }, dataPath: dataPath));
         }
 
         static string Scene => SceneManager.GetActiveScene().name;
         static string Task => XQContext.ActiveQuest.QuestId + "/" + XQContext.ActiveTask.TaskId;
-
-        static void AssertNoExceptionLines(GameSession game) =>
-            Assert.DoesNotContain(game.Log.Split('\n'), line => line.StartsWith("Exception:"));
 
         [Fact]
         public void TheQuestsLastTaskPaysItsRewardsAndItsCutsceneAndDialogueBeginTheNextQuest()
@@ -61,7 +47,7 @@ namespace XQuestARPG1.Tests
             Assert.Contains(XQContext.Slot.CompletedQuests, q => q.QuestId == "Q1_01P");
             long[] reward = QuestsHelper.GetQuestReward(XQContext.Hero, QuestsHelper.GetQuestInfo("Q1_01P"));
             Assert.Equal(gold + reward[1], XQContext.Slot.PlayerGold);
-            Assert.Contains($"Canvas_QuestCompleted/txtRewardGoldValue \"+{reward[1]:#,##0}\"", completed);
+            Assert.Contains($"Canvas_QuestCompleted/Win/txtRewardGoldValue \"+{reward[1]:#,##0}\"", completed);
             Assert.Equal("Q1_03P/0", Task);
 
             // Closing the panel plays the next quest's cutscene; its end completes the first task, the commander speaks.
@@ -69,7 +55,7 @@ namespace XQuestARPG1.Tests
             Assert.Contains("DialogueTxtLine \"The dead walk out of the old graveyard every night.\"", next);
             Assert.Contains("\"Go to the desert\"", game.Run("wait 14", "show"));
             Assert.Equal("Q1_03P/1", Task);
-            AssertNoExceptionLines(game);
+            game.AssertNoExceptions();
         }
 
         [Fact]
@@ -96,7 +82,7 @@ namespace XQuestARPG1.Tests
             // Restarting the primary quest goes back to its first task after the start, where it is played.
             again.Run("key PauseGame down", "frames 1", "key PauseGame up", "call GamePauseWindow ButtonRestartQuestClicked", "click btnYes", "wait 3");
             Assert.Equal(("A1BASE", "Q1_01P/1"), (Scene, Task));
-            AssertNoExceptionLines(again);
+            again.AssertNoExceptions();
         }
 
         [Fact]
@@ -115,7 +101,7 @@ namespace XQuestARPG1.Tests
             Assert.DoesNotContain("DialoguesEngine", skipped);
             Assert.Contains("\"Go to the oasis\"", skipped);
             Assert.True(GameScene.Instance.IsInputEnabled);
-            AssertNoExceptionLines(game);
+            game.AssertNoExceptions();
         }
 
         [Fact]
@@ -141,7 +127,7 @@ namespace XQuestARPG1.Tests
             game.Run("wait 8");
             Assert.Equal("Q1_01P/5", Task);
             Assert.Contains("\"Travel to Desert Camp ?\"", game.Run("move Hero 10 0 0", "wait 1", "show"));
-            AssertNoExceptionLines(game);
+            game.AssertNoExceptions();
         }
 
         [Fact]
@@ -166,7 +152,7 @@ namespace XQuestARPG1.Tests
             Assert.Contains(XQContext.Slot.CompletedQuests, q => q.QuestId == "Q1_09M");
             Assert.Equal(gold + reward[1], XQContext.Slot.PlayerGold);
             Assert.Equal("Q1_03P/1", Task);
-            AssertNoExceptionLines(game);
+            game.AssertNoExceptions();
         }
 
         [Fact]
@@ -187,7 +173,7 @@ namespace XQuestARPG1.Tests
             using GameSession again = new GameSession("A1O1", game.DataPath);
             again.Run("wait 1");
             Assert.Equal(new Vector3(20, 0, 23), GameScene.Instance.heroController.transform.position);
-            AssertNoExceptionLines(again);
+            again.AssertNoExceptions();
         }
 
         [Fact]
@@ -195,7 +181,6 @@ namespace XQuestARPG1.Tests
         {
             // Acts 2 to 4 bought first, as the game asks (the billing stand-in approves only for this test's call).
             string dataPath = Path.Combine(Path.GetTempPath(), "xq-quests-" + Guid.NewGuid().ToString("N"));
-            XQContext.IsInitialized = false;
             using (GameSession market = new GameSession("MarketplaceScene", dataPath))
             {
                 UnityPurchasing.TestApprovePurchases = true;
@@ -221,7 +206,7 @@ namespace XQuestARPG1.Tests
 
             game.Run("call scene ButtonContinueClick", "wait 2");
             Assert.Equal("FinalGameScene", Scene);
-            AssertNoExceptionLines(game);
+            game.AssertNoExceptions();
         }
     }
 }

@@ -129,7 +129,13 @@ namespace UnityEngine
                 c.m_Awoken = true;
                 SendMessageTo(c, "Awake");
             }
-            if (!c.m_Destroyed && c.IsEnabledForMessages && c.m_GameObject.IsLive) SendMessageTo(c, "OnEnable");
+            if (!c.m_Destroyed && c.IsEnabledForMessages && c.m_GameObject.IsLive)
+            {
+                SendMessageTo(c, "OnEnable");
+                // As Unity does, a behaviour is queued for Start once enabled: one made in another's Awake starts first.
+                int queued = c.m_Started ? -1 : s_Components.FindIndex(x => ReferenceEquals(x, c));
+                if (queued >= 0) { s_Components.RemoveAt(queued); s_Components.Add(c); }
+            }
         }
 
         // Called when a GameObject (and its subtree) starts or stops being live (active in hierarchy, in a scene).

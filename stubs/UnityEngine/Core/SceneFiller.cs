@@ -11,6 +11,8 @@ namespace UnityEngine
     {
         private static readonly Assembly s_StandIn = typeof(Object).Assembly;
         private static Dictionary<string, Type> s_ProjectBehaviours;
+        // The objects a view made by path (Win/btnClose): a field named like one of them, below its component, holds it.
+        private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<GameObject, object> s_ViewMade = new();
 
         // Project (non stand-in) MonoBehaviour type with exactly this name, or null.
         internal static Type FindProjectBehaviour(string name)
@@ -70,7 +72,7 @@ namespace UnityEngine
                     string[] words = line.Substring(6).Split(' ', StringSplitOptions.RemoveEmptyEntries);
                     GameObject child = go;
                     foreach (string part in words[0].Split('/'))
-                        child = child.transform.Cast<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == part) ?? NewChild(child, part);
+                        child = child.transform.Cast<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == part) ?? ViewChild(child, part);
                     ApplyView(child, words.Skip(1));
                 }
                 else if (line.Contains('=') && last is not null)
@@ -222,7 +224,8 @@ namespace UnityEngine
             if (ft == typeof(Transform) || ft == typeof(RectTransform)) return NewChild(owner, fieldName).transform;
             if (typeof(Component).IsAssignableFrom(ft))
             {
-                var listed = owner.transform.Cast<Transform>().FirstOrDefault(t => t.name == fieldName)?.GetComponent(ft);
+                var listed = owner.transform.Cast<Transform>().FirstOrDefault(t => t.name == fieldName)?.GetComponent(ft)
+                    ?? owner.SelfAndDescendants(true).FirstOrDefault(g => g.name == fieldName && s_ViewMade.TryGetValue(g, out _))?.GetComponent(ft);
                 if (listed is not null) return listed;
                 if (ft.Assembly != s_StandIn)
                 {
@@ -240,6 +243,13 @@ namespace UnityEngine
 
         private static bool Holds(object target, Component c) =>
             target.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Any(f => ReferenceEquals(f.GetValue(target), c));
+
+        private static GameObject ViewChild(GameObject owner, string name)
+        {
+            var go = NewChild(owner, name);
+            s_ViewMade.Add(go, null);
+            return go;
+        }
 
         private static GameObject NewChild(GameObject owner, string name)
         {
