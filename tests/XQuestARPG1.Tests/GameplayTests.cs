@@ -165,6 +165,7 @@ namespace XQuestARPG1.Tests
         public void HeroKilledShowsGameOverReviveWithoutArcanesOffersThemAndReloadStartsTheLocationAgain()
         {
             using GameSession game = StartLocation("A1O2");
+            Assert.DoesNotContain("Canvas_GameOver/", game.Run("show"));
             DieInTheCamp(game);
             string shown = game.Run("show");
             Assert.Contains("Canvas_GameOver/Win/txtTitle \"Game over\"", shown);
