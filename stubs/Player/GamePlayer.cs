@@ -76,7 +76,10 @@ namespace XQuestARPG1.Player
         /// <summary>Carries out one typed command; false when the player should stop.</summary>
         public bool Execute(string line)
         {
-            string[] words = (line ?? "quit").Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            line = line ?? "quit";
+            if (line.IndexOf('#') >= 0)
+                line = line.Substring(0, line.IndexOf('#'));   // a comment
+            string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0)
                 return true;
             string rest(int from) => string.Join(" ", words.Skip(from));
