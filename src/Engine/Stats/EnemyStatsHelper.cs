@@ -552,22 +552,29 @@ namespace Zenvodor.XQuestARPG1.Engine.Stats
       enemy.TrailDirections = new Dictionary<string, string>();
       enemy.SfxTypes = new Dictionary<string, string>();
 
+      // Leaders and minibosses keep their raise (they also come 4 and 8 levels above the area, LevelHelper.GetEnemyLevel).
+      // A boss comes at the area's level on every difficulty's own footing, with the hero's ally revived for it, and is worth
+      // four enemies (ItemSearchHandler: a boss drops 4 to 5 items where an enemy drops 1): four enemies' health and
+      // experience, with an enemy's hit of its level, so that the hero, the ally, potions and the charged hit can win.
       float gradeFactor = 1f;
+      float hitFactor = 1f;
       switch (enemy.EnemyGrade)
       {
         case XQConsts.EnemiesGrades.leader:
           gradeFactor = 2f;
+          hitFactor = 1.25f;
           break;
         case XQConsts.EnemiesGrades.miniboss:
           gradeFactor = 4f;
+          hitFactor = 1.75f;
           break;
         case XQConsts.EnemiesGrades.boss:
-          gradeFactor = 8f;
+          gradeFactor = 4f;
           break;
       }
 
       enemy.MoveSpeed = 5f;
-      equipmentPrimary.Effects.DamageMin = equipmentPrimary.Effects.DamageMax = System.Convert.ToInt32((8f + 2.2f * (enemy.CharLevel - 1f)) * (1f + (gradeFactor - 1f) * 0.25f));
+      equipmentPrimary.Effects.DamageMin = equipmentPrimary.Effects.DamageMax = System.Convert.ToInt32((8f + 2.2f * (enemy.CharLevel - 1f)) * hitFactor);
       enemy.AttackCooldown = 1.32f;
       equipmentBody.Effects.ArmorClass = System.Convert.ToInt32(5f + 1f * (enemy.CharLevel - 1f));
       enemy.HPMax = System.Convert.ToInt32((75f + 4f * (enemy.CharLevel - 1f)) * gradeFactor);
