@@ -15,6 +15,22 @@ namespace XQuestARPG1.Tests
     /// <summary>Quests, dialogues and cutscenes, the mercenaries' board, travel and the acts' end, played in the locations.</summary>
     public sealed class QuestTests
     {
+        [Fact]
+        public void TheActOnePrimaryQuestChainPlaysThroughToItsEndByTypedCommands()
+        {
+            using GameSession game = new GameSession();
+            XQGameContext.Rnd = new System.Random(1);
+            UnityEngine.Random.InitState(1);
+
+            string printed = game.Run(File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Data", "act1-walk.txt")));
+
+            Assert.DoesNotContain("no active", printed);
+            Assert.Contains("[scene] HeroCreationScene", printed);
+            Assert.EndsWith("ActCompleteScene", SceneManager.GetActiveScene().name);
+            var act1 = QuestsHelper.GetActInfo(1);
+            Assert.Equal(act1.PrimaryQuestIds.Count, XQContext.GetCompletedQuestsCount(act1, XQConsts.QuestTypes.Primary));
+        }
+
         // A slot as hero creation saves it (act 1 at A1BASE), moved on through the game's own task completions to the
         // given quest's task, then loaded as the main menu's Continue does, through the loading screen.
         static GameSession StartAt(string questId = "Q1_01P", int taskId = 0, string dataPath = null, int act = 1)
