@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 using Zenvodor.XQuestARPG1.Common;
@@ -30,29 +29,19 @@ namespace XQuestARPG1.Tests
         // The slot as the game saves it when the first quest reaches its task in A1O1; the player started on that location.
         static GameSession StartFieldLocation(Action<SaveSlotStatus> changeSlot = null)
         {
-            string dataPath = Path.Combine(Path.GetTempPath(), "xq-chars-" + Guid.NewGuid().ToString("N"));
-            Environment.SetEnvironmentVariable("XQ_DATA_PATH", dataPath);
-            EngineLoop.Reset();
-            XQContext.IsInitialized = false;
-            XQContext.Initialize();
-            XQContext.CreateNewGameSlot(false);
-            Hero hero = XQContext.CreateNewHero();
-            XQContext.InitNewHeroClass(hero, true, false, false);
-            XQContext.TutorialCompleted(hero, 0);
-            XQContext.BeginPrimaryQuest("Q1_01P");
-            XQContext.ActiveTaskCompleted();
-            XQContext.ActiveTaskCompleted();
-            changeSlot?.Invoke(XQContext.Slot);
-            XQContext.SaveCurrentSlot(XQContext.Slot.SaveType);
+            string dataPath = GameSession.SaveNewHero(slot =>
+            {
+                XQContext.BeginPrimaryQuest("Q1_01P");
+                XQContext.ActiveTaskCompleted();
+                XQContext.ActiveTaskCompleted();
+                changeSlot?.Invoke(slot);
+            });
             XQGameContext.Rnd = new FixedRolls();
             return new GameSession("A1O1", dataPath);
         }
 
         static HeroController Hero => GameScene.Instance.heroController;
         static EnemyController Goblin => GameObject.Find("Goblin1").GetComponent<EnemyController>();
-
-        static void AssertNoExceptionLines(GameSession game) =>
-            Assert.DoesNotContain(game.Log.Split('\n'), line => line.StartsWith("Exception:"));
 
         [Fact]
         public void HeroHitsAnEnemyInReachForTheDamageCombatComputesUntilItDiesAndIsCounted()
@@ -81,7 +70,7 @@ namespace XQuestARPG1.Tests
             Assert.True(goblin.GetComponent<Animator>() == null && goblin.GetComponentInChildren<Animator>().GetBool("IsDead"));
             game.Run("wait 4");
             Assert.Null(GameObject.Find("Goblin1"));
-            AssertNoExceptionLines(game);
+            game.AssertNoExceptions();
         }
 
         [Fact]
@@ -102,7 +91,7 @@ namespace XQuestARPG1.Tests
             Assert.Equal(AIStatuses.Attack, goblin.aiStatus);
             Assert.True(Vector3.Distance(goblin.transform.position, Hero.transform.position) <= goblin.GetMeleeAttackDistance());
             Assert.True(Hero.Char.HPCurrent < hp, "the goblin's blows hurt the hero");
-            AssertNoExceptionLines(game);
+            game.AssertNoExceptions();
         }
 
         [Fact]
@@ -117,7 +106,7 @@ namespace XQuestARPG1.Tests
             game.Run("wait 3");
             Assert.Equal(AIStatuses.Follow, ally.aiStatus);
             Assert.InRange(Vector3.Distance(ally.transform.position, Hero.transform.position), 0.5f, 3f);
-            AssertNoExceptionLines(game);
+            game.AssertNoExceptions();
         }
     }
 }

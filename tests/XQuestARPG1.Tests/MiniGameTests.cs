@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using Xunit;
 using Zenvodor.XQuestARPG1.Common;
 using Zenvodor.XQuestARPG1.Domain.Quests;
@@ -15,10 +14,7 @@ namespace XQuestARPG1.Tests
         /// numbers are seeded.</summary>
         static GameSession StartOnQuest(string questId, string location, string primaryQuestId = null)
         {
-            string dataPath = Path.Combine(Path.GetTempPath(), "xq-tests-" + Guid.NewGuid().ToString("N"));
-            Environment.SetEnvironmentVariable("XQ_DATA_PATH", dataPath);
-            XQContext.IsInitialized = false;
-            XQContext.Initialize();
+            string dataPath = GameSession.NewContext();
             XQContext.CreateNewGameSlot(false);
             if (primaryQuestId == null)
             {

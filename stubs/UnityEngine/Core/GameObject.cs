@@ -145,9 +145,14 @@ namespace UnityEngine
         }
 
         // Depth-first, self first; inactive objects (and everything under them) skipped unless includeInactive.
-        internal IEnumerable<GameObject> SelfAndDescendants(bool includeInactive)
+        internal IEnumerable<GameObject> SelfAndDescendants(bool includeInactive) =>
+            m_Destroyed || (!includeInactive && !activeInHierarchy) ? Enumerable.Empty<GameObject>() : Subtree(includeInactive);
+
+        // This object and the descendants reached through active children (the part whose live state follows this one).
+        internal IEnumerable<GameObject> ActiveSubtree() => Subtree(false);
+
+        private IEnumerable<GameObject> Subtree(bool includeInactive)
         {
-            if (m_Destroyed || (!includeInactive && !activeInHierarchy)) yield break;
             var stack = new Stack<GameObject>();
             stack.Push(this);
             while (stack.Count > 0)
@@ -160,21 +165,6 @@ namespace UnityEngine
                     var child = children[i].m_GameObject;
                     if (!child.m_Destroyed && (includeInactive || child.m_ActiveSelf)) stack.Push(child);
                 }
-            }
-        }
-
-        // This object and the descendants reached through active children (the part whose live state follows this one).
-        internal IEnumerable<GameObject> ActiveSubtree()
-        {
-            var stack = new Stack<GameObject>();
-            stack.Push(this);
-            while (stack.Count > 0)
-            {
-                var go = stack.Pop();
-                yield return go;
-                var children = go.m_Transform.m_Children;
-                for (int i = children.Count - 1; i >= 0; i--)
-                    if (!children[i].m_GameObject.m_Destroyed && children[i].m_GameObject.m_ActiveSelf) stack.Push(children[i].m_GameObject);
             }
         }
 
