@@ -226,6 +226,9 @@ namespace UnityEngine.SceneManagement
             s_Active = null;
             s_DontDestroy = null;
             s_Loading = null;
+            sceneLoaded = null;
+            sceneUnloaded = null;
+            activeSceneChanged = null;
         }
     }
 }
