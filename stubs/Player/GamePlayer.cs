@@ -39,7 +39,8 @@ namespace XQuestARPG1.Player
             XQContext.ScenesStack = new Zenvodor.XQuestARPG1.Utilities.StackList<string>();
             if (sceneName != StartScene && sceneName != "MainMenuScene")
             {
-                // Started past the menus: the game as the main menu's Continue leaves it, on the newest saved slot.
+                // Started past the menus: the game as the main menu's Continue leaves it, on the newest saved slot
+                // (GameSlots keeps its list newest first).
                 XQContext.Initialize();
                 if (XQContext.Slots.SavedSlotsInfos.Count > 0)
                     XQContext.LoadSavedSlot(XQContext.Slots.SavedSlotsInfos[0]);

@@ -5,10 +5,7 @@ namespace UnityEngine
 {
     public static class Debug
     {
-        public static bool isDebugBuild => true;
-
         public static void Log(object message) => EngineLoop.Log(Text(message));
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
         public static void LogWarning(object message) => EngineLoop.Log("Warning: " + Text(message));
         public static void LogError(object message) => EngineLoop.Log("Error: " + Text(message));
         public static void LogException(Exception exception) => EngineLoop.Log("Exception: " + exception);

@@ -220,12 +220,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-
-        public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-
-        public static GameObject[] FindGameObjectsWithTag(string tag) =>
-            EngineLoop.s_GameObjects.Where(go => !go.m_Destroyed && go.IsLive && go.m_Tag == tag).ToArray();
     }
 
     public enum SendMessageOptions

@@ -27,7 +27,6 @@ namespace UnityEngine
 
         public static bool GetButton(string buttonName) => s_Held.Contains(buttonName);
         public static bool GetButtonDown(string buttonName) => s_Down.Contains(buttonName);
-        public static bool GetButtonUp(string buttonName) => s_Up.Contains(buttonName);
 
         public static bool GetKey(KeyCode key) => s_Held.Contains(key.ToString());
         public static bool GetKeyDown(KeyCode key) => s_Down.Contains(key.ToString());

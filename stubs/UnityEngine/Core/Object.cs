@@ -7,10 +7,8 @@ namespace UnityEngine
 {
     public class Object
     {
-        private static int s_NextInstanceId;
         internal bool m_Destroyed;
         private string m_Name = "";
-        private readonly int m_InstanceId = ++s_NextInstanceId;
 
         public string name
         {
@@ -21,8 +19,6 @@ namespace UnityEngine
                 else m_Name = value ?? "";
             }
         }
-
-        public int GetInstanceID() => m_InstanceId;
 
         public override string ToString() => IsNull(this) ? "null" : $"{name} ({GetType().FullName})";
 

@@ -24,7 +24,6 @@ namespace UnityEngine.SceneManagement
         public string name => m_Data?.Name;
         public bool isLoaded => m_Data is not null && m_Data.IsLoaded;
         public int handle => m_Data?.Handle ?? 0;
-        public bool IsValid() => m_Data is not null;
 
         public GameObject[] GetRootGameObjects()
         {
@@ -71,15 +70,6 @@ namespace UnityEngine.SceneManagement
         public static int sceneCount => s_Loaded.Count;
 
         public static Scene GetActiveScene() => new Scene(s_Active ?? SceneForNewObjects());
-
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (scene.m_Data is null || !s_Loaded.Contains(scene.m_Data)) return false;
-            var old = s_Active;
-            s_Active = scene.m_Data;
-            if (old != s_Active) activeSceneChanged?.Invoke(new Scene(old), scene);
-            return true;
-        }
 
         public static Scene GetSceneAt(int index) => new Scene(s_Loaded[index]);
 
@@ -190,10 +180,7 @@ namespace UnityEngine.SceneManagement
             var data = new SceneData { Name = name };
             s_Loaded.Add(data);
             if (mode == LoadSceneMode.Single || s_Active is null)
-            {
                 s_Active = data;
-                Time.LevelLoaded();
-            }
             GameObject root;
             s_Loading = data;
             try

@@ -4,7 +4,7 @@ namespace UnityEngine
     public static class Time
     {
         // Kept in double so that timers on the simulated clock fire on the expected frame.
-        private static double s_Time, s_UnscaledTime, s_Realtime, s_LevelLoadTime, s_FixedTime;
+        private static double s_Time, s_UnscaledTime, s_Realtime, s_FixedTime;
         private static float s_DeltaTime, s_UnscaledDeltaTime;
         private static int s_FrameCount;
         internal static bool s_InFixedStep;
@@ -13,12 +13,9 @@ namespace UnityEngine
         public static float unscaledDeltaTime => s_UnscaledDeltaTime;
         public static float time => (float)Exact;
         public static float unscaledTime => (float)s_UnscaledTime;
-        public static float fixedTime => (float)s_FixedTime;
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static int frameCount => s_FrameCount;
-        public static float realtimeSinceStartup => (float)s_Realtime;
-        public static float timeSinceLevelLoad => (float)(s_Time - s_LevelLoadTime);
 
         // Time.time in double; timers compare against it with a small tolerance.
         internal static double Exact => s_InFixedStep ? s_FixedTime : s_Time;
@@ -37,11 +34,9 @@ namespace UnityEngine
 
         internal static void AdvanceFixed() => s_FixedTime += fixedDeltaTime;
 
-        internal static void LevelLoaded() => s_LevelLoadTime = s_Time;
-
         internal static void ResetClock()
         {
-            s_Time = s_UnscaledTime = s_Realtime = s_LevelLoadTime = s_FixedTime = 0;
+            s_Time = s_UnscaledTime = s_Realtime = s_FixedTime = 0;
             s_DeltaTime = s_UnscaledDeltaTime = 0f;
             s_FrameCount = 0;
             s_InFixedStep = false;

@@ -6,7 +6,6 @@ namespace Zenvodor.XQuestARPG1.Controls {
 	using UnityEngine;
 	using UnityEngine.Analytics;
 	using UnityEngine.UI;
-	using UnityEngine.UI.Extensions;
 
 
 

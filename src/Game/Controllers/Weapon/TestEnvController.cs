@@ -1,4 +1,3 @@
-using DG.Tweening;
 using DMM;
 using Zenvodor.XQuestARPG1.Common;
 using Zenvodor.XQuestARPG1.Domain.Cards;

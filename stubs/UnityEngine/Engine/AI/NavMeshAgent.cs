@@ -24,8 +24,6 @@ namespace UnityEngine.AI
         // With no path (reset, reached or the agent re-enabled) the destination is where the agent stands, as in Unity.
         public Vector3 destination => hasPath ? m_Destination : transform.position;
         public bool hasPath { get; private set; }
-        public bool pathPending => false;
-        public bool isOnNavMesh => true;
         public Vector3 velocity { get; private set; }
 
         public float remainingDistance => hasPath ? Vector3.Distance(transform.position, destination) : 0f;
@@ -51,13 +49,6 @@ namespace UnityEngine.AI
         {
             hasPath = false;
             velocity = Vector3.zero;
-        }
-
-        public bool Warp(Vector3 newPosition)
-        {
-            transform.position = newPosition;
-            ResetPath();
-            return true;
         }
 
         private void OnDisable() => ResetPath();

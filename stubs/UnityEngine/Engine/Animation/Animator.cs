@@ -1,23 +1,15 @@
-// Stand-in for Unity's Animator: no state machine runs; it keeps the parameters set on it (read back by Get*),
-// the state last played (GetCurrentAnimatorStateInfo) and its settings.
+// Stand-in for Unity's Animator: no state machine runs; it keeps the parameters set on it (read back by Get*)
+// and its settings.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public enum AnimatorCullingMode { AlwaysAnimate = 0, CullUpdateTransforms = 1, CullCompletely = 2 }
 
-    public struct AnimatorStateInfo
-    {
-        private readonly string name;
-        internal AnimatorStateInfo(string name) { this.name = name; }
-        public bool IsName(string name) => this.name == name;
-    }
-
     public class Animator : Behaviour
     {
         private readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        private readonly Dictionary<string, int> ints = new Dictionary<string, int>();
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; } = new RuntimeAnimatorController();
         public Avatar avatar { get; set; }
@@ -25,20 +17,16 @@ namespace UnityEngine
         public float speed { get; set; } = 1f;
         public AnimatorCullingMode cullingMode { get; set; }
 
-        private string stateName;
-
         public void SetBool(string name, bool value) => bools[name] = value;
         public bool GetBool(string name) => bools.TryGetValue(name, out bool v) && v;
         public void SetFloat(string name, float value) => floats[name] = value;
         public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0f;
-        public void SetInteger(string name, int value) => ints[name] = value;
-        public int GetInteger(string name) => ints.TryGetValue(name, out int v) ? v : 0;
+        public void SetInteger(string name, int value) { }
         // No transition consumes a trigger: it stays set (GetBool reads it) until ResetTrigger.
         public void SetTrigger(string name) => bools[name] = true;
         public void ResetTrigger(string name) => bools[name] = false;
 
-        public void Play(string stateName) => this.stateName = stateName;
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo(stateName);
+        public void Play(string stateName) { }
 
         public void Rebind() { }
 

@@ -22,13 +22,6 @@ namespace UnityEngine
             return CollisionFlags.Below;
         }
 
-        public bool SimpleMove(Vector3 speed)
-        {
-            Move(speed * Time.deltaTime);
-            velocity = speed;
-            return true;
-        }
-
         internal override void GetCapsule(out Vector3 a, out Vector3 b, out float worldRadius)
             => CapsuleAlong(center, 1, height, radius, out a, out b, out worldRadius);
     }

@@ -8,7 +8,6 @@ namespace UnityEngine
     {
         public Vector3 velocity { get; set; }
         public bool isKinematic { get; set; }
-        public bool useGravity { get; set; } = true;
         public float mass { get; set; } = 1f;
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
@@ -21,8 +20,6 @@ namespace UnityEngine
                 default: velocity += force; break;
             }
         }
-
-        public void MovePosition(Vector3 position) => transform.position = position;
 
         internal void Step(float dt)
         {

@@ -26,8 +26,6 @@ namespace UnityEngine
             }
         }
 
-        public Material sharedMaterial { get => material; set => material = value; }
-
         // Like Unity, the getters hand out a new array (of the same materials); the setters replace the renderer's.
         public Material[] materials
         {

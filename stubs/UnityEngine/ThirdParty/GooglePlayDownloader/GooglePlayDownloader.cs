@@ -1,6 +1,4 @@
 // Stand-in for Google Play's APK-expansion (OBB) downloader plug-in: the game does not run on Android here, so there is nothing to fetch.
-using System.IO;
-using UnityEngine;
 
 public class GooglePlayDownloader
 {
@@ -15,15 +13,10 @@ public class GooglePlayDownloader
         return null;
     }
 
-    /// <summary>The main OBB file ("main.VERSION.PACKAGE.obb") in expansionFilePath, or null when it is not there.</summary>
+    /// <summary>The main OBB file in expansionFilePath; null: there is no expansion file here.</summary>
     public static string GetMainOBBPath(string expansionFilePath)
     {
-        if (string.IsNullOrEmpty(expansionFilePath) || !Directory.Exists(expansionFilePath))
-        {
-            return null;
-        }
-        string[] files = Directory.GetFiles(expansionFilePath, "main.*." + Application.identifier + ".obb");
-        return files.Length > 0 ? files[0] : null;
+        return null;
     }
 
     /// <summary>Starts the Play Store download of the expansion file, which only exists on Android.</summary>

@@ -8,7 +8,6 @@ namespace UnityEngine.UI
     {
         public virtual Color color { get; set; } = Color.white;
         public virtual Material material { get; set; }
-        public bool raycastTarget { get; set; } = true;
         public RectTransform rectTransform { get { return transform as RectTransform; } }
 
         public CanvasRenderer canvasRenderer
@@ -44,7 +43,6 @@ namespace UnityEngine.UI
 
     public abstract class MaskableGraphic : Graphic
     {
-        public bool maskable { get; set; } = true;
     }
 
     public class Text : MaskableGraphic
@@ -55,24 +53,17 @@ namespace UnityEngine.UI
         public Font font { get; set; }
         public int fontSize { get; set; } = 14;
         public TextAnchor alignment { get; set; } = TextAnchor.UpperLeft;
-        public bool resizeTextForBestFit { get; set; }
-        public bool supportRichText { get; set; } = true;
     }
 
     public class Image : MaskableGraphic
     {
         public enum Type { Simple, Sliced, Tiled, Filled }
-        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
 
         private float m_FillAmount = 1f;
-        private Sprite m_OverrideSprite;
 
         public Sprite sprite { get; set; }
-        public Sprite overrideSprite { get { return m_OverrideSprite != null ? m_OverrideSprite : sprite; } set { m_OverrideSprite = value; } }
         public Type type { get; set; }
-        public FillMethod fillMethod { get; set; } = FillMethod.Radial360;
         public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
-        public bool preserveAspect { get; set; }
     }
 }
 
@@ -84,7 +75,6 @@ namespace UnityEngine
 
         public Color GetColor() { return m_Color; }
         public void SetColor(Color color) { m_Color = color; }
-        public float GetAlpha() { return m_Color.a; }
         public void SetAlpha(float alpha) { m_Color.a = alpha; }
     }
 }

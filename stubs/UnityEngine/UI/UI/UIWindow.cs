@@ -16,7 +16,6 @@ namespace UnityEngine.UI
         private bool m_StateSet;
 
         public bool IsOpen { get { return m_CurrentVisualState == VisualState.Shown; } }
-        public bool IsVisible { get { return IsOpen && gameObject.activeInHierarchy; } }
 
         protected virtual void Awake() { }
 

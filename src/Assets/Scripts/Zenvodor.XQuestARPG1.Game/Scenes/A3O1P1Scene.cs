@@ -1,6 +1,5 @@
 namespace Zenvodor.XQuestARPG1.Game.Scenes {
     using UnityEngine;
-    using UnityStandardAssets.ImageEffects;
     using Zenvodor.XQuestARPG1.Controllers;
     using Zenvodor.XQuestARPG1.Controllers.Props;
     using Zenvodor.XQuestARPG1.Common;

@@ -1,4 +1,3 @@
-using Everlost;
 using Zenvodor.XQuestARPG1.Engine;
 using Zenvodor.XQuestARPG1.Game.Controllers.Player;
 using Zenvodor.XQuestARPG1.Items.Base;

@@ -1,7 +1,0 @@
-// Stand-in for the Everlost asset: the code only imports the namespace Everlost.
-namespace Everlost
-{
-    internal static class NamespaceMarker
-    {
-    }
-}

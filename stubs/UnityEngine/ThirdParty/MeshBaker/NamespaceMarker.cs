@@ -1,7 +1,0 @@
-// Stand-in for Mesh Baker: the code only imports the namespace DigitalOpus.MB.Core.
-namespace DigitalOpus.MB.Core
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
