@@ -221,6 +221,8 @@ namespace XQuestARPG1.Player
 
         object Convert(string value, Type type)
         {
+            if (value == "null" && !type.IsValueType)
+                return null;
             if (type.IsEnum)
                 return Enum.Parse(type, value, true);
             if (type == typeof(GameObject))

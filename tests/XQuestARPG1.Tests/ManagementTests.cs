@@ -220,8 +220,7 @@ namespace XQuestARPG1.Tests
         public void AllyIsHiredForGoldAndArcanesAndTheLocationSavesAndReinitsIt()
         {
             using var game = OnSavedSlot("A1BASE", 50000, null, 10);
-            game.Run("wait 1");
-            GameScene.Instance.AlliesNpcActivated(null);
+            game.Run("wait 1", "call scene AlliesNpcActivated null");
             game.Run("call CanvasWindowConfirmAlt(Clone) ButtonYesClicked", "wait 2", "call AllySelectionScene NextAllyClicked",
                 "call AllySelectionScene NextAllyClicked", "call AllySelectionScene PrevAllyClicked", "call statsPanel ButtonHireClicked");
             var ally = new Zenvodor.XQuestARPG1.Domain.Chars.Ally(XQConsts.AllyTypes.wizard1, 1);
