@@ -265,7 +265,7 @@ namespace Zenvodor.XQuestARPG1.Controllers.Enemies {
                             // Every period, decide to go/stay/retreat
                             bool moveTowards = XQGameContext.RndPct(30);
                             if ( moveTowards ) {
-                                movementVec = new Vector3(enemyTargetDistance > 0 ? 1 : -1, 0, 0);
+                                movementVec = new Vector3(enemyTargetDistance > 0 ? -1 : 1, 0, 0);
                             }
 
                             // Reset the timer
