@@ -255,9 +255,13 @@ namespace XQuestARPG1.Tests
             Assert.Contains("Canvas_Respec/txtCostStatsAndSkills \"8\"", game.Run("wait 1", "call Canvas_Respec Show", "wait 1", "show"));
             string shown = game.Run("call Canvas_Respec RespecStatsAndSkillsClicked", "wait 2", "show");
             Assert.Contains("HeroManagementScene/statsPanel/CharStatsPanel/txtStatsPoints \"" + points + "\"", shown);
-            game.Run("call HeroManagementScene ButtonBackClicked", "wait 1");
+            shown = game.Run("call HeroManagementScene ButtonBackClicked", "wait 1", "show");
             game.AssertNoExceptions();
             var hero = SavedSlot().Hero;
+            // The HUD's bars: health and magic kept to the lower maximums the reset stats give.
+            Assert.Contains($"hpBar/Value \"{hero.HPCurrent}/{hero.GetMaxHealthPoints()}\"", shown);
+            Assert.Contains($"mpBar/Value \"{hero.MPCurrent}/{hero.GetMaxMagicPoints()}\"", shown);
+            Assert.True(hero.HPCurrent <= hero.GetMaxHealthPoints() && hero.MPCurrent <= hero.GetMaxMagicPoints());
             Assert.Equal((0, points, 1, 0, 2), (hero.Stats.UserStr, hero.AvailableStatsPoints, hero.AvailableSpellPoints, hero.Spells.Count, XQContext.Slot.PlayerArcanes));
         }
 

@@ -66,6 +66,15 @@ namespace Zenvodor.XQuestARPG1.Scenes
         {
             base.Start();
 
+            // Keep a copy of hero's health and magic statistics
+            hero = XQContext.Hero;
+            hero.EditStats = new StdStats();
+
+            originalMaxHP = hero.GetMaxHealthPoints();
+            originalMaxMP = hero.GetMaxMagicPoints();
+            originalHpPct = hero.GetCurrentHealthPct();
+            originalMpPct = hero.GetCurrentMagicPct();
+
             CheckRespec();
 
             InitUIWindow();
@@ -168,14 +177,6 @@ namespace Zenvodor.XQuestARPG1.Scenes
 
             editNameDialog.EditCharNameDialogClosed += new EditCharNameDialog.EditCharNameDialogClosedDelegate(EditNameDialog_EditCharNameDialogClosed);
             
-            // Keep a copy of hero's health and magic statistics
-            hero = XQContext.Hero;
-            hero.EditStats = new StdStats();
-
-            originalMaxHP = hero.GetMaxHealthPoints();
-            originalMaxMP = hero.GetMaxMagicPoints();
-            originalHpPct = hero.GetCurrentHealthPct();
-            originalMpPct = hero.GetCurrentMagicPct();
             displayEnv.SetHero(hero, XQContext.IsTutorial);
 
             // Display the correct tab
