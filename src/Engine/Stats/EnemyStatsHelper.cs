@@ -600,7 +600,11 @@ namespace Zenvodor.XQuestARPG1.Engine.Stats
         equipmentPrimary.RangedStats.ProjectileStats.ProjectileSpawnOffset = new UnityEngine.Vector3(0f, 0f, 0f);
       }
       enemy.TargetLengths.Add("Attack1", 1f);
+      enemy.TargetLengths.Add("Attack2", 1f);
+      enemy.TargetLengths.Add("Attack3", 1f);
       enemy.TargetLengths.Add("AttackRange1", 1f);
+      enemy.TargetLengths.Add("AttackRange2", 1f);
+      enemy.TargetLengths.Add("AttackRange3", 1f);
       enemy.SfxTypes.Add("Attack1", "Short1");
       enemy.SfxTypes.Add("AttackRange1", equipmentPrimary.IsRanged ? "Bow2" : "Short1");
       enemy.AvailableAttacksCount = 1;
