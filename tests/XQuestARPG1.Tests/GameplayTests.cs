@@ -216,6 +216,27 @@ namespace XQuestARPG1.Tests
         }
 
         [Fact]
+        public void ATutorialSlotSavedOnTheWayHomeContinuesFromTheMainMenuAndTheTutorialEnds()
+        {
+            // The tutorial played to its last task (the mace equipped, the logs picked up), then the game closed.
+            string dataPath;
+            using (GameSession tutorial = new GameSession())
+            {
+                tutorial.Run("wait 4", "call scene NewAdventureButtonClicked", "wait 30", "move Hero 8 0 0", "wait 16", "move Hero 0 0 15", "wait 11",
+                    "move Hero 15 0 10", "wait 1", "move Hero 18 0 10", "wait 1", "move Hero 21 0 10", "wait 1");
+                dataPath = tutorial.DataPath;
+            }
+
+            using GameSession game = new GameSession(dataPath: dataPath);
+            string shown = game.Run("wait 4", "call scene ContinueAdventureButtonClicked", "wait 10", "show");
+            Assert.Equal("A0BASE", SceneManager.GetActiveScene().name);
+            Assert.Contains("textTxtTaskDesc \"Return home\"", shown);
+            game.AssertNoExceptions();
+            game.Run("move Hero -8 0 0", "wait 11");
+            Assert.Equal("HeroCreationScene", SceneManager.GetActiveScene().name);
+        }
+
+        [Fact]
         public void ExitFromAFieldLocationAsksFirstAndLeavesTheLastSave()
         {
             using GameSession game = StartLocation("A1O2");

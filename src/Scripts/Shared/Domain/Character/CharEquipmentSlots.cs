@@ -21,7 +21,7 @@ namespace Zenvodor.XQuestARPG1.Domain.Character
     }
 
     /// <summary>
-    /// Makes sure there is one entry per slot (saves of older versions may have less)
+    /// Makes sure there is one entry per slot (saves of older versions may have less) and initialises the equipped cards
     /// </summary>
     public void Init()
     {
@@ -34,6 +34,7 @@ namespace Zenvodor.XQuestARPG1.Domain.Character
       {
         this.equips.Add(null);
       }
+      this.equips.ForEach(x => x?.Init());
     }
 
     public GameCardEquipment Get(XQConsts.EquipSlots slot)
