@@ -130,6 +130,18 @@ namespace XQuestARPG1.Tests
         }
 
         [Fact]
+        public void EnemiesKilledAreCountedInTheActForItsCompleteScreen()
+        {
+            using GameSession game = StartLocation("A1O2");
+            Assert.Equal(0, XQContext.ActiveAct.EnemiesKilled);
+            game.Run("call scene KillAllEnemies false", "frames 2");
+            int killed = Live<EnemyController>().Count(enemy => enemy.Char.Status == XQConsts.CharStatuses.Dead);
+            Assert.True(killed > 0);
+            Assert.Equal(killed, XQContext.ActiveAct.EnemiesKilled);
+            game.AssertNoExceptions();
+        }
+
+        [Fact]
         public void WalkingUpToTheMerchantOpensItsWindowAndTheShopLoadsOverTheCamp()
         {
             using GameSession game = StartLocation("A1BASE");

@@ -968,6 +968,8 @@ namespace Zenvodor.XQuestARPG1.Common
                 return false;
             }
 
+            Slot.ActiveAct.EnemiesKilled++;
+
             // Hero gets XP
             var gainedXP = enemy.XPPerKill;
             var increasedLevel = Hero.IncreaseCurrentXP(gainedXP);
