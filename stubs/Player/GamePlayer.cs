@@ -40,8 +40,9 @@ namespace XQuestARPG1.Player
             if (sceneName != StartScene && sceneName != "MainMenuScene")
             {
                 // Started past the menus: the game as the main menu's Continue leaves it, on the newest saved slot
-                // (GameSlots keeps its list newest first).
+                // (GameSlots keeps its list newest first), with the main menu on the scenes' stack to go back to.
                 XQContext.Initialize();
+                XQContext.ScenesStack.Push("MainMenuScene");
                 if (XQContext.Slots.SavedSlotsInfos.Count > 0)
                     XQContext.LoadSavedSlot(XQContext.Slots.SavedSlotsInfos[0]);
             }

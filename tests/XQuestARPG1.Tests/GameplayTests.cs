@@ -212,8 +212,10 @@ namespace XQuestARPG1.Tests
         [Fact]
         public void PauseThenExitInTheCampSavesTheHerosPlaceAndGoesBackToTheMainMenu()
         {
-            using GameSession game = StartLocation("A1BASE");
-            string shown = game.Run("move Hero 5 0 -5", "frames 1", "key PauseGame down", "frames 1", "key PauseGame up", "frames 1", "show");
+            // The player started at the camp, past the menus.
+            using GameSession game = new GameSession("A1BASE", GameSession.SaveNewHero(slot => XQContext.BeginPrimaryQuest("Q1_01P")));
+            string shown = game.Run("wait 5", "call scene EnableUserIteraction true", "move Hero 5 0 -5", "frames 1", "key PauseGame down", "frames 1",
+                "key PauseGame up", "frames 1", "show");
             Assert.Contains("GamePauseWindow/btnExitGame [button]", shown);
             Assert.Equal(0f, Time.timeScale);
 
