@@ -7,6 +7,7 @@ using Xunit;
 using Zenvodor.XQuestARPG1.Common;
 using Zenvodor.XQuestARPG1.Domain.Quests;
 using Zenvodor.XQuestARPG1.Engine;
+using Zenvodor.XQuestARPG1.Engine.Language;
 using Zenvodor.XQuestARPG1.Game.Scenes;
 
 namespace XQuestARPG1.Tests
@@ -78,9 +79,12 @@ namespace XQuestARPG1.Tests
             // The intro, the first cutscene and the mother's line: the task is to talk with the father.
             Assert.Equal("A0BASE", SceneManager.GetActiveScene().name);
             Assert.Contains("textTxtTaskDesc \"Talk with your father\"", game.Run("show"));
+            TapThroughHelp(game, "HelpGame03Move", "HelpGame10Camera");
 
             Assert.Contains("textTxtTaskDesc \"Pick up the mace from the shed\"", game.Run("move Hero 8 0 0", "wait 16", "show"));
+            TapThroughHelp(game, "HelpGame01Bars");
             Assert.Contains("counterTxtCount \"0/3\"", game.Run("move Hero 0 0 15", "wait 11", "show"));
+            TapThroughHelp(game, "HelpGame03Action", "HelpGame02Map");
             Assert.Equal(XQConsts.EquipCardTypes.Mace01, XQContext.Hero.EquipmentSlots.Get(XQConsts.EquipSlots.WeaponPrimary).EquipmentType);
             string shown = game.Run("move Hero 15 0 10", "wait 1", "move Hero 18 0 10", "wait 1", "move Hero 21 0 10", "wait 1", "show");
             Assert.Contains("counterTxtCount \"3/3\"", shown);
@@ -92,6 +96,14 @@ namespace XQuestARPG1.Tests
             game.Run("wait 9");
             Assert.Equal("HeroCreationScene", SceneManager.GetActiveScene().name);
             game.AssertNoExceptions();
+        }
+
+        // The task's help pages, shown in turn as the player taps through them, then closed.
+        static void TapThroughHelp(GameSession game, params string[] pages)
+        {
+            foreach (string page in pages)
+                Assert.Contains("Canvas_Help/Win/" + page + "/Text \"" + XHelpRes.GetString(page) + "\"", game.Run("show", "call Canvas_Help HelpClicked"));
+            Assert.DoesNotContain("Canvas_Help", game.Run("wait 1", "show"));
         }
     }
 }
