@@ -80,6 +80,15 @@ namespace XQuestARPG1.Tests
             Assert.True(HeroChar.HPCurrent > hurt + 18);
             Assert.Equal(potions - 2, Potions(true));
             Assert.Contains("TxtPotionHPCount \"" + (potions - 2) + "\"", game.Run("show"));
+
+            // The window closed, the game runs on: the dropped potion stays where it fell until the hero walks onto it.
+            int manaPotions = Potions(false);
+            game.Run("call GameInventoryWindow Hide", "wait 1");
+            Assert.False(dropped.IsRemoved);
+            Vector3 at = dropped.transform.position;
+            game.Run(FormattableString.Invariant($"move Hero {at.x} {at.y} {at.z}"), "wait 1");
+            Assert.True(dropped.IsRemoved);
+            Assert.Equal(manaPotions + 1, Potions(false));
             game.AssertNoExceptions();
         }
 
