@@ -13,8 +13,9 @@ using Zenvodor.XQuestARPG1.Panels;
 
 namespace XQuestARPG1.Tests
 {
-    /// <summary>Potions, inventory, loot, merchant, level up, game over and pause in locations the player loads from a
-    /// slot made by hero creation (A1O2: a goblin camp 20 ahead of the hero; A1BASE: the merchant at (10, 0, 10)).</summary>
+    /// <summary>Potions, inventory, loot, breakables, merchant, level up, game over and pause in locations the player loads
+    /// from a slot made by hero creation (A1O2: a goblin camp 20 ahead of the hero; A1O3P1_0: barrels and a chest by the
+    /// way in; A1BASE: the merchant at (10, 0, 10)).</summary>
     public sealed class GameplayTests
     {
         static GameSession StartLocation(string locationId, Action<SaveSlotStatus> changeSlot = null)
@@ -135,6 +136,29 @@ namespace XQuestARPG1.Tests
             Assert.Equal(items + drops.Count(d => !d.IsEquipment && d.ItemType.IsItemAddedToInventory()), XQContext.Items.Count);
             if (drops.Any(d => d.IsEquipment || d.ItemType != XQConsts.ItemCardTypes.GoldCoins))
                 Assert.Contains("CanvasPickup/GamePickupPanel", shown);
+            game.AssertNoExceptions();
+        }
+
+        [Fact]
+        public void AttackedBarrelBreaksAndDropsItsLootAndTheChestOpensWithItsLoot()
+        {
+            XQGameContext.Rnd = new System.Random(2); // rolls under which the barrel holds loot (3 in 10 hold none)
+            using GameSession game = StartLocation("A1O3P1_0");
+            BreakableObject barrel = GameObject.Find("Barrel1").GetComponent<BreakableObject>();
+            OpenableObject chest = GameObject.Find("Chest").GetComponent<OpenableObject>();
+
+            // Up to the barrel (at -6, 0, 8), a blow: it breaks, its loot on the ground beside it.
+            game.Run("move Hero -6 0 6.6", "wait 0.5", "key Attack down", "frames 2", "key Attack up", "wait 1");
+            Assert.True(barrel.HasBeenOpened);
+            Assert.True(barrel.BrokenObj.activeSelf && !barrel.FullObj.activeSelf);
+            Assert.Contains(Live<PickableObject>(), loot => Vector3.Distance(loot.transform.position, barrel.transform.position) < 1f);
+
+            // Up to the chest (at 6, 0, 8), a blow: it opens, its gold beside it.
+            game.Run("move Hero 6 0 6.6", "wait 0.5", "key Attack down", "frames 2", "key Attack up", "wait 1");
+            Assert.True(chest.HasBeenOpened);
+            Assert.Equal(LayerMask.NameToLayer("BreakablesOpened"), chest.gameObject.layer);
+            Assert.Contains(Live<PickableObject>(), loot => loot.ItemType == XQConsts.ItemCardTypes.GoldCoins
+                && Vector3.Distance(loot.transform.position, chest.transform.position) < 1f);
             game.AssertNoExceptions();
         }
 
