@@ -102,6 +102,50 @@ namespace XQuestARPG1.Tests
         }
 
         [Fact]
+        public void ASideQuestIsPlayedInItsLocationAndItsNpcEndsItPayingItsReward()
+        {
+            XQGameContext.Rnd = new System.Random(1);
+            UnityEngine.Random.InitState(1);
+            using GameSession game = StartAt("Q1_01P", 2);
+            game.Run("wait 2", "move Hero -20 0 -28", "wait 10", "call WinQuestConfirm QuestConfirmAcceptClicked", "wait 3");
+            Assert.Equal(("A1O1S1", "Q1_02S/1"), (Scene, Task));
+
+            // The hero walks up to the creatures and strikes until none is left; then the way out leads back to the farmer.
+            game.Run("move Hero 0 0 6", "key Attack down", "wait 20", "key Attack up", "wait 8");
+            Assert.Equal("Q1_02S/2", Task);
+            int gold = XQContext.Slot.PlayerGold;
+            long[] reward = QuestsHelper.GetQuestReward(XQContext.Hero, QuestsHelper.GetQuestInfo("Q1_02S"));
+            game.Run("move Hero 0 0 -10", "wait 1", "click btnYes");
+            Assert.Contains("DialogueTxtLine \"Thank you! Take this for your trouble.\"", game.Run("wait 4", "show"));
+            game.Run("wait 6");
+            Assert.Equal(("A1O1", "Q1_01P/2"), (Scene, Task));
+            Assert.Equal(gold + reward[1], XQContext.Slot.PlayerGold);
+            Assert.Equal(1, XQContext.GetCompletedQuestsCount(QuestsHelper.GetActInfo(1), XQConsts.QuestTypes.Side));
+            game.AssertNoExceptions();
+        }
+
+        [Fact]
+        public void TheGravediggersSideQuestIsOfferedInTheGraveyardAndPlayedInTheTomb()
+        {
+            XQGameContext.Rnd = new System.Random(1);
+            UnityEngine.Random.InitState(1);
+            using GameSession game = StartAt("Q1_03P", 8);
+            string offered = game.Run("wait 2", "move Hero -20 0 12", "wait 10", "show");
+            Assert.Contains("WinQuestConfirm/TxtQuestTitle \"The Restless Tomb\"", offered);
+            game.Run("call WinQuestConfirm QuestConfirmAcceptClicked", "wait 3");
+            Assert.Equal(("A1O2S1", "Q1_04S/1"), (Scene, Task));
+
+            game.Run("move Hero 0 0 7", "key Attack down", "wait 10", "key Attack up", "wait 5");
+            Assert.Equal("Q1_04S/2", Task);
+            game.Run("move Hero 0 0 -10", "wait 1", "click btnYes");
+            Assert.Contains("DialogueTxtLine \"My brother can rest now. Thank you.\"", game.Run("wait 4", "show"));
+            game.Run("wait 6");
+            Assert.Equal(("A1O2P1", "Q1_03P/8"), (Scene, Task));
+            Assert.Contains(XQContext.Slot.CompletedQuests, q => q.QuestId == "Q1_04S");
+            game.AssertNoExceptions();
+        }
+
+        [Fact]
         public void AQuestDialogueShowsItsLinesInTurnPausesAndSkips()
         {
             using GameSession game = StartAt();
