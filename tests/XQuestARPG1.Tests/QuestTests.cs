@@ -146,6 +146,23 @@ namespace XQuestARPG1.Tests
         }
 
         [Fact]
+        public void AOneTimeLocationIsEnteredClearedAndLeftThenItsEntryIsGone()
+        {
+            XQGameContext.Rnd = new System.Random(1);
+            UnityEngine.Random.InitState(1);
+            using GameSession game = StartAt("Q1_01P", 2);
+            Assert.Contains("txtBody \"Do you want to enter \nOasis Crypt ?\"", game.Run("wait 2", "move Hero 0 0 46", "wait 1", "show"));
+            game.Run("click btnYes", "wait 3");
+            Assert.Equal("A1O1X1", Scene);
+
+            game.Run("move Hero 0 0 16", "key Attack down", "wait 30", "key Attack up");
+            game.Run("move Hero 0 0 -4", "wait 1", "click btnYes", "wait 3");
+            Assert.Equal(("A1O1", "Q1_01P/2"), (Scene, Task));
+            Assert.DoesNotContain("btnYes", game.Run("move Hero 0 0 46", "wait 1", "show"));
+            game.AssertNoExceptions();
+        }
+
+        [Fact]
         public void AQuestDialogueShowsItsLinesInTurnPausesAndSkips()
         {
             using GameSession game = StartAt();
