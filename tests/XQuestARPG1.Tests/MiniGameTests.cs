@@ -42,10 +42,21 @@ namespace XQuestARPG1.Tests
         }
 
         [Fact]
-        public void WonFightCompletesTheTaskAndReloadsToTheNextLocation()
+        public void TheBanditsOfferLeadsToTheArenaAndAWonFightComesBackToHisReward()
         {
-            using var game = StartOnQuest("Q1_06F", "A1O3F1", "Q1_05P");
-            string intro = game.Run("wait 7", "show");
+            // In the bandits' lands on the primary quest, the hero walks up to the bandit and accepts his offer.
+            using var game = GameSession.ContinueThroughLoading(GameSession.SaveNewHero(slot =>
+            {
+                XQContext.BeginPrimaryQuest("Q1_05P");
+                while (XQContext.ActiveTask.TaskId < 2)
+                    XQContext.ActiveTaskCompleted();
+            }));
+            XQGameContext.Rnd = new Random(1);
+            UnityEngine.Random.InitState(1);
+            string offered = game.Run("wait 3", "move Hero -30 0 18", "wait 10", "show");
+            Assert.Contains("WinQuestConfirm/TxtQuestTitle \"The Bandit Champion\"", offered);
+            string intro = game.Run("call WinQuestConfirm QuestConfirmAcceptClicked", "wait 10", "show");
+            Assert.Contains("[scene] A1O3F1\n", intro);
             Assert.Contains("hpBar/Value \"100/100\"", intro);
             Assert.Equal(1, XQContext.ActiveTask.TaskId);
 
@@ -53,12 +64,18 @@ namespace XQuestARPG1.Tests
             game.Run("key PauseGame down", "frames 1", "key PauseGame up", "call GamePauseWindow ButtonCloseClicked", "frames 1",
                 "key Right down", "wait 0.8", "key Right up");
             string fight = RunUntil(game, "[scene] A1O3\n", 60, "key FAttack3 down", "frames 1", "key FAttack3 up", "wait 1", "show");
-
             Assert.Contains("GameFightingEnemyInfoPanel/hpBar/Value \"4/100\"", fight);
             Assert.Contains("[scene] A1O3\n", fight);
-            Assert.Equal("Q1_06F", XQContext.ActiveQuest.QuestId);
-            Assert.Equal(2, XQContext.ActiveTask.TaskId);
-            Assert.Equal("A1O3", XQContext.LocationId);
+
+            // back in the bandits' lands, the bandit's last line, then the reward
+            int gold = XQContext.Slot.PlayerGold;
+            string paid = game.Run("wait 10", "show");
+            long[] reward = QuestsHelper.GetQuestReward(XQContext.Hero, QuestsHelper.GetQuestInfo("Q1_06F"));
+            Assert.Contains($"Canvas_QuestCompleted/Win/txtRewardGoldValue \"+{reward[1]:#,##0}\"", paid);
+            Assert.Equal(gold + reward[1], XQContext.Slot.PlayerGold);
+            Assert.Contains(XQContext.Slot.CompletedQuests, q => q.QuestId == "Q1_06F");
+            Assert.Equal(("Q1_05P", 2, "A1O3"), (XQContext.ActiveQuest.QuestId, XQContext.ActiveTask.TaskId, XQContext.LocationId));
+            game.AssertNoExceptions();
         }
 
         [Fact]
