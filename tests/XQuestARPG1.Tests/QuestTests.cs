@@ -7,6 +7,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using Zenvodor.XQuestARPG1.Common;
 using Zenvodor.XQuestARPG1.Controllers.Enemies;
+using Zenvodor.XQuestARPG1.Domain.Chars;
 using Zenvodor.XQuestARPG1.Engine;
 using Zenvodor.XQuestARPG1.Game.Scenes;
 
@@ -33,7 +34,7 @@ namespace XQuestARPG1.Tests
 
         // A slot as hero creation saves it (act 1 at A1BASE), moved on through the game's own task completions to the
         // given quest's task, then loaded as the main menu's Continue does, through the loading screen.
-        static GameSession StartAt(string questId = "Q1_01P", int taskId = 0, string dataPath = null, int act = 1)
+        static GameSession StartAt(string questId = "Q1_01P", int taskId = 0, string dataPath = null, int act = 1, Action<Hero> shapeHero = null)
         {
             return GameSession.ContinueThroughLoading(GameSession.SaveNewHero(slot =>
             {
@@ -43,7 +44,7 @@ namespace XQuestARPG1.Tests
                     XQContext.BeginPrimaryQuest(questId);
                 while (XQContext.ActiveTask.TaskId < taskId)
                     XQContext.ActiveTaskCompleted();
-            }, dataPath: dataPath));
+            }, shapeHero, dataPath));
         }
 
         static string Scene => SceneManager.GetActiveScene().name;
@@ -147,9 +148,16 @@ namespace XQuestARPG1.Tests
         }
 
         [Fact]
-        public void AMercenaryContractIsBuiltAtRuntimeAndItsEndReturnsTheHeroToTheCamp()
+        public void MercenaryContractsAreBuiltAtRuntimeTheirEndReturnsTheHeroToTheCampAndEachOpensTheNext()
         {
-            using GameSession game = StartAt("Q1_03P", 1);
+            // A hero with the strength and constitution to take on a contract's boss.
+            using GameSession game = StartAt("Q1_03P", 1, shapeHero: hero =>
+            {
+                hero.Stats.UserStr = hero.Stats.UserCon = 100;
+                hero.InitForNewGame();
+            });
+            XQGameContext.Rnd = new System.Random(1);
+            UnityEngine.Random.InitState(1);
             string board = game.Run("wait 3", "move Hero 10 0 -10", "wait 1", "show");
             Assert.Contains("detailsPanel/txtQuestTitle \"Contract: The Ruby Ring\"", board);
             long[] reward = QuestsHelper.GetMercenaryQuestReward(XQContext.Hero, QuestsHelper.GetMercenaryQuestById("Q1_09M"));
@@ -159,6 +167,7 @@ namespace XQuestARPG1.Tests
             Assert.Equal(("A1O1", "Q1_09M/1"), (Scene, Task));
             Vector3 ring = GameObject.Find("QuestRubyRing(Clone)").transform.position;
             string picked = game.Run(FormattableString.Invariant($"move Hero {ring.x} {ring.y} {ring.z}"), "wait 1", "show");
+            Assert.Contains("GamePickupPanel/txtItemName \"Ruby Ring\"", picked);
             Assert.Contains("AutoReturnToBasePanel/txtTimer \"10\"", picked);
             Assert.Equal("Q1_09M/2", Task);
 
@@ -168,6 +177,25 @@ namespace XQuestARPG1.Tests
             Assert.Contains(XQContext.Slot.CompletedQuests, q => q.QuestId == "Q1_09M");
             Assert.Equal(gold + reward[1], XQContext.Slot.PlayerGold);
             Assert.Equal("Q1_03P/1", Task);
+
+            // The board now offers the next contract: the black knight waits in the oasis's camp; his death ends it.
+            board = game.Run("call Canvas_QuestCompleted ButtonCloseClicked", "wait 1", "move Hero 10 0 -10", "wait 1", "show");
+            Assert.Contains("detailsPanel/txtQuestTitle \"Contract: The Black Knight\"", board);
+            game.Run("call detailsPanel BtnAcceptClicked", "wait 3", "move Hero 30 0 38", "wait 1");
+            Assert.Equal(("A1O1", "Q1_10M/1"), (Scene, Task));
+            EnemyController knight = UnityEngine.Object.FindObjectsOfType<EnemyController>().Single(e => e.Enemy.EnemyGrade == XQConsts.EnemiesGrades.miniboss);
+            Assert.Equal(XQConsts.EnemiesTypes.merc_knight, knight.Enemy.EnemyType);
+            game.Run("key Attack down");
+            for (int i = 0; i < 90 && knight.Enemy.Status != XQConsts.CharStatuses.Dead; i++)
+                game.Run("wait 1");
+            game.Run("key Attack up", "wait 1");
+            Assert.Equal("Q1_10M/2", Task);
+
+            reward = QuestsHelper.GetMercenaryQuestReward(XQContext.Hero, QuestsHelper.GetMercenaryQuestById("Q1_10M"));
+            string paid = game.Run("wait 11", "show");
+            Assert.Equal("A1BASE", Scene);
+            Assert.Contains(XQContext.Slot.CompletedQuests, q => q.QuestId == "Q1_10M");
+            Assert.Contains($"Canvas_QuestCompleted/Win/txtRewardGoldValue \"+{reward[1]:#,##0}\"", paid);
             game.AssertNoExceptions();
         }
 
