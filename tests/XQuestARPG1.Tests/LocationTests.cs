@@ -41,12 +41,13 @@ namespace XQuestARPG1.Tests
             Assert.NotNull(GameScene.Instance.allyController.GetComponent<DMMapIcon>());
             Assert.False(Hero.enabled, "the intro keeps the hero still until its cutscene hands over");
 
-            // The cutscene's end event hands the game over to the player: the HUD shows the hero, the task and the counters.
-            string hud = game.Run("call scene EnableUserIteraction true", "frames 1", "show");
+            // The cutscene's end starts the commander's words, whose end hands the game over to the player: the HUD shows
+            // the hero, the next task and the counters.
+            string hud = game.Run("wait 12", "show");
             Assert.Contains("GameHeroInfoPanel/hpBar/Value \"180/180\"", hud);
             Assert.Contains("GameHeroInfoPanel/txtLevel \"1\"", hud);
             Assert.Contains("GameAllyInfoPanel/hpBar/Value", hud);
-            Assert.Contains("\"Listen to the commander\"", hud);
+            Assert.Contains("\"Go to the oasis\"", hud);
             Assert.Contains("TxtPotionHPCount \"2\"", hud);
         }
 
@@ -70,14 +71,18 @@ namespace XQuestARPG1.Tests
             game.Run("wait 1", "axis Horizontal 1", "wait 1");
             Assert.Equal(Vector3.zero, Hero.transform.position);
 
-            game.Run("axis Horizontal 0", "call scene EnableUserIteraction true", "wait 1");
+            // The intro's cutscene and the commander's words, then the hero is the player's where the dialogue left it.
+            game.Run("axis Horizontal 0", "wait 18");
+            Assert.True(GameScene.Instance.IsInputEnabled);
             Animator model = Hero.GetComponentInChildren<Animator>();
-            Assert.Equal(Vector3.zero, Hero.transform.position);
+            Vector3 start = Hero.transform.position;
+            game.Run("wait 1");
+            Assert.Equal(start, Hero.transform.position);
             Assert.False(model.GetBool("Moving"));
 
             game.Run("axis Horizontal 1", "wait 1");
             Vector3 afterRight = Hero.transform.position;
-            Assert.True(afterRight.x > 3f && Math.Abs(afterRight.z) < 0.01f, "moved right: " + afterRight);
+            Assert.True(afterRight.x > start.x + 3f && Math.Abs(afterRight.z - start.z) < 0.01f, "moved right: " + afterRight);
             Assert.True(model.GetBool("Moving"));
 
             game.Run("axis Horizontal 0", "axis Vertical 1", "wait 1");

@@ -105,7 +105,7 @@ namespace XQuestARPG1.Tests
         public void AQuestDialogueShowsItsLinesInTurnPausesAndSkips()
         {
             using GameSession game = StartAt();
-            game.Run("wait 10", "call scene EnableUserIteraction true", "move Hero -10 0 10");
+            game.Run("wait 10");
             Assert.Contains("DialogueTxtLine \"Welcome to the camp, stranger. The caravans no longer reach us.\"", game.Run("wait 3", "show"));
 
             string paused = game.Run("call DialoguesEngine DialoguePauseClicked", "wait 8", "show");
