@@ -439,8 +439,8 @@ namespace Zenvodor.XQuestARPG1.Game.Scenes
             XQContext.Slot.LocationId = this.SceneLocationId;
             XQContext.SaveCurrentSlot(XQConsts.SlotSaveTypes.GameShop);
             this.ReloadCurrentHero();
-            this.SetCharactersPosition();
             this.gameObject.SetActive(true);
+            this.SetCharactersPosition();
             this.ActivateWindowManager(true);
             this.DisplayGameSavedNotification();
 
@@ -468,13 +468,13 @@ namespace Zenvodor.XQuestARPG1.Game.Scenes
         public void HandleHeroesManagementClosed()
         {
             this.ReloadCurrentHero();
+            this.gameObject.SetActive(true);
             if (XQContext.HeroManagementRespec != Zenvodor.XQuestARPG1.Common.XQConsts.GameRespecResults.None)
             {
                 XQContext.HeroManagementRespec = XQConsts.GameRespecResults.None;
                 this.SetRespecCharactersPosition();
             }
 
-            this.gameObject.SetActive(true);
             this.ActivateWindowManager(true);
             if (this.IsBaseLocation())
             {
