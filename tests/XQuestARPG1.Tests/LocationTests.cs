@@ -9,6 +9,7 @@ using Zenvodor.XQuestARPG1.Controllers.Enemies;
 using Zenvodor.XQuestARPG1.Domain.Status;
 using Zenvodor.XQuestARPG1.Game.Controllers.Player;
 using Zenvodor.XQuestARPG1.Game.Scenes;
+using Zenvodor.XQuestARPG1.Panels;
 
 namespace XQuestARPG1.Tests
 {
@@ -88,6 +89,20 @@ namespace XQuestARPG1.Tests
             game.Run("axis Horizontal 0", "axis Vertical 1", "wait 1");
             Vector3 afterUp = Hero.transform.position;
             Assert.True(afterUp.z > 3f && Math.Abs(afterUp.x - afterRight.x) < 0.01f, "moved forward: " + afterUp);
+            game.AssertNoExceptions();
+        }
+
+        [Fact]
+        public void TheShopsBackPutsTheHeroBesideTheMerchantWithItsWindowClosed()
+        {
+            using GameSession game = StartLocationFromSavedSlot(slot => { XQContext.BeginPrimaryQuest("Q1_01P"); XQContext.ActiveTaskCompleted(); });
+            game.Run("wait 3", "move Hero 10 0 10", "frames 2", "call Canvas_Merchant ButtonShopClicked", "wait 3");
+            Assert.True(SceneManager.GetSceneByName("ShopScene").isLoaded);
+
+            game.Run("call ShopScene ButtonBackClicked", "wait 2");
+            Assert.Equal(new Vector3(10, 0, 7), Hero.transform.position);
+            Assert.False(GameObject.Find("Canvas_Merchant").GetComponent<GameMerchantWindow>().IsOpen);
+            Assert.True(GameScene.Instance.IsInputEnabled);
             game.AssertNoExceptions();
         }
     }

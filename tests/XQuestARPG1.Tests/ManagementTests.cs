@@ -220,12 +220,16 @@ namespace XQuestARPG1.Tests
         public void AllyIsHiredForGoldAndArcanesAndTheLocationSavesAndReinitsIt()
         {
             using var game = OnSavedSlot("A1BASE", 50000, null, 10);
-            game.Run("wait 1", "call scene AlliesNpcActivated null");
-            game.Run("call CanvasWindowConfirmAlt(Clone) ButtonYesClicked", "wait 2", "call AllySelectionScene NextAllyClicked",
+            game.Run("wait 1", "move Hero 20 0 -20", "frames 2");
+            string shown = game.Run("call CanvasWindowConfirmAlt(Clone) ButtonYesClicked", "wait 2", "show");
+            Assert.Contains("PlayerGoldArcanesPanel/txtGold \"50,000\"", shown);
+            game.Run("call AllySelectionScene NextAllyClicked",
                 "call AllySelectionScene NextAllyClicked", "call AllySelectionScene PrevAllyClicked", "call statsPanel ButtonHireClicked");
             var ally = new Zenvodor.XQuestARPG1.Domain.Chars.Ally(XQConsts.AllyTypes.wizard1, 1);
             Assert.Contains(ally.HireGoldCost.ToString("#,##0") + " " + GetString("allyHireGold"), game.Run("show"));
-            game.Run("call CanvasWindowConfirmAlt(Clone) ButtonYesClicked", "call AllySelectionScene ButtonBackClicked", "wait 1");
+            shown = game.Run("call CanvasWindowConfirmAlt(Clone) ButtonYesClicked", "show");
+            Assert.Contains($"PlayerGoldArcanesPanel/txtArcanes \"{10 - ally.HireArcanesCost}\"", shown);
+            game.Run("call AllySelectionScene ButtonBackClicked", "wait 1");
             Assert.Equal(XQConsts.AllyTypes.wizard1, GameScene.Instance.allyController.Ally.AllyType);
             game.AssertNoExceptions();
             var slot = SavedSlot();
@@ -252,11 +256,13 @@ namespace XQuestARPG1.Tests
             using var game = OnSavedSlot("A1BASE", 0, null, 10, slot => slot.ActiveAct.ActNumber = 2);
             var stats = XQContext.Hero.Stats;
             int points = XQContext.Hero.AvailableStatsPoints + stats.UserStr + stats.UserInt + stats.UserDex + stats.UserCon;
-            Assert.Contains("Canvas_Respec/txtCostStatsAndSkills \"8\"", game.Run("wait 1", "call Canvas_Respec Show", "wait 1", "show"));
+            Assert.Contains("Canvas_Respec/txtCostStatsAndSkills \"8\"", game.Run("wait 1", "move Hero -10 0 -10", "wait 1", "show"));
             string shown = game.Run("call Canvas_Respec RespecStatsAndSkillsClicked", "wait 2", "show");
             Assert.Contains("HeroManagementScene/statsPanel/CharStatsPanel/txtStatsPoints \"" + points + "\"", shown);
             game.Run("call HeroManagementScene ButtonBackClicked", "wait 1");
             game.AssertNoExceptions();
+            Assert.Equal(new UnityEngine.Vector3(-10, 0, -7), GameScene.Instance.heroController.transform.position);
+            Assert.True(GameScene.Instance.IsInputEnabled, "the trainer's window stays closed");
             var hero = SavedSlot().Hero;
             Assert.Equal((0, points, 1, 0, 2), (hero.Stats.UserStr, hero.AvailableStatsPoints, hero.AvailableSpellPoints, hero.Spells.Count, XQContext.Slot.PlayerArcanes));
         }
@@ -265,7 +271,7 @@ namespace XQuestARPG1.Tests
         public void RespecIsRefusedWithoutArcanes()
         {
             using var game = OnSavedSlot("A1BASE", 50000, null, 4, slot => slot.ActiveAct.ActNumber = 2);
-            string shown = game.Run("wait 1", "call Canvas_Respec Show", "wait 1", "call Canvas_Respec RespecStatsClicked", "wait 2", "show");
+            string shown = game.Run("wait 1", "move Hero -10 0 -10", "wait 1", "call Canvas_Respec RespecStatsClicked", "wait 2", "show");
             Assert.Contains(GetString("gamenoarcanes"), shown);
             Assert.Equal(1, SceneManager.sceneCount);
             Assert.Equal(4, XQContext.Slot.PlayerArcanes);
