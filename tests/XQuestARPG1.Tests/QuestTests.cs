@@ -193,6 +193,17 @@ namespace XQuestARPG1.Tests
         }
 
         [Fact]
+        public void AMagicWallStopsTheHeroWalkingToAWayOutItsQuestHasNotOpened()
+        {
+            using GameSession game = StartAt("Q1_01P", 1);
+            string shown = game.Run("wait 3", "move Hero 0 0 20", "axis Vertical 1", "wait 3", "axis Vertical 0", "wait 1", "show");
+            Assert.DoesNotContain("Do you want to enter", shown);
+            Assert.InRange(GameScene.Instance.heroController.transform.position.z, 26f, 28f);
+            Assert.Equal(("A1BASE", "Q1_01P/1"), (Scene, Task));
+            game.AssertNoExceptions();
+        }
+
+        [Fact]
         public void TheLastQuestOfActFourShowsTheActsRewardsThenTheGamesEnd()
         {
             // Acts 2 to 4 bought first, as the game asks (the billing stand-in approves only for this test's call).

@@ -1,5 +1,5 @@
-// Stand-in for Unity's CharacterController: an upright capsule; Move shifts the transform by the motion (no sliding
-// against other colliders) and the character always counts as grounded.
+// Stand-in for Unity's CharacterController: an upright capsule; Move shifts the transform by the motion, stopping short
+// of the first non-trigger collider in its path (no sliding along it), and the character always counts as grounded.
 namespace UnityEngine
 {
     [System.Flags]
@@ -17,9 +17,38 @@ namespace UnityEngine
 
         public CollisionFlags Move(Vector3 motion)
         {
-            transform.position += motion;
+            transform.position += motion * FreePart(motion);
             velocity = Time.deltaTime > 0f ? motion / Time.deltaTime : Vector3.zero;
             return CollisionFlags.Below;
+        }
+
+        // The part (0 to 1) of the motion the capsule makes before it would touch a non-trigger collider it is not
+        // touching yet (not its own): in steps of under its radius, then halving the step that touches.
+        private float FreePart(Vector3 motion)
+        {
+            GetCapsule(out Vector3 a, out Vector3 b, out float r);
+            float length = motion.magnitude;
+            if (length < 1e-6f) return 1f;
+            int steps = (int)System.Math.Ceiling(length / Mathf.Max(r * 0.5f, 0.01f));
+            float free = 1f;
+            foreach (var c in Physics.Live(Physics.AllLayers, QueryTriggerInteraction.Ignore))
+            {
+                if (c.transform.IsChildOf(transform) || c.SegmentDistance(a, b) <= r) continue;
+                float lo = 0f, hi = -1f;
+                for (int i = 1; i <= steps && hi < 0f; i++)
+                {
+                    float t = (float)i / steps;
+                    if (c.SegmentDistance(a + motion * t, b + motion * t) <= r) hi = t; else lo = t;
+                }
+                if (hi < 0f) continue;
+                for (int i = 0; i < 20; i++)
+                {
+                    float m = (lo + hi) * 0.5f;
+                    if (c.SegmentDistance(a + motion * m, b + motion * m) <= r) hi = m; else lo = m;
+                }
+                free = Mathf.Min(free, lo);
+            }
+            return free;
         }
 
         internal override void GetCapsule(out Vector3 a, out Vector3 b, out float worldRadius)
