@@ -9,6 +9,7 @@ using Zenvodor.XQuestARPG1.Controllers.Enemies;
 using Zenvodor.XQuestARPG1.Domain.Status;
 using Zenvodor.XQuestARPG1.Game.Controllers.Player;
 using Zenvodor.XQuestARPG1.Game.Scenes;
+using Zenvodor.XQuestARPG1.Panels;
 
 namespace XQuestARPG1.Tests
 {
@@ -41,12 +42,13 @@ namespace XQuestARPG1.Tests
             Assert.NotNull(GameScene.Instance.allyController.GetComponent<DMMapIcon>());
             Assert.False(Hero.enabled, "the intro keeps the hero still until its cutscene hands over");
 
-            // The cutscene's end event hands the game over to the player: the HUD shows the hero, the task and the counters.
-            string hud = game.Run("call scene EnableUserIteraction true", "frames 1", "show");
+            // The cutscene's end starts the commander's words, whose end hands the game over to the player: the HUD shows
+            // the hero, the next task and the counters.
+            string hud = game.Run("wait 12", "show");
             Assert.Contains("GameHeroInfoPanel/hpBar/Value \"180/180\"", hud);
             Assert.Contains("GameHeroInfoPanel/txtLevel \"1\"", hud);
             Assert.Contains("GameAllyInfoPanel/hpBar/Value", hud);
-            Assert.Contains("\"Listen to the commander\"", hud);
+            Assert.Contains("\"Go to the oasis\"", hud);
             Assert.Contains("TxtPotionHPCount \"2\"", hud);
         }
 
@@ -70,19 +72,37 @@ namespace XQuestARPG1.Tests
             game.Run("wait 1", "axis Horizontal 1", "wait 1");
             Assert.Equal(Vector3.zero, Hero.transform.position);
 
-            game.Run("axis Horizontal 0", "call scene EnableUserIteraction true", "wait 1");
+            // The intro's cutscene and the commander's words, then the hero is the player's where the dialogue left it.
+            game.Run("axis Horizontal 0", "wait 18");
+            Assert.True(GameScene.Instance.IsInputEnabled);
             Animator model = Hero.GetComponentInChildren<Animator>();
-            Assert.Equal(Vector3.zero, Hero.transform.position);
+            Vector3 start = Hero.transform.position;
+            game.Run("wait 1");
+            Assert.Equal(start, Hero.transform.position);
             Assert.False(model.GetBool("Moving"));
 
             game.Run("axis Horizontal 1", "wait 1");
             Vector3 afterRight = Hero.transform.position;
-            Assert.True(afterRight.x > 3f && Math.Abs(afterRight.z) < 0.01f, "moved right: " + afterRight);
+            Assert.True(afterRight.x > start.x + 3f && Math.Abs(afterRight.z - start.z) < 0.01f, "moved right: " + afterRight);
             Assert.True(model.GetBool("Moving"));
 
             game.Run("axis Horizontal 0", "axis Vertical 1", "wait 1");
             Vector3 afterUp = Hero.transform.position;
             Assert.True(afterUp.z > 3f && Math.Abs(afterUp.x - afterRight.x) < 0.01f, "moved forward: " + afterUp);
+            game.AssertNoExceptions();
+        }
+
+        [Fact]
+        public void TheShopsBackPutsTheHeroBesideTheMerchantWithItsWindowClosed()
+        {
+            using GameSession game = StartLocationFromSavedSlot(slot => { XQContext.BeginPrimaryQuest("Q1_01P"); XQContext.ActiveTaskCompleted(); });
+            game.Run("wait 3", "move Hero 10 0 10", "frames 2", "call Canvas_Merchant ButtonShopClicked", "wait 3");
+            Assert.True(SceneManager.GetSceneByName("ShopScene").isLoaded);
+
+            game.Run("call ShopScene ButtonBackClicked", "wait 2");
+            Assert.Equal(new Vector3(10, 0, 7), Hero.transform.position);
+            Assert.False(GameObject.Find("Canvas_Merchant").GetComponent<GameMerchantWindow>().IsOpen);
+            Assert.True(GameScene.Instance.IsInputEnabled);
             game.AssertNoExceptions();
         }
     }

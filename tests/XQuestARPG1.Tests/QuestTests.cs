@@ -167,7 +167,7 @@ namespace XQuestARPG1.Tests
         public void AQuestDialogueShowsItsLinesInTurnPausesAndSkips()
         {
             using GameSession game = StartAt();
-            game.Run("wait 10", "call scene EnableUserIteraction true", "move Hero -10 0 10");
+            game.Run("wait 10");
             Assert.Contains("DialogueTxtLine \"Welcome to the camp, stranger. The caravans no longer reach us.\"", game.Run("wait 3", "show"));
 
             string paused = game.Run("call DialoguesEngine DialoguePauseClicked", "wait 8", "show");
@@ -279,6 +279,17 @@ namespace XQuestARPG1.Tests
             again.Run("wait 1");
             Assert.Equal(new Vector3(20, 0, 23), GameScene.Instance.heroController.transform.position);
             again.AssertNoExceptions();
+        }
+
+        [Fact]
+        public void AMagicWallStopsTheHeroWalkingToAWayOutItsQuestHasNotOpened()
+        {
+            using GameSession game = StartAt("Q1_01P", 1);
+            string shown = game.Run("wait 3", "move Hero 0 0 20", "axis Vertical 1", "wait 3", "axis Vertical 0", "wait 1", "show");
+            Assert.DoesNotContain("Do you want to enter", shown);
+            Assert.InRange(GameScene.Instance.heroController.transform.position.z, 26f, 28f);
+            Assert.Equal(("A1BASE", "Q1_01P/1"), (Scene, Task));
+            game.AssertNoExceptions();
         }
 
         [Fact]
