@@ -188,7 +188,7 @@ namespace XQuestARPG1.Tests
         {
             GameCardEquipment sword = null;
             using var game = OnSavedSlot("A1BASE", 5000, null, 0, slot => sword = SocketedSword(slot));
-            game.Run("wait 1", "call Canvas_Merchant Show", "wait 1", "call Canvas_Merchant ButtonSocketsClicked", "wait 2",
+            game.Run("wait 1", "move Hero 10 0 10", "wait 1", "call Canvas_Merchant ButtonSocketsClicked", "wait 2",
                 "call gemsListPanel SelectFirstItem", "call gemDetailsPanel BtnSingleClicked", "call CanvasWindowConfirmAlt(Clone) ButtonYesClicked",
                 "wait 0.5", "call ShopSocketsScene ButtonBackClicked", "wait 1");
             game.AssertNoExceptions();
