@@ -33,18 +33,19 @@ namespace UnityEngine
             float free = 1f;
             foreach (var c in Physics.Live(Physics.AllLayers, QueryTriggerInteraction.Ignore))
             {
-                if (c.transform.IsChildOf(transform) || c.SegmentDistance(a, b) <= r) continue;
+                bool Touches(float t) => c.SegmentDistance(a + motion * t, b + motion * t) <= r;
+                if (c.transform.IsChildOf(transform) || Touches(0f)) continue;
                 float lo = 0f, hi = -1f;
                 for (int i = 1; i <= steps && hi < 0f; i++)
                 {
                     float t = (float)i / steps;
-                    if (c.SegmentDistance(a + motion * t, b + motion * t) <= r) hi = t; else lo = t;
+                    if (Touches(t)) hi = t; else lo = t;
                 }
                 if (hi < 0f) continue;
                 for (int i = 0; i < 20; i++)
                 {
                     float m = (lo + hi) * 0.5f;
-                    if (c.SegmentDistance(a + motion * m, b + motion * m) <= r) hi = m; else lo = m;
+                    if (Touches(m)) hi = m; else lo = m;
                 }
                 free = Mathf.Min(free, lo);
             }
