@@ -69,6 +69,28 @@ namespace XQuestARPG1.Tests
             return new GameSession("LoadingGameScene", dataPath);
         }
 
+        // A slot as hero creation saves it (act 1 at A1BASE), moved on through the game's own task completions to the
+        // given quest's task, then loaded as the main menu's Continue does, through the loading screen.
+        public static GameSession StartAt(string questId = "Q1_01P", int taskId = 0, string dataPath = null, int act = 1, Action<Hero> shapeHero = null)
+        {
+            return ContinueThroughLoading(SaveNewHero(slot =>
+            {
+                if (act != 1)
+                    XQContext.BeginNewAct(QuestsHelper.GetActInfo(act));
+                if (XQContext.ActiveQuest?.QuestId != questId)
+                    XQContext.BeginPrimaryQuest(questId);
+                while (XQContext.ActiveTask.TaskId < taskId)
+                    XQContext.ActiveTaskCompleted();
+            }, shapeHero, dataPath));
+        }
+
+        /// <summary>The game's random rolls (its own and Unity's) seeded, so that a fight or a drop plays the same each run.</summary>
+        public static void SeedRolls(int seed = 1)
+        {
+            XQGameContext.Rnd = new System.Random(seed);
+            UnityEngine.Random.InitState(seed);
+        }
+
         /// <summary>Runs typed commands, one a line, and returns what the game printed meanwhile.</summary>
         public string Run(params string[] commands)
         {

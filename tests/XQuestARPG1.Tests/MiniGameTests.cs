@@ -27,8 +27,7 @@ namespace XQuestARPG1.Tests
                 XQContext.BeginSideQuest(quest, quest.Tasks[0]);
             }
             XQContext.SaveCurrentSlot(XQConsts.SlotSaveTypes.TaskCompleted);
-            XQGameContext.Rnd = new Random(1);
-            UnityEngine.Random.InitState(1);
+            GameSession.SeedRolls();
             return new GameSession(location, dataPath);
         }
 
@@ -45,14 +44,8 @@ namespace XQuestARPG1.Tests
         public void TheBanditsOfferLeadsToTheArenaAndAWonFightComesBackToHisReward()
         {
             // In the bandits' lands on the primary quest, the hero walks up to the bandit and accepts his offer.
-            using var game = GameSession.ContinueThroughLoading(GameSession.SaveNewHero(slot =>
-            {
-                XQContext.BeginPrimaryQuest("Q1_05P");
-                while (XQContext.ActiveTask.TaskId < 2)
-                    XQContext.ActiveTaskCompleted();
-            }));
-            XQGameContext.Rnd = new Random(1);
-            UnityEngine.Random.InitState(1);
+            using var game = GameSession.StartAt("Q1_05P", 2);
+            GameSession.SeedRolls();
             string offered = game.Run("wait 3", "move Hero -30 0 18", "wait 10", "show");
             Assert.Contains("WinQuestConfirm/TxtQuestTitle \"The Bandit Champion\"", offered);
             string intro = game.Run("call WinQuestConfirm QuestConfirmAcceptClicked", "wait 10", "show");

@@ -13,6 +13,8 @@ using Zenvodor.XQuestARPG1.Game.Scenes;
 
 namespace XQuestARPG1.Tests
 {
+    using static GameSession;
+
     /// <summary>Quests, dialogues and cutscenes, the mercenaries' board, travel and the acts' end, played in the locations.</summary>
     public sealed class QuestTests
     {
@@ -20,8 +22,7 @@ namespace XQuestARPG1.Tests
         public void TheActOnePrimaryQuestChainPlaysThroughToItsEndByTypedCommands()
         {
             using GameSession game = new GameSession();
-            XQGameContext.Rnd = new System.Random(1);
-            UnityEngine.Random.InitState(1);
+            SeedRolls();
 
             string printed = game.Run(File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Data", "act1-walk.txt")));
 
@@ -30,21 +31,6 @@ namespace XQuestARPG1.Tests
             Assert.EndsWith("ActCompleteScene", SceneManager.GetActiveScene().name);
             var act1 = QuestsHelper.GetActInfo(1);
             Assert.Equal(act1.PrimaryQuestIds.Count, XQContext.GetCompletedQuestsCount(act1, XQConsts.QuestTypes.Primary));
-        }
-
-        // A slot as hero creation saves it (act 1 at A1BASE), moved on through the game's own task completions to the
-        // given quest's task, then loaded as the main menu's Continue does, through the loading screen.
-        static GameSession StartAt(string questId = "Q1_01P", int taskId = 0, string dataPath = null, int act = 1, Action<Hero> shapeHero = null)
-        {
-            return GameSession.ContinueThroughLoading(GameSession.SaveNewHero(slot =>
-            {
-                if (act != 1)
-                    XQContext.BeginNewAct(QuestsHelper.GetActInfo(act));
-                if (XQContext.ActiveQuest?.QuestId != questId)
-                    XQContext.BeginPrimaryQuest(questId);
-                while (XQContext.ActiveTask.TaskId < taskId)
-                    XQContext.ActiveTaskCompleted();
-            }, shapeHero, dataPath));
         }
 
         static string Scene => SceneManager.GetActiveScene().name;
@@ -105,8 +91,7 @@ namespace XQuestARPG1.Tests
         [Fact]
         public void ASideQuestIsPlayedInItsLocationAndItsNpcEndsItPayingItsReward()
         {
-            XQGameContext.Rnd = new System.Random(1);
-            UnityEngine.Random.InitState(1);
+            SeedRolls();
             using GameSession game = StartAt("Q1_01P", 2);
             game.Run("wait 2", "move Hero -20 0 -28", "wait 10", "call WinQuestConfirm QuestConfirmAcceptClicked", "wait 3");
             Assert.Equal(("A1O1S1", "Q1_02S/1"), (Scene, Task));
@@ -128,8 +113,7 @@ namespace XQuestARPG1.Tests
         [Fact]
         public void TheGravediggersSideQuestIsOfferedInTheGraveyardAndPlayedInTheTomb()
         {
-            XQGameContext.Rnd = new System.Random(1);
-            UnityEngine.Random.InitState(1);
+            SeedRolls();
             using GameSession game = StartAt("Q1_03P", 8);
             string offered = game.Run("wait 2", "move Hero -20 0 12", "wait 10", "show");
             Assert.Contains("WinQuestConfirm/TxtQuestTitle \"The Restless Tomb\"", offered);
@@ -149,8 +133,7 @@ namespace XQuestARPG1.Tests
         [Fact]
         public void AOneTimeLocationIsEnteredClearedAndLeftThenItsEntryIsGone()
         {
-            XQGameContext.Rnd = new System.Random(1);
-            UnityEngine.Random.InitState(1);
+            SeedRolls();
             using GameSession game = StartAt("Q1_01P", 2);
             Assert.Contains("txtBody \"Do you want to enter \nOasis Crypt ?\"", game.Run("wait 2", "move Hero 0 0 46", "wait 1", "show"));
             game.Run("click btnYes", "wait 3");
@@ -217,8 +200,7 @@ namespace XQuestARPG1.Tests
                 hero.Stats.UserStr = hero.Stats.UserCon = 100;
                 hero.InitForNewGame();
             });
-            XQGameContext.Rnd = new System.Random(1);
-            UnityEngine.Random.InitState(1);
+            SeedRolls();
             string board = game.Run("wait 3", "move Hero 10 0 -10", "wait 1", "show");
             Assert.Contains("detailsPanel/txtQuestTitle \"Contract: The Ruby Ring\"", board);
             long[] reward = QuestsHelper.GetMercenaryQuestReward(XQContext.Hero, QuestsHelper.GetMercenaryQuestById("Q1_09M"));
