@@ -83,12 +83,14 @@ namespace XQuestARPG1.Tests
 
             Assert.Contains("textTxtTaskDesc \"Pick up the mace from the shed\"", game.Run("move Hero 8 0 0", "wait 16", "show"));
             TapThroughHelp(game, "HelpGame01Bars");
-            Assert.Contains("counterTxtCount \"0/3\"", game.Run("move Hero 0 0 15", "wait 11", "show"));
+            string shown = game.Run("move Hero 0 0 15", "wait 11", "show");
+            Assert.Contains("counterTxtCount \"0/3\"", shown);
+            Assert.DoesNotContain("Pick up the mace", shown);
             TapThroughHelp(game, "HelpGame03Action", "HelpGame02Map");
             Assert.Equal(XQConsts.EquipCardTypes.Mace01, XQContext.Hero.EquipmentSlots.Get(XQConsts.EquipSlots.WeaponPrimary).EquipmentType);
-            string shown = game.Run("move Hero 15 0 10", "wait 1", "move Hero 18 0 10", "wait 1", "move Hero 21 0 10", "wait 1", "show");
-            Assert.Contains("counterTxtCount \"3/3\"", shown);
+            shown = game.Run("move Hero 15 0 10", "wait 1", "move Hero 18 0 10", "wait 1", "move Hero 21 0 10", "wait 1", "show");
             Assert.Contains("textTxtTaskDesc \"Return home\"", shown);
+            Assert.DoesNotContain("counterTxt", shown);
 
             // Home: the final cutscene (the cult takes the parents) ends the tutorial.
             string final = game.Run("move Hero -8 0 0", "wait 2", "show");

@@ -44,6 +44,9 @@ namespace XQuestARPG1.Tests
                 "call CharStatsPanel ButtonCancelStatsClicked", "call CharStatsPanel ButtonIncreaseDEXClicked", "call CharStatsPanel ButtonIncreaseCONClicked");
             var hero = XQContext.Hero;
             Assert.Equal((5, 0, 3, 4, 1), (hero.Stats.UserStr, hero.Stats.UserInt, hero.Stats.UserDex, hero.Stats.UserCon, hero.AvailableStatsPoints));
+            // The details part shows its lists only while toggled on.
+            Assert.DoesNotContain("gridStatsDetails", game.Run("show"));
+            Assert.Contains("gridStatsDetails/statsDetailsTextPrefab(Clone) \"Damage per second", game.Run("call CharStatsPanel ButtonStatsDetailsClicked", "show"));
         }
 
         [Fact]
@@ -62,10 +65,14 @@ namespace XQuestARPG1.Tests
         public void HeroIsRenamedButNotToAnEmptyName()
         {
             using var game = OnSavedSlot("HeroManagementScene", 0);
-            game.Run("wait 0.5", "call scene ButtonEditCharNameClicked", "type txtEditName   ", "call editNameDialog ButtonConfirmClicked", "wait 1");
+            game.Run("wait 0.5", "call scene ButtonTabStatsClicked", "call scene ButtonEditCharNameClicked", "type txtEditName   ",
+                "call editNameDialog ButtonConfirmClicked", "wait 1");
             Assert.Equal("Aldric", XQContext.Hero.Name);
-            game.Run("type txtEditName Borin", "call editNameDialog ButtonConfirmClicked", "wait 1");
+            string shown = game.Run("type txtEditName Borin", "call editNameDialog ButtonConfirmClicked", "wait 1", "show");
             Assert.Equal("Borin", XQContext.Hero.Name);
+            // The stats tab: the new name, and no points part for a hero without points.
+            Assert.Contains("CharStatsPanel/txtCharName \"Borin\"", shown);
+            Assert.DoesNotContain("txtStatsPoints", shown);
         }
 
         [Fact]
@@ -214,6 +221,7 @@ namespace XQuestARPG1.Tests
             Assert.Equal((socketed, 2 - socketed), (sword.Suffixes.Count, XQContext.Slot.Affixes.Count));
             Assert.Equal(done ? (gold, 0) : (gold, arcanes), (XQContext.Slot.PlayerGold, XQContext.Slot.PlayerArcanes));
             Assert.Equal(!done, shown.Contains(GetString("shopnotenoughgoldorarcanes")));
+            Assert.DoesNotContain("txtInfoNoSelection", shown);
         }
 
         [Fact]
@@ -256,11 +264,12 @@ namespace XQuestARPG1.Tests
             using var game = OnSavedSlot("A1BASE", 0, null, 10, slot => slot.ActiveAct.ActNumber = 2);
             var stats = XQContext.Hero.Stats;
             int points = XQContext.Hero.AvailableStatsPoints + stats.UserStr + stats.UserInt + stats.UserDex + stats.UserCon;
-            Assert.Contains("Canvas_Respec/txtCostStatsAndSkills \"8\"", game.Run("wait 1", "move Hero -10 0 -10", "wait 1", "show"));
+            Assert.Contains("Canvas_Respec/Win/txtCostStatsAndSkills \"8\"", game.Run("wait 1", "move Hero -10 0 -10", "wait 1", "show"));
             string shown = game.Run("call Canvas_Respec RespecStatsAndSkillsClicked", "wait 2", "show");
-            Assert.Contains("HeroManagementScene/statsPanel/CharStatsPanel/txtStatsPoints \"" + points + "\"", shown);
+            Assert.Contains("HeroManagementScene/statsPanel/CharStatsPanel/pnlStatsPoints/txtStatsPoints \"" + points + "\"", shown);
             shown = game.Run("call HeroManagementScene ButtonBackClicked", "wait 1", "show");
             game.AssertNoExceptions();
+            Assert.DoesNotContain("txtCost", shown);
             Assert.Equal(new UnityEngine.Vector3(-10, 0, -7), GameScene.Instance.heroController.transform.position);
             Assert.True(GameScene.Instance.IsInputEnabled, "the trainer's window stays closed");
             var hero = SavedSlot().Hero;

@@ -112,6 +112,8 @@ namespace XQuestARPG1.Tests
                 Assert.Equal(gold, XQContext.Slot.PlayerGold);
                 Assert.Equal(arcanes, XQContext.Slot.PlayerArcanes);
                 Assert.Empty(GamePurchasedItems.Load().IAPDurableProducts);
+                // Back to the products: the redeem part hides with its answer.
+                Assert.DoesNotContain("txtRedeemResult", game.Run("call " + dialog + " ButtonRedeemCancelClicked", "show"));
             }
             finally
             {
