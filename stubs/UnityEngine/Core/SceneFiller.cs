@@ -219,13 +219,13 @@ namespace UnityEngine
                 return null;
             bool sceneObject = ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft);
             if (sceneObject && owner is null) return null;
-            // A child the view already made under the field's name (e.g. a list's item prefab carrying its panel, or a part's grid) is the one the field holds.
-            GameObject viewMade = owner.transform.Cast<Transform>().FirstOrDefault(t => t.name == fieldName)?.gameObject
-                ?? owner.SelfAndDescendants(true).FirstOrDefault(g => g.name == fieldName && s_ViewMade.TryGetValue(g, out _));
-            if (ft == typeof(GameObject)) return viewMade ?? NewChild(owner, fieldName);
             if (ft == typeof(Transform) || ft == typeof(RectTransform)) return NewChild(owner, fieldName).transform;
-            if (typeof(Component).IsAssignableFrom(ft))
+            if (sceneObject)
             {
+                // A child the view already made under the field's name (e.g. a list's item prefab carrying its panel, or a part's grid) is the one the field holds.
+                GameObject viewMade = owner.transform.Cast<Transform>().FirstOrDefault(t => t.name == fieldName)?.gameObject
+                    ?? owner.SelfAndDescendants(true).FirstOrDefault(g => g.name == fieldName && s_ViewMade.TryGetValue(g, out _));
+                if (ft == typeof(GameObject)) return viewMade ?? NewChild(owner, fieldName);
                 var listed = viewMade?.GetComponent(ft);
                 if (listed is not null) return listed;
                 if (ft.Assembly != s_StandIn)
