@@ -94,7 +94,7 @@ namespace Zenvodor.XQuestARPG1.Game.Scenes
         {
             SetActive(npcsPart1, false);
 
-            if (XQContext.ActiveQuest.QuestId == "Q4_04P" && XQContext.ActiveTask.TaskId > 3)
+            if (XQContext.ActiveQuest != null && XQContext.ActiveQuest.QuestId == "Q4_04P" && XQContext.ActiveTask != null && XQContext.ActiveTask.TaskId > 3)
             {
                 SetActive(npcsPart1, true);
             }
@@ -114,7 +114,7 @@ namespace Zenvodor.XQuestARPG1.Game.Scenes
             {
                 SetActive(allies1, false);
 
-                if (XQContext.ActiveQuest.QuestId == "Q4_04P" && XQContext.ActiveTask.TaskId == 3)
+                if (XQContext.ActiveQuest != null && XQContext.ActiveQuest.QuestId == "Q4_04P" && XQContext.ActiveTask != null && XQContext.ActiveTask.TaskId == 3)
                 {
                     InitQuestAllies(allies1, null, allies1Target);
                     alliesGenerated1 = true;
