@@ -143,7 +143,7 @@ namespace Zenvodor.XQuestARPG1.Scenes
 
         public void ButtonContinueClick()
         {
-            if (Result.IsGameCompleted)
+            if (Result != null && Result.IsGameCompleted)
             {
                 XQContext.TmpEnableCancelFinalScene = false;
                 NavigateTo("FinalGameScene");
