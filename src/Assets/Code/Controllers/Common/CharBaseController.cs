@@ -301,7 +301,7 @@ public abstract class CharBaseController : CoroutineBehavior
 
 	public void CreateSpellProjectile(GameCardSpell spell, Vector3 sourcePosition, GameObject target, Vector3 targetPosition, float effectDelay, float animationLength, bool isBounce = false)
 	{
-		if (!string.IsNullOrEmpty(spell.ProjectileStats.ProjectileType))
+		if (spell.ProjectileStats != null && !string.IsNullOrEmpty(spell.ProjectileStats.ProjectileType))
 		{
 			float num = effectDelay;
 			if (num == 0f)
