@@ -173,6 +173,8 @@ namespace XQuestARPG1.Tests
             string completed = game.Run("call questsPanel ButtonCompletedClicked", "frames 1", "show");
             Assert.Contains("txtQuestTitle \"Vermin in the Ruins\"", completed);
             Assert.DoesNotContain("The Spider Cave", completed);
+            Assert.Contains("TaskItemPrefab(Clone)/txtTaskTitleCompleted \"Kill the creatures in the ruins\"", completed);
+            Assert.DoesNotContain("/txtTaskTitle \"", completed);
         }
 
         [Theory]

@@ -129,7 +129,7 @@ namespace Zenvodor.XQuestARPG1.Panels
                         tasks = selectedQuest.Tasks;
                         foreach (var task in tasks)
                         {
-                            task.IsCompleted = false;
+                            task.IsCompleted = true;
                         }
                     }
 
