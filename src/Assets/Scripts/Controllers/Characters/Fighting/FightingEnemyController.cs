@@ -210,7 +210,8 @@ namespace Zenvodor.XQuestARPG1.Controllers.Enemies {
                 }
 
                 // Distance from the target
-                float enemyTargetDistance = gameObject.transform.position.x - TargetController.gameObject.transform.position.x - ColliderRadius - TargetController.ColliderRadius;
+                float enemyTargetDistance = gameObject.transform.position.x - TargetController.gameObject.transform.position.x;
+                enemyTargetDistance -= Math.Sign(enemyTargetDistance) * (ColliderRadius + TargetController.ColliderRadius);
 
                 // Check if we're close to the target
                 bool isCloseBy = false;
