@@ -231,6 +231,7 @@ namespace Zenvodor.XQuestARPG1.Game.Scenes
 				if (questController.QuestInfo == null)
 				{
 					LogHelper.LogDebug($"Quest info not found for controller with quest id: {questController.QuestId}");
+					continue;
 				}
 
 				// Set quest tasks
