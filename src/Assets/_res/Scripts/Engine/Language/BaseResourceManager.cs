@@ -72,7 +72,7 @@ namespace Zenvodor.XQuestARPG1.Engine.Language
                     string contents = fileText.text;
                     if (!string.IsNullOrEmpty(contents))
                     {
-                        string[] lines = contents.Split(new string[] { Environment.NewLine }, StringSplitOptions.None);
+                        string[] lines = contents.Split(new string[] { "\r\n", "\n", "\r" }, StringSplitOptions.None);
                         if (lines != null)
                         {
                             string curKey = string.Empty;
