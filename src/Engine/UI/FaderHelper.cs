@@ -17,9 +17,20 @@ namespace Zenvodor.XQuestARPG1.Engine.UI
             {
                 faderObj.transform.SetParent(parent.transform, false);
             }
+            else
+            {
+                Canvas canvas = faderObj.AddComponent<Canvas>();
+                canvas.renderMode = RenderMode.ScreenSpaceOverlay;
+                canvas.sortingOrder = short.MaxValue;
+            }
 
             Image fadeImage = faderObj.AddComponent<Image>();
             fadeImage.color = Color.clear;
+            RectTransform rect = fadeImage.rectTransform;
+            rect.anchorMin = Vector2.zero;
+            rect.anchorMax = Vector2.one;
+            rect.offsetMin = Vector2.zero;
+            rect.offsetMax = Vector2.zero;
 
             SceneFader fader = faderObj.AddComponent<SceneFader>();
             fader.fadeObject = fadeImage;
