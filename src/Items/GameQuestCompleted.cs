@@ -40,6 +40,8 @@ namespace Zenvodor.XQuestARPG1.Panels
             {
                 Result = result;
                 isWindowVisible = true;
+                isRewardAssigned = false;
+                SetActive(btnRewardVideo, true);
 
                 LoadRewards();
 
