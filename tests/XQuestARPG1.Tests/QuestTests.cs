@@ -185,6 +185,8 @@ namespace XQuestARPG1.Tests
             // The fight's end as the combat reports it: the task is done, the final cutscene lights the teleport home.
             spider.Enemy.RemoveHealthPoints(spider.Enemy.HPCurrent);
             GameScene.Instance.NotifyCharacterDeath(spider, GameScene.Instance.heroController, false);
+            // It drops 4 to 5 rolled items (a boss's rolls are never empty) besides its 3 gold piles and an arcane stone.
+            Assert.InRange(UnityEngine.Object.FindObjectsOfType<PickableObject>().Length, 8, 9);
             game.Run("wait 8");
             Assert.Equal("Q1_01P/5", Task);
             Assert.Contains("\"Travel to Desert Camp ?\"", game.Run("move Hero 10 0 0", "wait 1", "show"));

@@ -135,7 +135,7 @@ namespace Zenvodor.XQuestARPG1.Engine.Handlers
                     //#TUTORIAL
 
                     //Drop items
-                    for (int dropIndex = numItemsToDrop; dropIndex <= numItemsToDropMax; dropIndex++)
+                    for (int dropIndex = 0, dropCount = XQGameContext.Rnd.Next(numItemsToDrop, numItemsToDropMax + 1); dropIndex < dropCount; dropIndex++)
                     {
                         ItemDropResult dropResult = new ItemDropResult();
 
@@ -150,7 +150,7 @@ namespace Zenvodor.XQuestARPG1.Engine.Handlers
                             dropResult.FoundGoldAmount = GetDropGoldAmount(locationId);
 
                             //#GOLD_FIND - Golden Find effect
-                            float goldFindFactor = character.GetCurrentGoldFactor();
+                            float goldFindFactor = character != null ? character.GetCurrentGoldFactor() : 1.0f;
                             if (goldFindFactor > 1)
                             {
                                 dropResult.FoundGoldAmount = (int)(dropResult.FoundGoldAmount * goldFindFactor);
@@ -311,7 +311,7 @@ namespace Zenvodor.XQuestARPG1.Engine.Handlers
                         goldDrop.FoundGoldAmount = GetDropGoldAmount(locationId);
 
                         //#GOLD_FIND - Golden Find effect
-                        float goldFindFactor = character.GetCurrentGoldFactor();
+                        float goldFindFactor = character != null ? character.GetCurrentGoldFactor() : 1.0f;
                         if (goldFindFactor > 1)
                         {
                             goldDrop.FoundGoldAmount = (int)(goldDrop.FoundGoldAmount * goldFindFactor);
