@@ -256,6 +256,7 @@ namespace Zenvodor.XQuestARPG1.Game.Controllers.Player
 
                             if (canAction)
                             {
+                                SetAgentPaused(false);
                                 if (!CheckRoll())
                                 {
                                     if (Weapon1.Equipment.IsRanged)
@@ -274,6 +275,7 @@ namespace Zenvodor.XQuestARPG1.Game.Controllers.Player
                                         else
                                         {
                                             //reposition to attack range, has no line of sight
+                                            ResumeAgent();
                                             agent.SetDestination(target.transform.position);
                                         }
                                     }
@@ -293,6 +295,7 @@ namespace Zenvodor.XQuestARPG1.Game.Controllers.Player
                                         else
                                         {
                                             //reposition to attack range
+                                            ResumeAgent();
                                             agent.SetDestination(target.transform.position);
                                         }
                                     }
@@ -318,6 +321,8 @@ namespace Zenvodor.XQuestARPG1.Game.Controllers.Player
                             if (canAction)
                             {
                                 //reposition current target
+                                ResumeAgent();
+                                SetAgentPaused(false);
                                 agent.SetDestination(currentTarget.transform.position);
                             }
                             else
