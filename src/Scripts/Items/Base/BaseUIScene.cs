@@ -304,7 +304,15 @@ namespace Zenvodor.XQuestARPG1.Items.Base
 
                     Time.timeScale = 1.0f;
 
-                    Zenvodor.XQuestARPG1.Engine.UI.SceneFaderHelper.LoadLevel(sceneName, false);
+                    if (!Zenvodor.XQuestARPG1.Engine.UI.SceneFaderHelper.LoadLevel(sceneName, false))
+                    {
+                        if (keepCurrentScene)
+                        {
+                            XQContext.ScenesStack.Pop();
+                        }
+
+                        isInTransition = false;
+                    }
                 }
             }
             catch (Exception ex)
