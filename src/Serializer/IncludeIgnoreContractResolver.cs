@@ -18,7 +18,7 @@ namespace Zenvodor.XQuestARPG1.Engine.Serializer
             JsonProperty prop = base.CreateProperty(member, memberSerialization);
 
             //Ignoramos clases externas a Zenvodor.* 
-            if (!member.DeclaringType.Namespace.StartsWith("Zenvodor"))
+            if (!(member.DeclaringType.Namespace ?? string.Empty).StartsWith("Zenvodor"))
             {
                 prop.ShouldSerialize = instance =>
                 {
