@@ -91,6 +91,8 @@ namespace XQuestARPG1.Tests
             shown = game.Run("move Hero 15 0 10", "wait 1", "move Hero 18 0 10", "wait 1", "move Hero 21 0 10", "wait 1", "show");
             Assert.Contains("textTxtTaskDesc \"Return home\"", shown);
             Assert.DoesNotContain("counterTxt", shown);
+            // The new task's title comes in where the first one did, not where the last one slid out to.
+            Assert.Equal(0f, UnityEngine.Object.FindObjectOfType<Zenvodor.XQuestARPG1.Panels.GameActiveTaskInfoPanel>().txtTitle.transform.localPosition.x);
 
             // Home: the final cutscene (the cult takes the parents) ends the tutorial.
             string final = game.Run("move Hero -8 0 0", "wait 2", "show");

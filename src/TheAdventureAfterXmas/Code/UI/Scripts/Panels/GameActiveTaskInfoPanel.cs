@@ -65,6 +65,7 @@ namespace Zenvodor.XQuestARPG1.Panels
                         {
                             GameCardItem item = new GameCardItem(task.ValueItemType);
                             counterImgTask.sprite = LevelPrefabs.GetItemIcon(item);
+                            counterImgTask.gameObject.SetActive(true);
                             
                             if (counterImgTask.sprite == null)
                             {
@@ -104,6 +105,11 @@ namespace Zenvodor.XQuestARPG1.Panels
             FadeIn(txtTitle);
 
             Vector3 pos = txtTitle.transform.localPosition;
+            if (!titleStartX.HasValue)
+            {
+                titleStartX = pos.x;
+            }
+            pos.x = titleStartX.Value;
             pos.y = pos.y - 50;
             txtTitle.transform.localPosition = pos;
 
@@ -111,6 +117,8 @@ namespace Zenvodor.XQuestARPG1.Panels
             StopAllCoroutines();
             StartPausableCoroutine(FadeOutTitle());
         }
+
+        private float? titleStartX;
 
         IEnumerator FadeOutTitle()
         {
