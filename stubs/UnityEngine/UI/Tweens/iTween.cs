@@ -69,6 +69,12 @@ public class iTween : MonoBehaviour
         SimTween.StopAll(t => t.tag == (object)typeof(iTween));
     }
 
+    // Stops the iTweens running on the target.
+    public static void Stop(GameObject target)
+    {
+        SimTween.StopAll(t => t.tag == (object)typeof(iTween) && t.owner == target);
+    }
+
     private static void Start(GameObject target, Hashtable args, Action begin, Action<float> apply)
     {
         var tween = new SimTween(target, GetFloat(args, "time", 1f), begin, apply) { tag = typeof(iTween) };

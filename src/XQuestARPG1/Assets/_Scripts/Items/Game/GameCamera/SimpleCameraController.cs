@@ -38,7 +38,7 @@ namespace Zenvodor.XQuestARPG1.Game.Items.GameCamera
 
         public void StopShake()
         {
-            iTween.Stop();
+            iTween.Stop(base.transform.gameObject);
             this.IsShaking = false;
         }
 
