@@ -34,7 +34,7 @@ namespace Zenvodor.XQuestARPG1.Game.Controllers.Player
 				var blob = gameObject.FindByName("Blob");
 				if (blob == null)
 				{
-					var res = Resources.Load<GameObject>(@"GameScene\Characters\Blob");
+					var res = Resources.Load<GameObject>("GameScene/Characters/Blob");
 					if (res != null)
 					{
 						var blobGo = Instantiate(res, gameObject.transform);
