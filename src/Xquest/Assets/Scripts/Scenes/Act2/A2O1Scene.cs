@@ -126,7 +126,7 @@ namespace Zenvodor.XQuestARPG1.Game.Scenes
 
                 SetActive(allies1, false);
 
-                if (XQContext.ActiveQuest.QuestId == "Q2_01P" && XQContext.ActiveTask.TaskId <= 2)
+                if (XQContext.ActiveQuest != null && XQContext.ActiveQuest.QuestId == "Q2_01P" && XQContext.ActiveTask.TaskId <= 2)
                 {
                     RemoveAlly(false);
                     SetActive(npcDaughter, false);
