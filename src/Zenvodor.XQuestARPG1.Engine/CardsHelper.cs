@@ -923,7 +923,7 @@ namespace Zenvodor.XQuestARPG1.Engine
             for (int i = 0; i < dropTypes.Length; i++)
             {
                 GameCardItem card = temp[i];
-                pctSums[i] = card.MinLevelPct + ((float)(card.MaxLevelPct - card.MinLevelPct) / (50 * level));
+                pctSums[i] = card.MinLevelPct + ((float)(card.MaxLevelPct - card.MinLevelPct) / 49f * (Math.Min(level, 50) - 1));
             }
 
             float fPercentSum = pctSums.Sum();
