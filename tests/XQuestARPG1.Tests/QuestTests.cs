@@ -163,6 +163,13 @@ namespace XQuestARPG1.Tests
             Assert.Contains("\"Go to the oasis\"", skipped);
             Assert.True(GameScene.Instance.IsInputEnabled);
             game.AssertNoExceptions();
+
+            // a skip while paused leaves the dialogue running, so the next click pauses it again
+            using GameSession again = StartAt();
+            string pausedAfterSkip = again.Run("wait 13", "call DialoguesEngine DialoguePauseClicked", "call DialoguesEngine DialogueSkipClicked",
+                "wait 0.5", "call DialoguesEngine DialoguePauseClicked", "wait 8", "show");
+            Assert.Contains("DialogueTxtLine \"Something lives in the cave of the oasis. Find it and kill it.\"", pausedAfterSkip);
+            again.AssertNoExceptions();
         }
 
         [Fact]

@@ -271,6 +271,8 @@ namespace Zenvodor.XQuestARPG1.Engine
         public void DialogueSkipClicked()
         {
             StopAllCoroutines();
+            isPaused = false;
+            if (txtButtonPause != null) txtButtonPause.text = XRes.GetString("stdpause");
             StartCoroutine(ContinueDialogue(0.05f));
         }
 
