@@ -641,7 +641,7 @@ namespace Zenvodor.XQuestARPG1.Game.Scenes
 
                                         // bounce effect for SINGLE_TARGET spells with TargetsCount > 1
                                         CharBaseController bounceTarget = GetBounceTarget(caster, target, effect);
-                                        if (bounceTarget != null)
+                                        if (bounceTarget != null && caster != null)
                                             {
                                             Vector3 projectileSpawnPosition = target.GetProjectileSpawnPosition(spell.ProjectileStats, bounceTarget.transform.position);
 
