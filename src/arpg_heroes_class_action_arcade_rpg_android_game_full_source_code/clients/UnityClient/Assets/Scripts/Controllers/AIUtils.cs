@@ -382,9 +382,9 @@ namespace Zenvodor.XQuestARPG1.Controllers
                     else
                     {
                         audibility = targetAudioSources[i].volume *
-                                     Mathf.Clamp01((distance - targetAudioSources[i].minDistance) /
+                                     (1f - Mathf.Clamp01((distance - targetAudioSources[i].minDistance) /
                                                    (targetAudioSources[i].maxDistance -
-                                                    targetAudioSources[i].minDistance));
+                                                    targetAudioSources[i].minDistance)));
                     }
 
                     if (audibility > audibilityThreshold)
