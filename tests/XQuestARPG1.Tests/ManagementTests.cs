@@ -12,7 +12,7 @@ using static Zenvodor.XQuestARPG1.Engine.Language.XRes;
 
 namespace XQuestARPG1.Tests
 {
-    /// <summary>Hero management, shops, allies and respec (issue 8): each scene started alone on a saved slot, or opened
+    /// <summary>Hero management, shops, allies and respec: each scene started alone on a saved slot, or opened
     /// over the location A1BASE as the game opens it, the location saving the slot when it closes.</summary>
     public class ManagementTests
     {

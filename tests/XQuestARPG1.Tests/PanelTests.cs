@@ -8,7 +8,7 @@ using Zenvodor.XQuestARPG1.Panels;
 
 namespace XQuestARPG1.Tests
 {
-    /// <summary>The panels and dialogs no other job opens, opened as the game opens them (issue 4).</summary>
+    /// <summary>The panels and dialogs no other job opens, opened as the game opens them.</summary>
     public sealed class PanelTests
     {
         static void AssertNoExceptionNorMissingText(GameSession game)
