@@ -110,13 +110,13 @@ public abstract class CharBaseController : CoroutineBehavior
 			InitMeshes();
 			this.blinker = base.gameObject.AddComponent<BlinkerEffect>();
 			this.scoreFlashFollow = base.gameObject.AddComponent<ScoreFlashFollow3D>();
-			float num = this.ColliderHeight;
-			num += 0.1f;
-			if ((double)num > 4.0)
+			float flashHeight = this.ColliderHeight;
+			flashHeight += 0.1f;
+			if (flashHeight > 4.0)
 			{
-				num = 4f;
+				flashHeight = 4f;
 			}
-			this.scoreFlashFollow.worldPositionOffset = new Vector3(0f, num, 0f);
+			this.scoreFlashFollow.worldPositionOffset = new Vector3(0f, flashHeight, 0f);
 			this.scoreFlashFollow.targetRenderer = ((!(this.Visual != null)) ? base.gameObject.GetComponentInChildren<Renderer>() : this.Visual.GetComponentInChildren<Renderer>());
 			this.sounds = new CharSounds(this);
 			this.isInitialized = true;
@@ -125,12 +125,12 @@ public abstract class CharBaseController : CoroutineBehavior
 
 	private void InitMeshes()
 	{
-		SkinnedMeshRenderer[] componentsInChildren = base.GetComponentsInChildren<SkinnedMeshRenderer>();
-		for (int i = 0; i < componentsInChildren.Length; i++)
+		SkinnedMeshRenderer[] skinnedMeshRenderers = base.GetComponentsInChildren<SkinnedMeshRenderer>();
+		for (int i = 0; i < skinnedMeshRenderers.Length; i++)
 		{
-			componentsInChildren[i].updateWhenOffscreen = false;
-			componentsInChildren[i].quality = SkinQuality.Auto;
-			componentsInChildren[i].skinnedMotionVectors = false;
+			skinnedMeshRenderers[i].updateWhenOffscreen = false;
+			skinnedMeshRenderers[i].quality = SkinQuality.Auto;
+			skinnedMeshRenderers[i].skinnedMotionVectors = false;
 		}
 	}
 
@@ -153,36 +153,36 @@ public abstract class CharBaseController : CoroutineBehavior
 
 	protected void InitCharacterBlob(float x, float y, float z, float sizeFactor)
 	{
-		GameObject gameObject = base.gameObject.FindByName("BlobShadowProjector");
-		if (!(gameObject == null))
+		GameObject blobShadowProjector = base.gameObject.FindByName("BlobShadowProjector");
+		if (!(blobShadowProjector == null))
 		{
 			return;
 		}
-		GameObject gameObject2 = base.gameObject.FindByName("Blob");
-		if (gameObject2 == null)
+		GameObject blob = base.gameObject.FindByName("Blob");
+		if (blob == null)
 		{
-			GameObject original = Resources.Load<GameObject>("GameScene/Characters/Blob");
-			gameObject2 = UnityEngine.Object.Instantiate<GameObject>(original, base.gameObject.transform);
-			gameObject2.name = "Blob";
+			GameObject blobPrefab = Resources.Load<GameObject>("GameScene/Characters/Blob");
+			blob = UnityEngine.Object.Instantiate<GameObject>(blobPrefab, base.gameObject.transform);
+			blob.name = "Blob";
 		}
-		if (gameObject2 != null)
+		if (blob != null)
 		{
-			gameObject2.layer = base.gameObject.layer;
-			float num = 0.8f;
-			Vector3 localScale = gameObject2.transform.localScale;
-			float num2 = this.BlobScale;
-			if ((double)num2 == 0.0)
+			blob.layer = base.gameObject.layer;
+			float blobBaseRadius = 0.8f;
+			Vector3 localScale = blob.transform.localScale;
+			float blobScale = this.BlobScale;
+			if (blobScale == 0.0)
 			{
-				num2 = this.ColliderRadius / num;
-				if ((double)num2 > 2.0)
+				blobScale = this.ColliderRadius / blobBaseRadius;
+				if (blobScale > 2.0)
 				{
-					num2 = 2f;
+					blobScale = 2f;
 				}
 			}
-			localScale *= num2;
+			localScale *= blobScale;
 			localScale *= sizeFactor;
-			gameObject2.transform.localScale = localScale;
-			gameObject2.transform.localPosition = new Vector3(x, y, z);
+			blob.transform.localScale = localScale;
+			blob.transform.localPosition = new Vector3(x, y, z);
 		}
 	}
 
@@ -257,45 +257,45 @@ public abstract class CharBaseController : CoroutineBehavior
 			return;
 		}
 		this.canAction = false;
-		float num = (spell.CasterAnimationTargetLength != 0f) ? spell.CasterAnimationTargetLength : 1f;
-		float num2 = spell.CasterAnimationLength;
-		if (num2 <= 0f)
+		float castTargetLength = (spell.CasterAnimationTargetLength != 0f) ? spell.CasterAnimationTargetLength : 1f;
+		float castAnimationLength = spell.CasterAnimationLength;
+		if (castAnimationLength <= 0f)
 		{
 			LogHelper.LogDebug("CAST ANIMATION LENGTH IS EMPTY! SPELL: " + spell.SpellType);
-			num2 = 1f;
+			castAnimationLength = 1f;
 		}
-		float num3 = num2 / num;
-		num2 = num;
-		this.animatorSetFloat("CastSpeed", num3);
+		float castSpeed = castAnimationLength / castTargetLength;
+		castAnimationLength = castTargetLength;
+		this.animatorSetFloat("CastSpeed", castSpeed);
 		this.animatorSetInteger("CastOption", castOption - 1);
 		this.animatorSetTrigger("CastTrigger");
 		GameObject autoTarget = this.GetAutoTarget(false, true);
-		Vector3 vector;
+		Vector3 targetPosition;
 		if (autoTarget != null)
 		{
 			this.SetCurrentTarget(autoTarget);
 			this.LookAt(autoTarget.transform);
-			vector = AIUtils.GetObjectCenterPosition(autoTarget);
+			targetPosition = AIUtils.GetObjectCenterPosition(autoTarget);
 		}
 		else
 		{
-			float num4 = 20f;
+			float targetDistance = 20f;
 			if (spell.ProjectileStats != null && spell.ProjectileStats.IsArea)
 			{
-				num4 = 8f;
+				targetDistance = 8f;
 			}
-			vector = base.transform.position + base.transform.forward * num4;
-			vector.y = base.transform.position.y + 1f;
+			targetPosition = base.transform.position + base.transform.forward * targetDistance;
+			targetPosition.y = base.transform.position.y + 1f;
 		}
-		float num5 = num2 * spell.CasterEffectsDelayFactor;
+		float effectDelay = castAnimationLength * spell.CasterEffectsDelayFactor;
 		GameCardSpell sp = spell.CloneForCasting();
-		this.CreateSpellProjectile(sp, Vector3.zero, autoTarget, vector, num5, num2, false);
-		base.StartCoroutine(this.CreateSpellCasterEffects(spell, num5));
-		GameScene.Instance.ApplyCastSpellEffects(this, autoTarget, sp, num2, num5);
+		this.CreateSpellProjectile(sp, Vector3.zero, autoTarget, targetPosition, effectDelay, castAnimationLength, false);
+		base.StartCoroutine(this.CreateSpellCasterEffects(spell, effectDelay));
+		GameScene.Instance.ApplyCastSpellEffects(this, autoTarget, sp, castAnimationLength, effectDelay);
 		this.Char.RemoveMagicPoints(spell.MagicCost);
 		spell.DisplayCooldownTime = spell.CooldownTime * this.Char.GetSpellCooldownFactor();
 		spell.CurrentCooldown = spell.DisplayCooldownTime;
-		float lockTime = num2 + spell.CasterExtraLockTime;
+		float lockTime = castAnimationLength + spell.CasterExtraLockTime;
 		this.StartPausableCoroutine(this.LockMovementAndAttack(lockTime, false, null));
 	}
 
@@ -303,12 +303,12 @@ public abstract class CharBaseController : CoroutineBehavior
 	{
 		if (spell.ProjectileStats != null && !string.IsNullOrEmpty(spell.ProjectileStats.ProjectileType))
 		{
-			float num = effectDelay;
-			if (num == 0f)
+			float delay = effectDelay;
+			if (delay == 0f)
 			{
-				num = animationLength * 0.5f;
+				delay = animationLength * 0.5f;
 			}
-			base.StartCoroutine(this.CreateProjectile(sourcePosition, target, targetPosition, num, spell.ProjectileStats, spell, null, isBounce));
+			base.StartCoroutine(this.CreateProjectile(sourcePosition, target, targetPosition, delay, spell.ProjectileStats, spell, null, isBounce));
 		}
 	}
 
@@ -348,16 +348,16 @@ public abstract class CharBaseController : CoroutineBehavior
 
 	public float GetMeleeAttackDistance()
 	{
-		float colliderRadius = this.ColliderRadius;
-		colliderRadius += ((this.Char.Weapon != null) ? this.Char.Weapon.GetMeleeAttackDistance() : 1f);
-		return colliderRadius;
+		float distance = this.ColliderRadius;
+		distance += ((this.Char.Weapon != null) ? this.Char.Weapon.GetMeleeAttackDistance() : 1f);
+		return distance;
 	}
 
 	public float GetRangedAttackDistance()
 	{
-		float colliderRadius = this.ColliderRadius;
-		colliderRadius += ((this.Char.Weapon != null) ? this.Char.Weapon.GetRangedAttackDistance() : 1f);
-		return colliderRadius;
+		float distance = this.ColliderRadius;
+		distance += ((this.Char.Weapon != null) ? this.Char.Weapon.GetRangedAttackDistance() : 1f);
+		return distance;
 	}
 
 	public void AttackMelee()
@@ -375,16 +375,16 @@ public abstract class CharBaseController : CoroutineBehavior
 		}
 		this.attackId = Guid.NewGuid().ToString();
 		this.canAction = false;
-		float num = this.animations.GetTargetLength(this.attackOption, false);
-		float num2 = this.animations.GetBaseLength(this.attackOption, false);
+		float targetLength = this.animations.GetTargetLength(this.attackOption, false);
+		float animationLength = this.animations.GetBaseLength(this.attackOption, false);
 		float attackSpeedFactor = this.Char.GetAttackSpeedFactor();
 		if (attackSpeedFactor != 0f)
 		{
-			num /= attackSpeedFactor;
+			targetLength /= attackSpeedFactor;
 		}
-		float value = num2 / num;
-		this.animatorSetFloat("AttackSpeed", value);
-		num2 = num;
+		float attackSpeed = animationLength / targetLength;
+		this.animatorSetFloat("AttackSpeed", attackSpeed);
+		animationLength = targetLength;
 		this.animatorSetInteger("AttackOption", this.attackOption);
 		this.animatorSetTrigger("AttackTrigger");
 		if (!isRangedWeapon)
@@ -393,18 +393,18 @@ public abstract class CharBaseController : CoroutineBehavior
 		}
 		if (this.WeaponTrail != null)
 		{
-			base.StartCoroutine(this.ShowTrailMelee(num2, this.attackOption));
+			base.StartCoroutine(this.ShowTrailMelee(animationLength, this.attackOption));
 		}
-		float lockTime = num2 * 0.9f;
-		base.StartCoroutine(this.CalculateMeleeAttack(num2, autoTarget, this.attackId));
+		float lockTime = animationLength * 0.9f;
+		base.StartCoroutine(this.CalculateMeleeAttack(animationLength, autoTarget, this.attackId));
 		this.StartPausableCoroutine(this.LockMovementAndAttack(lockTime, true, this.attackId));
 	}
 
 	protected virtual void LookAt(Transform target)
 	{
-		Vector3 vector = base.transform.position - target.position;
-		vector.y = 0f;
-		base.transform.rotation = Quaternion.LookRotation(-vector);
+		Vector3 fromTarget = base.transform.position - target.position;
+		fromTarget.y = 0f;
+		base.transform.rotation = Quaternion.LookRotation(-fromTarget);
 	}
 
 	protected IEnumerator CalculateMeleeAttack(float animationLength, GameObject autoTarget, string lockAttackId)
@@ -426,61 +426,61 @@ public abstract class CharBaseController : CoroutineBehavior
 
 			if (objectsInSight.Count > 0)
 			{
-				GameObject obj = null;
+				GameObject hitObject = null;
 				foreach (GameObject sightObj in objectsInSight)
 				{
 					if (sightObj == autoTarget)
 					{
-						obj = sightObj;
+						hitObject = sightObj;
 						break;
 					}
 				}
 
-				if (obj == null)
+				if (hitObject == null)
 				{
 					foreach (GameObject sightObj in objectsInSight)
 					{
-						CharBaseController component = sightObj.GetComponent<CharBaseController>();
-						if (component != null)
+						CharBaseController charController = sightObj.GetComponent<CharBaseController>();
+						if (charController != null)
 						{
-							obj = sightObj;
+							hitObject = sightObj;
 							break;
 						}
 					}
 				}
 
-				if (obj == null)
+				if (hitObject == null)
 				{
 					foreach (GameObject sightObj in objectsInSight)
 					{
-						BreakableObject component = sightObj.GetComponentInParent<BreakableObject>();
-						if (component != null)
+						BreakableObject breakable = sightObj.GetComponentInParent<BreakableObject>();
+						if (breakable != null)
 						{
-							obj = sightObj;
+							hitObject = sightObj;
 							break;
 						}
 					}
 				}
 
-				if (obj != null)
+				if (hitObject != null)
 				{
-					CharBaseController component2 = obj.GetComponent<CharBaseController>();
-					if (component2 != null)
+					CharBaseController hitChar = hitObject.GetComponent<CharBaseController>();
+					if (hitChar != null)
 					{
-						CombatHandlerResult combatHandlerResult = GameScene.Instance.HandleMeleeAttack(this, component2, 0);
+						CombatHandlerResult combatHandlerResult = GameScene.Instance.HandleMeleeAttack(this, hitChar, 0);
 						if (combatHandlerResult != null && attackPointsMultiplier > 0f && combatHandlerResult.IsDamaged && combatHandlerResult.DamageForSplash > 0)
 						{
-							int num = Convert.ToInt32((float)combatHandlerResult.DamageForSplash * attackPointsMultiplier);
-							if (num > 0)
+							int splashDamage = Convert.ToInt32(combatHandlerResult.DamageForSplash * attackPointsMultiplier);
+							if (splashDamage > 0)
 							{
 								foreach (GameObject sightObj in objectsInSight)
 								{
-									if (sightObj != obj)
+									if (sightObj != hitObject)
 									{
-										CharBaseController component3 = sightObj.GetComponent<CharBaseController>();
-										if (component3 != null)
+										CharBaseController splashChar = sightObj.GetComponent<CharBaseController>();
+										if (splashChar != null)
 										{
-											GameScene.Instance.HandleMeleeAttack(this, component3, num);
+											GameScene.Instance.HandleMeleeAttack(this, splashChar, splashDamage);
 										}
 									}
 								}
@@ -489,10 +489,10 @@ public abstract class CharBaseController : CoroutineBehavior
 					}
 					else
 					{
-						BreakableObject component4 = obj.GetComponentInParent<BreakableObject>();
-						if (component4 != null)
+						BreakableObject breakable = hitObject.GetComponentInParent<BreakableObject>();
+						if (breakable != null)
 						{
-							GameScene.Instance.HandleBreakableAttacked(this, component4);
+							GameScene.Instance.HandleBreakableAttacked(this, breakable);
 						}
 					}
 				}
@@ -504,7 +504,7 @@ public abstract class CharBaseController : CoroutineBehavior
 	public void AttackRanged()
 	{
 		GameObject autoTarget = this.GetAutoTarget(true, false);
-		Vector3 vector;
+		Vector3 targetPosition;
 		if (autoTarget != null)
 		{
 			if (autoTarget.layer == XQContext.Layers.Breakable && AIUtils.LastDistance < this.GetMeleeAttackDistance())
@@ -514,30 +514,30 @@ public abstract class CharBaseController : CoroutineBehavior
 			}
 			this.SetCurrentTarget(autoTarget);
 			this.LookAt(autoTarget.transform);
-			vector = AIUtils.GetObjectCenterPosition(autoTarget);
+			targetPosition = AIUtils.GetObjectCenterPosition(autoTarget);
 		}
 		else
 		{
-			vector = base.transform.position + base.transform.forward * 20f;
-			vector.y = base.transform.position.y + 1f;
+			targetPosition = base.transform.position + base.transform.forward * 20f;
+			targetPosition.y = base.transform.position.y + 1f;
 		}
 		this.attackId = Guid.NewGuid().ToString();
 		this.canAction = false;
-		float num = this.animations.GetTargetLength(this.attackOption, true);
-		float num2 = this.animations.GetBaseLength(this.attackOption, true);
+		float targetLength = this.animations.GetTargetLength(this.attackOption, true);
+		float animationLength = this.animations.GetBaseLength(this.attackOption, true);
 		float attackSpeedFactor = this.Char.GetAttackSpeedFactor();
 		if (attackSpeedFactor != 0f)
 		{
-			num /= attackSpeedFactor;
+			targetLength /= attackSpeedFactor;
 		}
-		float value = num2 / num;
-		this.animatorSetFloat("AttackSpeed", value);
-		num2 = num;
+		float attackSpeed = animationLength / targetLength;
+		this.animatorSetFloat("AttackSpeed", attackSpeed);
+		animationLength = targetLength;
 		this.animatorSetInteger("AttackOption", this.attackOption);
 		this.animatorSetTrigger("AttackRangeTrigger");
-		float lockTime = num2 * 0.9f;
+		float lockTime = animationLength * 0.9f;
 		this.StartPausableCoroutine(this.LockMovementAndAttack(lockTime, true, this.attackId));
-		base.StartCoroutine(this.CreateProjectile(autoTarget, vector, num2 * 0.5f, this.attackId));
+		base.StartCoroutine(this.CreateProjectile(autoTarget, targetPosition, animationLength * 0.5f, this.attackId));
 	}
 
 	private IEnumerator CreateProjectile(GameObject target, Vector3 targetPosition, float delay, string lockAttackId)
@@ -555,68 +555,68 @@ public abstract class CharBaseController : CoroutineBehavior
 				this.sounds.PlayAttackSfx(this.attackOption, true);
 			}
 			float attackPointsMultiplier = 1f;
-			int num = 1;
+			int projectileCount = 1;
 			GameCardSpell rangerAbility = null;
 			if (spell == null && projectileStats.IsArrow)
 			{
 				rangerAbility = this.Char.GetAndUseRangerAbilities();
-				num = this.Char.GetAndUseMultiShotArrows(ref attackPointsMultiplier);
-				if (num < 1)
+				projectileCount = this.Char.GetAndUseMultiShotArrows(ref attackPointsMultiplier);
+				if (projectileCount < 1)
 				{
-					num = 1;
+					projectileCount = 1;
 				}
 				this.Char.UpdateProjectileType(rangerAbility);
 			}
 			if (projectileStats.IsArea && spell.MainEffect.Target == GameCardSpell.SpellTargets.Enemy)
 			{
-				AreaProjectileController[] components = base.gameObject.GetComponentsInChildren<AreaProjectileController>();
-				if (components != null && components.Length > 0)
+				AreaProjectileController[] areaProjectiles = base.gameObject.GetComponentsInChildren<AreaProjectileController>();
+				if (areaProjectiles != null && areaProjectiles.Length > 0)
 				{
-					foreach (AreaProjectileController areaProjectileController in components)
+					foreach (AreaProjectileController areaProjectileController in areaProjectiles)
 					{
 						areaProjectileController.Explode(true);
 					}
 				}
 			}
 			GameObject projectileContainerPrefab = LevelPrefabs.GetProjectileContainerPrefab(projectileStats);
-			Vector3 vector = sourcePosition;
-			if (vector == Vector3.zero)
+			Vector3 spawnPosition = sourcePosition;
+			if (spawnPosition == Vector3.zero)
 			{
-				vector = this.GetProjectileSpawnPosition(projectileStats, targetPosition);
+				spawnPosition = this.GetProjectileSpawnPosition(projectileStats, targetPosition);
 			}
 			if (spell != null && spell.MainEffect != null && spell.MainEffect.SpecialEffect == XQConsts.SpellSpecialEffects.Unstoppable)
 			{
-				targetPosition.y = vector.y;
+				targetPosition.y = spawnPosition.y;
 			}
 			Vector3 eulerAngles = new Vector3(0f, 0f, 0f);
 			string magicId = Guid.NewGuid().ToString();
-			for (int i = 0; i < num; i++)
+			for (int i = 0; i < projectileCount; i++)
 			{
-				ProjectileController component = UnityEngine.Object.Instantiate<GameObject>(projectileContainerPrefab, GameScene.Instance.transform).GetComponent<ProjectileController>();
-				Vector3 targetPosition2 = targetPosition;
+				ProjectileController projectile = UnityEngine.Object.Instantiate<GameObject>(projectileContainerPrefab, GameScene.Instance.transform).GetComponent<ProjectileController>();
+				Vector3 projectileTargetPosition = targetPosition;
 				if (i > 0)
 				{
-					float num2 = (float)(10 * i);
+					float spreadAngle = 10 * i;
 					if (i % 2 == 0)
 					{
-						eulerAngles.y -= num2;
+						eulerAngles.y -= spreadAngle;
 					}
 					else
 					{
-						eulerAngles.y += num2;
+						eulerAngles.y += spreadAngle;
 					}
-					targetPosition2 = AIUtils.RotatePointAroundPivot(targetPosition, vector, eulerAngles);
+					projectileTargetPosition = AIUtils.RotatePointAroundPivot(targetPosition, spawnPosition, eulerAngles);
 				}
-				component.transform.position = vector;
+				projectile.transform.position = spawnPosition;
 				if (projectileStats.IsArea)
 				{
-					component.transform.rotation = Quaternion.identity;
+					projectile.transform.rotation = Quaternion.identity;
 				}
 				else
 				{
-					component.transform.LookAt(targetPosition2);
+					projectile.transform.LookAt(projectileTargetPosition);
 				}
-				component.Initialize(this, target, projectileStats, vector, spell, magicId, attackPointsMultiplier, isBounce, rangerAbility);
+				projectile.Initialize(this, target, projectileStats, spawnPosition, spell, magicId, attackPointsMultiplier, isBounce, rangerAbility);
 			}
 		}
 		yield break;
@@ -684,8 +684,7 @@ public abstract class CharBaseController : CoroutineBehavior
 		{
 			return;
 		}
-		Animator[] componentsInChildren = base.GetComponentsInChildren<Animator>();
-		foreach (Animator animator in componentsInChildren)
+		foreach (Animator animator in base.GetComponentsInChildren<Animator>())
 		{
 			animator.cullingMode = AnimatorCullingMode.CullUpdateTransforms;
 			if (animator.gameObject.GetComponent<WeaponTrail>() == null)
@@ -697,11 +696,11 @@ public abstract class CharBaseController : CoroutineBehavior
 		this.CheckEventHandlers(this.mainAnimator);
 		if (this.mainAnimator != null)
 		{
-			foreach (Animator animator2 in this.animators)
+			foreach (Animator animator in this.animators)
 			{
-				animator2.runtimeAnimatorController = this.mainAnimator.runtimeAnimatorController;
-				this.CheckEventHandlers(animator2);
-				animator2.Rebind();
+				animator.runtimeAnimatorController = this.mainAnimator.runtimeAnimatorController;
+				this.CheckEventHandlers(animator);
+				animator.Rebind();
 			}
 		}
 		this.animatorApplyRootMotion(false);
@@ -894,20 +893,20 @@ public abstract class CharBaseController : CoroutineBehavior
 
 	public virtual void CheckStunned()
 	{
-		bool flag = this.Char.IsStunned();
-		bool flag2 = this.Char.IsFrozen();
-		if ((flag || flag2) != this.IsStunned)
+		bool stunned = this.Char.IsStunned();
+		bool frozen = this.Char.IsFrozen();
+		if ((stunned || frozen) != this.IsStunned)
 		{
-			this.IsStunned = (flag || flag2);
+			this.IsStunned = (stunned || frozen);
 			this.animatorSetSpeed(1f);
-			this.animatorSetBool("Stunned", flag);
-			this.animatorSetBool("HasSpecialState", flag);
-			if (flag)
+			this.animatorSetBool("Stunned", stunned);
+			this.animatorSetBool("HasSpecialState", stunned);
+			if (stunned)
 			{
 				this.animatorSetTrigger("SpecialStateTrigger");
 				return;
 			}
-			if (flag2)
+			if (frozen)
 			{
 				this.animatorSetSpeed(0f);
 			}
@@ -978,32 +977,32 @@ public abstract class CharBaseController : CoroutineBehavior
 		int maxAttackOptions = this.MaxAttackOptions;
 		if (maxAttackOptions > 0)
 		{
-			float num = 0f;
+			float totalAttackTime = 0f;
 			for (int i = 0; i < maxAttackOptions; i++)
 			{
-				float num2 = this.animations.GetTargetLength(i, isRanged);
+				float animationLength = this.animations.GetTargetLength(i, isRanged);
 				float attackSpeedFactor = this.Char.GetAttackSpeedFactor();
 				if (attackSpeedFactor != 0f)
 				{
-					num2 /= attackSpeedFactor;
+					animationLength /= attackSpeedFactor;
 				}
-				float num3 = num2;
+				float attackTime = animationLength;
 				if (isRanged)
 				{
-					num3 *= 0.9f;
+					attackTime *= 0.9f;
 				}
 				else
 				{
-					num3 *= 0.9f;
+					attackTime *= 0.9f;
 				}
 				if (this is EnemyController)
 				{
 					float attackCooldown = ((EnemyController)this).Enemy.GetAttackCooldown();
-					num3 = Math.Max(num3, attackCooldown);
+					attackTime = Math.Max(attackTime, attackCooldown);
 				}
-				num += num3;
+				totalAttackTime += attackTime;
 			}
-			return num / (float)maxAttackOptions;
+			return totalAttackTime / maxAttackOptions;
 		}
 		return 0f;
 	}
