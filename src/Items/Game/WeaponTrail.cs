@@ -146,47 +146,46 @@ namespace Zenvodor.XQuestARPG1.Items.Game
         public void EmitSingle(float animationLength, string direction, Vector3 offset)
 		{
 			gameObject.transform.localPosition = new Vector3(0f, 1.5f, 0.2f) + offset;
-			Quaternion quaternion = Quaternion.Euler(0f, 135f, 0f);
+			Quaternion rotation = Quaternion.Euler(0f, 135f, 0f);
 			switch (direction)
 			{
 			case "LR_UD":
-				quaternion = Quaternion.Euler(216f, 60f, 0f);
+				rotation = Quaternion.Euler(216f, 60f, 0f);
 				break;
 			case "LR_UD2":
-				quaternion = Quaternion.Euler(200f, 60f, 0f);
+				rotation = Quaternion.Euler(200f, 60f, 0f);
 				break;
 			case "LR_DU2":
-				quaternion = Quaternion.Euler(170f, 60f, -10f);
+				rotation = Quaternion.Euler(170f, 60f, -10f);
 				break;
 			case "LR":
-				quaternion = Quaternion.Euler(180f, 45f, 0f);
+				rotation = Quaternion.Euler(180f, 45f, 0f);
 				break;
 			case "RL_UD":
-				quaternion = Quaternion.Euler(-35f, 135f, 0f);
+				rotation = Quaternion.Euler(-35f, 135f, 0f);
 				break;
 			case "UD_R":
-				quaternion = Quaternion.Euler(-45f, 160f, -45f);
+				rotation = Quaternion.Euler(-45f, 160f, -45f);
 				break;
 			case "UD_L":
-				quaternion = Quaternion.Euler(250f, 60f, 0f);
+				rotation = Quaternion.Euler(250f, 60f, 0f);
 				break;
 			case "UD_L2":
-				quaternion = Quaternion.Euler(-105f, 60f, 0f);
+				rotation = Quaternion.Euler(-105f, 60f, 0f);
 				break;
 			}
-			gameObject.transform.localRotation = quaternion;
+			gameObject.transform.localRotation = rotation;
 			gameObject.SetActive(true);
 			if (Mode == WeaponTrailModes.SmoothTrail)
 			{
-				float num = animationLength * 0.15f;
-				float num2 = 0.15f / num;
-				anim.speed = num2;
+				float swingDuration = animationLength * 0.15f;
+				float swingSpeed = 0.15f / swingDuration;
+				anim.speed = swingSpeed;
 				anim.Play("SwordSwing");
 			}
 			else
 			{
-				ParticleSystem[] array = particles;
-				foreach (ParticleSystem ps in array)
+				foreach (ParticleSystem ps in particles)
 				{
 					ps.Emit(1);
 				}
