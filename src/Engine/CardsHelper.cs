@@ -146,15 +146,15 @@ namespace Zenvodor.XQuestARPG1.Engine
 			XQConsts.EquipCategories equipCategory = equipment.EquipmentCategory;
 			XQConsts.EquipSubCategories equipSubCategory = equipment.EquipmentSubCategory;
 
-            string text = string.Empty;
-            if (equipCategory != XQConsts.EquipCategories.Weapon) text = XRes.GetString("equipCategory" + equipCategory.ToString());
+            string categoryName = string.Empty;
+            if (equipCategory != XQConsts.EquipCategories.Weapon) categoryName = XRes.GetString("equipCategory" + equipCategory.ToString());
 
-            string text2 = string.Empty;
-            if (equipSubCategory != XQConsts.EquipSubCategories.None) text2 = XRes.GetString("equipSubCategory" + equipSubCategory.ToString());
+            string subCategoryName = string.Empty;
+            if (equipSubCategory != XQConsts.EquipSubCategories.None) subCategoryName = XRes.GetString("equipSubCategory" + equipSubCategory.ToString());
 
-            if (!string.IsNullOrEmpty(text2)) text = text + (string.IsNullOrEmpty(text) ? string.Empty : " - ") + text2;
+            if (!string.IsNullOrEmpty(subCategoryName)) categoryName = categoryName + (string.IsNullOrEmpty(categoryName) ? string.Empty : " - ") + subCategoryName;
 
-            return text;
+            return categoryName;
         }
 
         public static string GetEquipAffixesDesc(GameCardEquipment equip)
@@ -191,15 +191,15 @@ namespace Zenvodor.XQuestARPG1.Engine
 
         public static string GetEquipPrimaryAttributeDesc(GameCardEquipment equip)
         {
-            string str = "#a59b87";
-            string str2 = "#f0c064";
-            string text = string.Empty;
-            string text2 = string.Empty;
+            string labelColor = "#a59b87";
+            string valueColor = "#f0c064";
+            string attributeName = string.Empty;
+            string attributeValue = string.Empty;
 
             if (equip.EquipmentCategory == XQConsts.EquipCategories.Weapon)
             {
-                text = XRes.GetString("attrDAMAGE");
-                text2 = equip.GetDamagePerSecond().ToString("0.0");
+                attributeName = XRes.GetString("attrDAMAGE");
+                attributeValue = equip.GetDamagePerSecond().ToString("0.0");
             }
             else if (equip.EquipmentCategory == XQConsts.EquipCategories.Body ||
                      equip.EquipmentCategory == XQConsts.EquipCategories.Shield ||
@@ -208,28 +208,28 @@ namespace Zenvodor.XQuestARPG1.Engine
                      equip.EquipmentCategory == XQConsts.EquipCategories.Boots ||
                      equip.EquipmentCategory == XQConsts.EquipCategories.Lower)
             {
-                text = XRes.GetString("attrARMOR");
-                text2 += equip.GetArmorClass();
+                attributeName = XRes.GetString("attrARMOR");
+                attributeValue += equip.GetArmorClass();
             }
             else if (equip.EquipmentCategory == XQConsts.EquipCategories.Accessories)
             {
-                text = string.Empty;
-                text2 = string.Empty;
+                attributeName = string.Empty;
+                attributeValue = string.Empty;
             }
             else if (equip.EquipmentCategory == XQConsts.EquipCategories.Belt)
             {
-                text = XRes.GetString("attrINVENTORY");
-                text2 = "+" + equip.Effects.IncreaseInventorySize;
+                attributeName = XRes.GetString("attrINVENTORY");
+                attributeValue = "+" + equip.Effects.IncreaseInventorySize;
             }
 
-            if (!string.IsNullOrEmpty(text2)) return "<color=" + str + ">" + text + " </color><color=" + str2 + ">" + text2 + "</color>";
+            if (!string.IsNullOrEmpty(attributeValue)) return "<color=" + labelColor + ">" + attributeName + " </color><color=" + valueColor + ">" + attributeValue + "</color>";
 			
             return string.Empty;
         }
 
-        public static string GetStatsText(string text1, string text2, bool isRequirementMet)
+        public static string GetStatsText(string label, string value, bool isRequirementMet)
         {
-            return "<color=#8b846b>" + text1 + ": </color><color=" + (!isRequirementMet ? "#fa2727" : "#f0c064") + ">" + text2 + "</color>";
+            return "<color=#8b846b>" + label + ": </color><color=" + (!isRequirementMet ? "#fa2727" : "#f0c064") + ">" + value + "</color>";
         }
 
         public static bool IsEquipmentEquippable(GameCardEquipment item, Hero hero)
