@@ -15,7 +15,7 @@ namespace Zenvodor.XQuestARPG1.Game.Items.GameCamera
 		{
             this.IsShaking = true;
 			float intensity = 0.3f * shakeIntensity;
-			float num = 0.2f * shakeIntensity;
+			float shakeTime = 0.2f * shakeIntensity;
 
 			Hashtable args = new Hashtable
 				{
@@ -29,11 +29,11 @@ namespace Zenvodor.XQuestARPG1.Game.Items.GameCamera
 					},
 					{
 						"time",
-						num
+						shakeTime
 					}
 				};
 			iTween.ShakeRotation(base.transform.gameObject, args);
-			StartPausableCoroutine(ShakeComplete(num));
+			StartPausableCoroutine(ShakeComplete(shakeTime));
 		}
 
         public void StopShake()
